@@ -1,0 +1,14 @@
+using Zaldato.CAL.Infrastructure;
+using Zaldato.CAL.SolutionExplorer.SolutionExplorer;
+using Microsoft.Practices.Unity;
+using System.Windows;
+namespace Zaldato.CAL.SolutionExplorer
+{  
+  /// <summary>
+  /// Starts the solution explorer module when it is run.
+  /// </summary>
+  internal interface ISolutionExplorerController
+  {
+    void Run();
+  }
+}

@@ -1,0 +1,11 @@
+using Zaldato.CAL.Infrastructure;
+namespace Zaldato.CAL.SolutionExplorer
+{
+    /// <summary>
+    /// Entry point that sets up the solution commands.
+    /// </summary>
+    public interface ISolutionExplorerController
+    {
+        void Run();
+    }
+}

@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using Zaldato.CAL.Infrastructure;
+using Zaldato.CAL.Infrastructure.Interface;
+using Zaldato.XML.ProssesData;
+
+namespace Zaldato.Model.OPCConfiguration
+{
+  internal class FiledbusConfiguration : IFiledbusConfiguration
+  {
+    private ProcessData _pdixml = new ProcessData();
+    private Stream _stream = new MemoryStream();
+    private bool _isDirty = false;
+
+    public FiledbusConfiguration()
+    {
+        // Re-raises the inner change notice with this configuration as sender.
+        _pdixml.PDIXMLChanged += (o, e) => { if (PDIXMLChanged != null) PDIXMLChanged(this, EventArgs.Empty); };
+    }
+
+    public event EventHandler PDIXMLChanged;
+    #region IFiledbusConfiguration Members
+
+    public CompoundDownload CompoundDownload
+    {
+      get;
+      set;
+    }
+
+    public ProcessData PDIXML
+    {
+      get
+      {
+        return _pdixml;
+      }
+      set
+      {
+        // Assigning the same instance again neither marks dirty nor raises the event.
+        if (value != _pdixml)
+        {
+          _pdixml = value;
+          IsDirty = true;
+          if (PDIXMLChanged != null)
+            PDIXMLChanged(this, EventArgs.Empty);
+        }
+      }
+    }
+
+    public Stream Stream
+    {
+      get
+      {
+        return _stream;
+      }
+    }
+
+    #endregion
+
+    #region IPersistStream Members
+
+    public bool IsDirty
+    {
+      get
+      {
+        return _isDirty;
+      }
+      private set
+      {
+        _isDirty = value;
+      }
+    }
+
+    public void Save(Stream stream)
+    {
+      Stream.Flush();
+      // Rewinds so the whole buffered configuration is copied, not just what follows the last
+      // write.
+      Stream.Seek(0, SeekOrigin.Begin);
+      CopyStream(Stream, stream);
+      IsDirty = false;
+    }
+
+    public void Load(Stream stream)
+    {
+      // Appends at the current position without rewinding or truncating, so loading twice keeps
+      // both copies in the buffer.
+      CopyStream(stream, Stream);
+      IsDirty = false;
+    }
+
+    #endregion
+
+    /// <summary>
+    /// Copies from the source's current position to its end in 4096-byte chunks; stops only when
+    /// Read returns 0, so a stream that never ends never returns.
+    /// </summary>
+    private static void CopyStream(Stream source, Stream target)
+    {
+      byte[] buffer = new byte[4096];
+      int read = 0;
+      while ((read = source.Read(buffer, 0, 4096)) > 0)
+      {
+        target.Write(buffer, 0, read);
+      }
+    }
+
+    public void SetDirty()
+    {
+        _isDirty = true;
+    }
+  }
+}

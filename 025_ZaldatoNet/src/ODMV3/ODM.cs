@@ -1,0 +1,13 @@
+namespace Zaldato.Net.ODMV3
+{
+    /// <summary>
+    /// No members; its constructor does nothing.
+    /// </summary>
+    public class ODM
+    {
+        public ODM()
+        {
+            
+        }
+    }
+}
