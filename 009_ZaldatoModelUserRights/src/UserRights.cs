@@ -1,7 +1,7 @@
 using System;
 using Zaldato.CAL.Infrastructure.Interface;
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Zaldato.Model.UserRights
 {

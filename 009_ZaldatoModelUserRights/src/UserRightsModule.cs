@@ -1,8 +1,8 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Microsoft.Practices.Composite.Modularity;
 using Zaldato.CAL.Infrastructure;
 using Zaldato.CAL.Infrastructure.Interface;
-using Zaldato.CAL.Infrastructure.ViewModels;
 using System.Windows.Controls;
 using System.Windows;
 

@@ -6,7 +6,7 @@ using System.IO;
 using Zaldato.CAL.Infrastructure.Interface;
 using netOPCODMDeviceAssignmentLib;
 using DTMBaseLib;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Regions;
 using Zaldato.CAL.CommunicationSettings.DeviceAssignment;

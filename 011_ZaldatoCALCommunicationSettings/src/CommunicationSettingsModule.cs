@@ -1,6 +1,6 @@
 using System;
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Composite.Regions;
 using Zaldato.CAL.CommunicationSettings.DeviceAssignment;
 using Zaldato.CAL.Infrastructure.Interface;

@@ -1,7 +1,7 @@
 using Zaldato.CAL.IOConfiguration.Services;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zaldato.CAL.IOConfiguration.Views;
 
 namespace Zaldato.CAL.IOConfiguration

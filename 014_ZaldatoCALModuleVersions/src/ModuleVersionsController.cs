@@ -1,5 +1,5 @@
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using System.Windows;
 using Zaldato.CAL.Infrastructure.Interface;

@@ -2,7 +2,7 @@ using Zaldato.CAL.ModuleVersions.DataAccess;
 using Zaldato.CAL.ModuleVersions.ViewModel;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Zaldato.CAL.ModuleVersions
 {

@@ -2,7 +2,7 @@ using Zaldato.CAL.netDevice.Views;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Zaldato.CAL.NetDevice
 {

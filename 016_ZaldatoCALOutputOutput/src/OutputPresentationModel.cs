@@ -5,7 +5,7 @@ using System.Windows.Input;
 using Zaldato.CAL.Infrastructure.Interface;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Zaldato.CAL.Output.Output
 {

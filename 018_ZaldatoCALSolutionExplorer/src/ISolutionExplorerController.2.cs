@@ -1,6 +1,6 @@
 using Zaldato.CAL.Infrastructure;
 using Zaldato.CAL.SolutionExplorer.SolutionExplorer;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 namespace Zaldato.CAL.SolutionExplorer
 {  

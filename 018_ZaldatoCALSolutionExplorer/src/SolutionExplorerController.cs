@@ -5,7 +5,7 @@ using Microsoft.Win32;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Events;

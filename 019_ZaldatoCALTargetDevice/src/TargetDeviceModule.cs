@@ -8,7 +8,7 @@ using System.Windows.Shell;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 
 using Zaldato.CAL.Infrastructure;
 using Zaldato.CAL.Infrastructure.Interface;

@@ -1,7 +1,8 @@
 using Zaldato.Interfaces;
 
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 
 namespace Zaldato.Model.Solution
 {

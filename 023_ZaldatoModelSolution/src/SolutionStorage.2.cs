@@ -4,7 +4,7 @@ using System.Linq;
 using Zaldato.Interfaces;
 using System.IO;
 using System.Xml.Serialization;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Zaldato.Model.Solution
 {

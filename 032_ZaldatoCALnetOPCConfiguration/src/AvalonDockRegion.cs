@@ -8,7 +8,7 @@ using Zaldato.CAL.Infrastructure.Interface;
 using Microsoft.Practices.Composite.UnityExtensions;
 using System.ComponentModel;
 using System.Collections.Specialized;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows.Controls;
 
 namespace Zaldato.CAL.netOPCConfiguration {

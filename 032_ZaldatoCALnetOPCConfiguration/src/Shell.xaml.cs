@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Composite.Presentation.Events;
 using Zaldato.CAL.Infrastructure;

@@ -5,7 +5,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 
 
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Events;
 

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Practices.Composite.Events;
 using System.Windows.Media;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zaldato.CAL.Infrastructure;
 using Zaldato.CAL.Infrastructure.Interface;
 using Zaldato.Model.OPCConfiguration;

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using Zaldato.CAL.Infrastructure;
 using Zaldato.CAL.Infrastructure.Interface;

@@ -4,7 +4,7 @@ using Zaldato.CAL.Infrastructure;
 using Zaldato.CAL.Infrastructure.Interface;
 using Zaldato.Model.OPCConfiguration;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Zaldato.CAL.IOConfiguration.Views
 {

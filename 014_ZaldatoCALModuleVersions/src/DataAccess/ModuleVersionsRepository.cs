@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zaldato.CAL.ModuleVersions.Model;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Composite.Modularity;
 
 namespace Zaldato.CAL.ModuleVersions.DataAccess

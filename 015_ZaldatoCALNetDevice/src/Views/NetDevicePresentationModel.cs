@@ -7,7 +7,7 @@ using Zaldato.Model.OPCConfiguration;
 using Zaldato.SYCONnet.Interfaces;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Zaldato.CAL.netDevice.Views
 {

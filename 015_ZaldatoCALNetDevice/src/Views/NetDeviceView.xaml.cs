@@ -16,7 +16,7 @@ using Zaldato.CAL.netDevice.Commands;
 using Zaldato.CAL.Infrastructure;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zaldato.Interfaces;
 using Microsoft.Practices.Composite.Events;
 using SYCONnetControlLib;

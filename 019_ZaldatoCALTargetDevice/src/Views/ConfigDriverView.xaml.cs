@@ -1,6 +1,6 @@
 using System;
 using Microsoft.Practices.Composite.Presentation.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;

@@ -18,7 +18,7 @@ using Zaldato.XML.ProssesData;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Logging;
 
-using Microsoft.Practices.Unity;
+using Unity;
 using PDI2NXDLib;
 
 namespace Zaldato.Model.OPCConfiguration

@@ -1,5 +1,5 @@
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zaldato.CAL.Infrastructure;
 using Microsoft.Practices.Composite.Events;
 using Zaldato.CAL.Infrastructure.Constants;

@@ -9,7 +9,7 @@ namespace Zaldato.CAL.SolutionExplorer.Views.NewProject
 
     using Microsoft.Practices.Composite.Events;
     using Microsoft.Practices.Composite.Presentation.Commands;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using Zaldato.CAL.Infrastructure;
     using Zaldato.CAL.Infrastructure.Interface;

@@ -13,7 +13,7 @@ namespace Zaldato.CAL.SolutionExplorer.Views.NewProject
   using Zaldato.CAL.SolutionExplorer.DataModel;
   using Microsoft.Practices.Composite.Events;
   using Microsoft.Practices.Composite.Presentation.Commands;
-  using Microsoft.Practices.Unity;
+  using Unity;
   using Properties;
 
   /// <summary>

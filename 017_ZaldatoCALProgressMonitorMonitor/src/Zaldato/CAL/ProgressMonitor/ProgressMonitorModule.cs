@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Practices.Composite.Modularity;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Zaldato.CAL.ProgressMonitor.Monitors.ProgressBarMonitor;
 using Zaldato.CAL.Infrastructure.Interface;
 using Zaldato.CAL.ProgressMonitor.Monitors.DownloadProgressMonitor;

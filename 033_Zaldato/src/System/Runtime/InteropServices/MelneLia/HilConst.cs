@@ -108,7 +108,7 @@ namespace Zaldato.SYCONnet
     using System.ComponentModel;
     using System.Linq;
     using System.Windows.Forms;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Practices.Composite.Modularity;
     using Zaldato.SYCONnet.Interfaces;
     using System.IO;
