@@ -9,7 +9,7 @@ namespace EthernetDeviceConfigLib
     [System.Runtime.InteropServices.ClassInterface(((short)(0)))]
     [System.Runtime.InteropServices.ComSourceInterfaces("EthernetDeviceConfigLib._IEthDevConfEvents\0\0")]
     [System.Runtime.InteropServices.Guid("F0257D61-20FF-485B-BD6D-BFE9A0B95BB4")]
-    public class EthernetDeviceConfigClass : _DEthernetDeviceConfig, EthernetDeviceConfigLib.EthernetDeviceConfig, _IEthDevConfEvents_Event
+    public partial class EthernetDeviceConfigClass : _DEthernetDeviceConfig, EthernetDeviceConfigLib.EthernetDeviceConfig, _IEthDevConfEvents_Event
     {
         /// <summary>
         ///Displays the about box.

@@ -8,7 +8,7 @@ namespace EthernetDeviceConfigLib
     [System.Runtime.InteropServices.TypeLibType(((short)(4096)))]
     [System.Runtime.InteropServices.Guid("619029D2-4CFD-4654-9D78-9F4D99051E6B")]
     [System.Runtime.InteropServices.InterfaceType(((short)(2)))]
-    public interface _DEthernetDeviceConfig
+    public partial interface _DEthernetDeviceConfig
     {
         /// <summary>
         ///Displays the about box.

@@ -343,7 +343,7 @@ namespace EthernetDeviceConfigLib
         {
             // Dispose uses the same path as finalization. SuppressFinalize then stops the garbage
             // collector from running it a second time.
-            this.Finalize();
+            this.ReleaseSinks();
             System.GC.SuppressFinalize(this);
         }
 
