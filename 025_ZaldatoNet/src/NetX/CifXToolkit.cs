@@ -196,6 +196,20 @@ namespace Zaldato.Net.NetX
         }
 
         /// <summary>
+        /// Progress reported by the ODM server (IODMCallback.OnProgress): lDone is the finished flag.
+        /// </summary>
+        public ProgressEventArgs(uint step, uint maxStep, string stepDescription, int error, int done)
+            : this(step, maxStep, (sbyte)done, error, IntPtr.Zero)
+        {
+            this.StepDescription = stepDescription;
+        }
+
+        /// <summary>
+        /// Description of the current step, as the ODM server gives it
+        /// </summary>
+        public string StepDescription { get; private set; }
+
+        /// <summary>
         /// Current Step (property = MDK.PROGRESSCALLBACK cStep)
         /// </summary>
         public uint Step { get; private set; }

@@ -87,6 +87,14 @@ namespace Zaldato.Net.NetX
                 StateOpen = false;
             }
         }
+
+        public void TransferPacket(ref Array sendData, out Array recData, uint timeout)
+        {
+            // A whole packet (header and data) goes out as a raw packet of the RCX type (clsid),
+            // and the reply packet comes back whole.
+            int recvState;
+            odmDeviceConnection.IConnection.TransferRawPacket(clsid, ref sendData, out recData, out recvState, timeout);
+        }
         #endregion
         protected virtual void Dispose(bool disposing)
         {

@@ -1,4 +1,5 @@
 using System;
+using Zaldato.Net.NetX;
 
 namespace Zaldato.Net.ODMV3
 {

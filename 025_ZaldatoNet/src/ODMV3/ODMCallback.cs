@@ -1,5 +1,6 @@
 using System;
 using Zaldato.Net.ODMV3;
+using Zaldato.Net.NetX;
 namespace Zaldato.Net.ODMV3
 {
     /// <summary>
@@ -31,7 +32,7 @@ namespace Zaldato.Net.ODMV3
                 {
                     // The handler runs wherever dispatcherFunc runs the action, which need not be
                     // the thread that delivered the notification.
-                    DeviceStateChanged?.Invoke(this,new DeviceStateChangEventArgs(dwExtendedInfo,dwExtendedInfo));
+                    DeviceStateChanged?.Invoke(this,new DeviceStateChangEventArgs(dwNewState,dwExtendedInfo));
                     
                 });
             dispatcherFunc(addAction);
@@ -69,6 +70,7 @@ namespace Zaldato.Net.ODMV3
             {
                 PacketReceived?.Invoke(this, new RawEventArgs(rcvTemp, dwUserHandle, dwPacketState, dwPacketHandle));
             });
+            executeAction();
         }
     }
 }

@@ -56,7 +56,7 @@ namespace Zaldato.Net.ODMV3
     uint m_uiConn;
     bool m_fDisposed;
     uint m_uiCookie;
-    ODM m_cODM;
+    ODMV3Lib.ODM m_cODM;
     ODMCallback odmCallback;
     private bool disposedODMDeviceConnection;
 
@@ -130,7 +130,7 @@ namespace Zaldato.Net.ODMV3
         // returned into m_IConnection.
         m_uiConn = ((IODM)m_cODM).OpenDeviceConnection(m_uiClientID,
                                                        "PATH=\\" + DeviceAccessPath,
-                                                       ref m_IConnection);
+                                                       out m_IConnection);
 
         IODMDeviceManagement iDeviceManagement = (IODMDeviceManagement)this.m_IConnection;
 
