@@ -372,7 +372,7 @@ namespace GardeVia.Bootstrapper
             var canExit = this.CanExit();
             if (canExit)
             {
-                BootstrapperDispatcher.InvokeShutdown();
+                GardeViaBootstrapperApplication.BootstrapperDispatcher.InvokeShutdown();
             }
         }
         private bool CanExit()
@@ -412,9 +412,9 @@ namespace GardeVia.Bootstrapper
             this.InstallVisible = false;
             this.UninstallVisible = false;
             this.ExitEnabled = true;
-            // Status is an HRESULT, so any negative value counts as failure even when Result is
-            // Success.
-            if (e.Result != Result.Success || !this.IsStatusOK(e.Status))
+            // The outcome is Status, an HRESULT: any negative value counts as failure. (Result is
+            // this application's reply to the engine, not the outcome.)
+            if (!this.IsStatusOK(e.Status))
             {
                 // On failure every item drops its progress bar and shows its state name, including
                 // items that never started.
@@ -492,7 +492,7 @@ namespace GardeVia.Bootstrapper
             string msg = string.Format("{0} : {1}", e.PackageId, e.Result);
             this.Bootstrapper.Engine.Log(LogLevel.Verbose, msg);
 
-            if (e.Result == Result.Success && this.IsStatusOK(e.Status))
+            if (this.IsStatusOK(e.Status))
             {
                 if (this.launchAction == LaunchAction.Install ||
                     this.launchAction == LaunchAction.Modify ||
@@ -614,7 +614,7 @@ namespace GardeVia.Bootstrapper
                     bool isWindowsVersionOK = this.CheckWindowsVersion(out message);
                     if (!isWindowsVersionOK)
                     {
-                        this.uninstallVisible = false;
+                        showUninstall = false;
                     }
                     else
                     {
@@ -682,7 +682,7 @@ namespace GardeVia.Bootstrapper
 
             UninstallVisible = showUninstall;
             InstallVisible = showInstall;
-            // Item selection is allowed exactly when Install is shown.
+            // Item selection is allowed exactly when Install is shown (installed items stay locked).
             this.EnablePackages(showInstall);
 
             // 如果Install按钮不显示，锁定Checkbox
@@ -758,10 +758,11 @@ namespace GardeVia.Bootstrapper
         // 设置所有Items是否可用
         private void EnablePackages(bool enabled)
         {
-            // Covers parents and their direct children only.
+            // Covers parents and their direct children only. Items detected as installed stay
+            // locked.
             this.DoActionWithPackages((item) =>
             {
-                item.IsEnabled = enabled;
+                item.IsEnabled = enabled && !item.IsInstalled;
             });
         }
         // 如果至少有一个Item被选中，并且许可协议被接受，则可以安装。否则禁用Install按钮。
