@@ -78,6 +78,7 @@ namespace Zaldato.XML.ProssesData {
                 moduleAddress = module.moduleAddress;
                 moduleAccessPath = module.moduleAccessPath;
                 statusType = module.statusType;
+                statusTypeSpecified = module.statusTypeSpecified;
             }
         }
 

@@ -82,7 +82,8 @@ namespace Zaldato.XML.ProssesData {
         public void Update(Property property)
         {
             this.id = property.id;
-            this.Value = property.Value;
+            this.type = property.type;
+            this.value = property.value;
         }
 
         public object ConvertToObject()
@@ -94,7 +95,7 @@ namespace Zaldato.XML.ProssesData {
                 case 0x0003://signed32
                     return BitConverter.ToInt32(Convert.FromBase64String(this.value), 0);
                 case 0x0004://real32
-                    return BitConverter.ToDouble(Convert.FromBase64String(this.value), 0);
+                    return BitConverter.ToSingle(Convert.FromBase64String(this.value), 0);
                 case 0x0005://real64
                     return BitConverter.ToDouble(Convert.FromBase64String(this.value), 0);
                 case 0x0008://utf16
@@ -187,7 +188,22 @@ namespace Zaldato.XML.ProssesData {
             {
                 this.type = 0x0017;
             }
-            this.value = Convert.ToBase64String(Encoding.Unicode.GetBytes(data.ToString()));  //Format is ok
+            this.value = Convert.ToBase64String(data switch  //raw little-endian bytes, as ConvertToObject reads them
+            {
+                string s => Encoding.Unicode.GetBytes(s),
+                byte b => new byte[] { b },
+                char c => new byte[] { (byte)c },
+                bool b => BitConverter.GetBytes(b),
+                Int16 n => BitConverter.GetBytes(n),
+                UInt16 n => BitConverter.GetBytes(n),
+                Int32 n => BitConverter.GetBytes(n),
+                UInt32 n => BitConverter.GetBytes(n),
+                Int64 n => BitConverter.GetBytes(n),
+                UInt64 n => BitConverter.GetBytes(n),
+                float f => BitConverter.GetBytes(f),
+                double d => BitConverter.GetBytes(d),
+                _ => Encoding.Unicode.GetBytes(data.ToString()),
+            });
         }
 
         [XmlIgnoreAttribute()]
@@ -517,13 +533,18 @@ namespace Zaldato.XML.ProssesData {
                 } 
 
                 this.Add(signal.Property.Except(this.Property).ToArray());
+                this.nodeReference = signal.nodeReference;
                 this.displayName = signal.displayName;
                 this.signalTypeAcyclic = signal.signalTypeAcyclic;
                 this.signalAccessPath = signal.signalAccessPath;
+                this.signalAccessPathWrite = signal.signalAccessPathWrite;
                 this.dataType = signal.dataType;
                 this.arrayElements = signal.arrayElements;
+                this.arrayElementsSpecified = signal.arrayElementsSpecified;
                 this.displayMode = signal.displayMode;
+                this.displayModeSpecified = signal.displayModeSpecified;
                 this.blockNumber = signal.blockNumber;
+                this.blockNumberSpecified = signal.blockNumberSpecified;
                 this.opc = signal.opc;
             }
         }

@@ -307,13 +307,17 @@ namespace Zaldato.XML.ProssesData
 
                 Add(signal.Property.Except(this.Property).ToArray());
 
+                nodeReference = signal.nodeReference;
                 displayName = signal.displayName;
                 signalType = signal.signalType;
                 signalAccessPath = signal.signalAccessPath;
                 dataType = signal.dataType;
                 arrayElements = signal.arrayElements;
+                arrayElementsSpecified = signal.arrayElementsSpecified;
                 displayMode = signal.displayMode;
+                displayModeSpecified = signal.displayModeSpecified;
                 blockNumber = signal.blockNumber;
+                blockNumberSpecified = signal.blockNumberSpecified;
                 opc = signal.opc;
             }
         }
