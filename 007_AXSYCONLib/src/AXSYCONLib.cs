@@ -12,13 +12,13 @@ namespace AXSYCONLib
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeLibType(TypeLibTypeFlags.FOleAutomation)]
     public interface IDevODMGuiAccess
     {
-        [MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void GetViewStatus([In, MarshalAs(UnmanagedType.BStr)] string bstrSystemtag, [In] int lGui, out int plViewState);
-        [MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void SetViewStatus([In, MarshalAs(UnmanagedType.BStr)] string bstrSystemtag, [In] int lGui, [In] int lViewState);
-        [MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void GetEditStatus([In, MarshalAs(UnmanagedType.BStr)] string bstrSystemtag, [In] int lGui, out int plEditState);
-        [MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void SetEditStatus([In, MarshalAs(UnmanagedType.BStr)] string bstrSystemtag, [In] int lGui, [In] int lEditState);
     }
 
@@ -29,17 +29,17 @@ namespace AXSYCONLib
     [ComImport, Guid("AC732D9A-4104-4526-ACDD-0AB3BA1DC8B6"), TypeLibType((short) 0x10c0)]
     public interface IDeviceCatalog
     {
-        [DispId(1), MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [DispId(1), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         bool Reload();
-        [DispId(2), MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [DispId(2), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         [return: MarshalAs(UnmanagedType.BStr)]
         string GetCatalog();
-        [DispId(3), MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [DispId(3), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         [return: MarshalAs(UnmanagedType.BStr)]
         string GetXmlSchemaPath();
-        [DispId(4), MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [DispId(4), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         bool IsCatalogAvailable();
-        [DispId(5), MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [DispId(5), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void Cancel();
     }
 
@@ -50,18 +50,18 @@ namespace AXSYCONLib
         /// Project and device handles cross as uint, so they are 32-bit values; widening them
         /// changes the COM signature and breaks the call.
         /// </summary>
-        [DispId(5), MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [DispId(5), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void SetProjectInstance([In] uint pcNetConfig, [In] int fReload);
     }
 
     [ComImport, TypeLibType((short) 0x10c0), Guid("4E931E19-68C4-491E-AB77-652419C957DC")]
     public interface INetConfig
     {
-        [MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall), DispId(1)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1)]
         uint GetInstance();
-        [DispId(2), MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [DispId(2), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void InitNetDevice([In] uint pcNetDev);
-        [DispId(3), MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [DispId(3), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void InitNetProject([In] uint pcNetPrj);
     }
 
@@ -71,16 +71,16 @@ namespace AXSYCONLib
         /// <summary>
         /// The BStr invoke id lets the native side tell which running job the cancel refers to.
         /// </summary>
-        [MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void OnCancel([In, MarshalAs(UnmanagedType.BStr)] string strInvokeId);
     }
 
     [ComImport, Guid("A76253F2-1F53-4F25-9523-E5644CA190E6"), TypeLibType(TypeLibTypeFlags.FDual), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IProperty
     {
-        [MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall), DispId(0x60010000)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x60010000)]
         void SetProperties([In, MarshalAs(UnmanagedType.Struct)] object vaProperties);
-        [MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall), DispId(0x60010001)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x60010001)]
         [return: MarshalAs(UnmanagedType.Struct)]
         object GetProperties();
     }
@@ -93,7 +93,7 @@ namespace AXSYCONLib
         /// looks it up by that name.
         /// </summary>
         [return: MarshalAs(UnmanagedType.IUnknown)]
-        [MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall), DispId(0x60020000)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x60020000)]
         object GetPlugInManger();
     }
 
@@ -117,16 +117,16 @@ namespace AXSYCONLib
         /// Each extern method's DispId must equal the one on INetConfig, since late-bound calls are
         /// resolved by DispId, not by name.
         /// </summary>
-        [DispId(1), MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [DispId(1), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern uint GetInstance();
-        [DispId(2), MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [DispId(2), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void InitNetDevice([In] uint pcNetDev);
-        [DispId(3), MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [DispId(3), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void InitNetProject([In] uint pcNetPrj);
-        [MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         [return: MarshalAs(UnmanagedType.Struct)]
         public virtual extern object GetProperties();
-        [MethodImpl(MethodCodeType=MethodCodeType.Runtime, MethodImplOptions=MethodImplOptions.InternalCall)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void SetProperties([In, MarshalAs(UnmanagedType.Struct)] object vaProperties);
     }
 

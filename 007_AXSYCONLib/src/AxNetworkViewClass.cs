@@ -14,7 +14,7 @@ namespace AXSYCONLib
     [TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FControl)]
     [Guid("79E18913-623B-413F-9C6C-8B8F246A0BFB")]
     [ComSourceInterfaces("AXSYCONLib._DAxNetworkViewEvents\0\0")]
-    public class AxNetworkViewClass : _DAxNetworkView, AxNetworkView, _DAxNetworkViewEvents_Event
+    public partial class AxNetworkViewClass : _DAxNetworkView, AxNetworkView, _DAxNetworkViewEvents_Event
     {
         /// <summary>
         /// PreserveSig members pass the native HRESULT back unchanged and throw no exception;

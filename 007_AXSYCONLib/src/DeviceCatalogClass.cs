@@ -13,7 +13,7 @@ namespace AXSYCONLib
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [Guid("8C05DB91-BC98-4370-A7A6-62C068900B22")]
     [ComSourceInterfaces("AXSYCONLib._IDeviceCatalogEvents\0\0")]
-    public class DeviceCatalogClass : IDeviceCatalog, DeviceCatalog, _IDeviceCatalogEvents_Event
+    public partial class DeviceCatalogClass : IDeviceCatalog, DeviceCatalog, _IDeviceCatalogEvents_Event
     {
         /// <summary>
         /// No PreserveSig, so a failing HRESULT throws; the bool is the control's own result.

@@ -212,7 +212,7 @@ namespace AXSYCONLib
 
     public void Dispose()
     {
-      Finalize();
+      ReleaseSinks();
       System.GC.SuppressFinalize(this);
     }
   }

@@ -51,7 +51,7 @@ namespace AXSYCONLib
 
     public void Dispose()
     {
-      Finalize();
+      ReleaseSinks();
       // Finalization is suppressed after cleanup has already run here, so the runtime does not run
       // it a second time for this object.
       System.GC.SuppressFinalize(this);

@@ -363,7 +363,7 @@ namespace AXSYCONLib
 
     public void Dispose()
     {
-      Finalize();
+      ReleaseSinks();
       // Finalization is suppressed once cleanup has already run, so the runtime does not repeat
       // it.
       System.GC.SuppressFinalize(this);

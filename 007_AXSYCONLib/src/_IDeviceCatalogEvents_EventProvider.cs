@@ -132,7 +132,7 @@ namespace AXSYCONLib
 
     public void Dispose()
     {
-      Finalize();
+      ReleaseSinks();
       System.GC.SuppressFinalize(this);
     }
   }
