@@ -90,13 +90,20 @@ namespace AXADDINLib
 		eDriverSelection = 1,
 		eDriverConfiguration = 2,
 		eDeviceAssignment = 3,
-		eFirmwareDownload = 4
+		eFirmwareDownload = 4,
+		// The pages the network view sets; their numbers in the add-in's newer library are not in
+		// the tree.
+		eOUPG_COMMUNICATION,
+		eOUPG_PARAMETER,
+		eOUPG_PROCESSDATA,
+		eOUPG_PARAM_GD
 	}
 	
 	public enum eViewStatus
 	{
 		eShow = 1,
-		eHide = 2
+		eHide = 2,
+		eVIEW_BROWSEALLOWED
 	}
 	
 	/// <summary>
@@ -109,6 +116,14 @@ namespace AXADDINLib
 		eHasSlaves = 3,
 		eIsOnline = 4,
 		eAccessDenied = 5,
-		eUserAbort = 6
+		eUserAbort = 6,
+		// The names NetDeviceManager reads; eOk is the success value, the others' numbers in the
+		// add-in's newer library are not in the tree.
+		eOk = eSucceeded,
+		eInvalidSystemTag = 7,
+		eDeviceNotFound,
+		eInternalDtmError,
+		eActiveXCError,
+		eResultInvalidSystemTag
 	}
 }

@@ -13,7 +13,7 @@ namespace AXADDINLib;
 [Guid("398C98AB-655B-4350-B301-534EB4270A6B")]
 [TypeLibType(TypeLibTypeFlags.FCanCreate)]
 [ComSourceInterfaces("AXADDINLib._DReloadCatalogEvents\0\0")]
-public class CReloadCatalogClass : IReloadCatalog, CReloadCatalog, _DReloadCatalogEvents_Event
+public partial class CReloadCatalogClass : IReloadCatalog, CReloadCatalog, _DReloadCatalogEvents_Event
 {
   /// <summary>
   /// Reload reports success as a bool, which COM marshals as VARIANT_BOOL.
