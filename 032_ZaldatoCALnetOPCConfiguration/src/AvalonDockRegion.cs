@@ -105,6 +105,7 @@ namespace Zaldato.CAL.netOPCConfiguration {
                     // Removes the view from the region before disposing it, so the region never
                     // holds a disposed view.
                     Remove(set.Key);
+                    viewToPane.Remove(set.Key);
                     if (iView != null)
                         iView.Dispose();
                     break;

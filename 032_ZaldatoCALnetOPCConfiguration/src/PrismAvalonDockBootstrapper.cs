@@ -4,6 +4,7 @@ using Microsoft.Practices.Composite.Modularity;
 using System.Windows;
 using Microsoft.Practices.Composite.Presentation.Regions;
 using Microsoft.Practices.Composite.Regions;
+using Unity;
 
 namespace Zaldato.CAL.netOPCConfiguration
 {

@@ -144,7 +144,8 @@ namespace Zaldato.CAL.netOPCConfiguration
             {
                 SolutionCommands.CloseSolutionCommand.Execute(e);
 
-                this.dockManager.Documents.All(document => document.Close());
+                foreach (var document in this.dockManager.Documents)
+                    document.Close();
             }
         }
 
@@ -374,7 +375,7 @@ namespace Zaldato.CAL.netOPCConfiguration
             if (iRights != null)
             {
                 // Only the Administration level may configure users.
-                e.CanExecute = iRights.CurUserLevel == UserLevel.Administration;
+                e.CanExecute = iRights.CurUserLevel == UserLevel.administrator;
             }
         }
 
@@ -482,7 +483,7 @@ namespace Zaldato.CAL.netOPCConfiguration
                 shellMemento.Bounds = this.RestoreBounds;
 
                 // Save window state
-                shellMemento.WindowState = this.WindowState;
+                shellMemento.WindowState = this.WindowState == WindowState.Minimized ? WindowState.Normal : this.WindowState;
 
                 StringWriter strWr = new StringWriter();
                 this.dockManager.SaveLayout(strWr);
@@ -596,7 +597,7 @@ namespace Zaldato.CAL.netOPCConfiguration
                 IEventAggregator KEVGlobalEvents = App.Bootstrapper.Container.Resolve<IEventAggregator>(); //Get KEV global events
                 KEVGlobalEvents.GetEvent<ViewActivated>().Publish(ActiveContent.GetType());
             }
-            else
+            else if (e.PropertyName == "ActiveContent")
             {
                 this.ViewDeactivated();
             }
@@ -609,7 +610,7 @@ namespace Zaldato.CAL.netOPCConfiguration
             IUserRights iRights = App.Bootstrapper.Container.Resolve<IUserRights>();
             // Users below Project level are never asked about unsaved changes, so closing goes
             // ahead for them without a prompt.
-            if (iRights != null && iRights.CurUserLevel < UserLevel.Project)
+            if (iRights != null && iRights.CurUserLevel < UserLevel.planningEngineer)
                 return;
 
             ISolutionService is_ = App.Bootstrapper.Container.Resolve<ISolutionService>();
@@ -629,9 +630,10 @@ namespace Zaldato.CAL.netOPCConfiguration
         {
             // A device view stores its data before its document closes, so its edits are not lost
             // with the pane.
-            if (ActiveContent.GetType() == Type.GetType("Zaldato.CAL.netDevice.Views.NetDeviceView, Zaldato.CAL.netDevice"))
+            object closingView = ((System.Windows.Controls.ContentControl)sender).Content;
+            if (closingView.GetType() == Type.GetType("Zaldato.CAL.netDevice.Views.NetDeviceView, Zaldato.CAL.netDevice"))
             {
-                ((INetDeviceStorage)ActiveContent).Save();
+                ((INetDeviceStorage)closingView).Save();
             }     
         }
 
