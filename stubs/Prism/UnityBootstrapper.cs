@@ -113,6 +113,7 @@ namespace Microsoft.Practices.Composite.UnityExtensions
                 if (moduleType == null)
                     throw new InvalidOperationException("Module '" + info.ModuleName + "': type '" + info.ModuleType + "' cannot be loaded.");
 
+                OnModuleInitializing(info);
                 info.State = ModuleState.Initializing;
                 try
                 {
@@ -127,6 +128,11 @@ namespace Microsoft.Practices.Composite.UnityExtensions
                 info.State = ModuleState.Initialized;
                 logger.Log("Module '" + info.ModuleName + "' initialized", Category.Info, Priority.Low);
             }
+        }
+
+        /// <summary>Called before each module is initialised (the shell's splash shows which).</summary>
+        protected virtual void OnModuleInitializing(ModuleInfo moduleInfo)
+        {
         }
 
         /// <summary>
