@@ -6,6 +6,7 @@ using System.IO;
 using System.Xml.Serialization;
 using Zaldato.Model.Solution.Description;
 using System.Diagnostics;
+using File = System.IO.File;
 
 namespace Zaldato.Model.Solution
 {
