@@ -28,6 +28,14 @@ namespace Zaldato.CAL.UserManagement.Views
             this.Close();
         }
 
+        /// <summary>
+        /// Hands the two passwords to the view model, which closes the dialog with OK when it takes them.
+        /// </summary>
+        private void ButtonOK_Click(object sender, RoutedEventArgs e)
+        {
+            ((ViewModels.ConfigPasswordViewModel)this.DataContext).Accept(newPasswordBox.Password, confirmPasswordBox.Password);
+        }
+
         private void DataContext_Changed(object sender, DependencyPropertyChangedEventArgs e)
         {
             if (this.DataContext != null)
