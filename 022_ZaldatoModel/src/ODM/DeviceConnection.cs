@@ -488,6 +488,84 @@ namespace Zaldato.Model.ODM
         }
         #endregion
 
+        #region Methods ReadHWOptions / ReadFWProperties / ReadRcsFWExtention
+
+        //! Time the device may take to accept a request packet (ms).
+        const uint PACKET_TIMEOUT = 5000;
+
+        /// <summary>
+        /// Asks the device for its hardware identification. The answer (RCX_HW_IDENTIFY_CNF) comes
+        /// later through OnReceivePacket and RcvHwOptions, so the connection is advised here; the
+        /// caller unadvises with ToggleAdvise once it has the answer.
+        /// Returns 0 when the request was sent, otherwise -1 with the reason in szError.
+        /// </summary>
+        public int ReadHWOptions(out string szError)
+        {
+            return PutSystemPacket(RCX_HW_IDENTIFY_REQ, new byte[0], out szError);
+        }
+
+        /// <summary>
+        /// Asks the device for the information block of one channel (the channel number as a
+        /// 32-bit little-endian value). The answer (RCX_CHANNEL_INFORMATION_BLOCK_CNF) comes later
+        /// through OnReceivePacket and RcvFwProperties.
+        /// Returns 0 when the request was sent, otherwise -1 with the reason in szError.
+        /// </summary>
+        public int ReadFWProperties(byte channel, out string szError)
+        {
+            return PutSystemPacket(RCX_CHANNEL_INFORMATION_BLOCK_REQ, BitConverter.GetBytes((uint)channel), out szError);
+        }
+
+        /// <summary>
+        /// Reads the file extension of the firmware the connected RCS device takes (e.g. "H4F").
+        /// Returns 0 with the extension, otherwise -1 with the reason in szError.
+        /// </summary>
+        public int ReadRcsFWExtention(out string szError, out string szExtention)
+        {
+            szError = "OK";
+            szExtention = string.Empty;
+            int iError = 0;
+            try
+            {
+                if (m_uiCookie == 0)
+                {
+                    ToggleAdvise();
+                }
+                szExtention = m_IConnection.QueryInformation("FIRMWARE_EXTENSION");
+                if (string.IsNullOrEmpty(szExtention))
+                {
+                    szExtention = string.Empty;
+                    szError = "The device did not report a firmware file extension!";
+                    iError = -1;
+                }
+            }
+            catch (Exception e) { iError = -1; szError = e.Message; }
+            return iError;
+        }
+
+        /// <summary>
+        /// Puts a request packet to the system channel of the device, after advising this object
+        /// for the confirmation.
+        /// </summary>
+        int PutSystemPacket(uint uiCmd, byte[] abData, out string szError)
+        {
+            szError = "OK";
+            int iError = 0;
+            try
+            {
+                if (m_uiCookie == 0)
+                {
+                    ToggleAdvise();
+                }
+                Array data = abData;
+                uint uiPacketHandle = 0;
+                m_IConnection.PutPacket(RCX_PACKET_DEST_SYSTEM, 0, 0, 0, 0, 0, uiCmd, 0, 0, ref data, PACKET_TIMEOUT, 0, ref uiPacketHandle);
+            }
+            catch (Exception e) { iError = -1; szError = e.Message; }
+            return iError;
+        }
+
+        #endregion
+
         #region Method Bootstart
         /// <summary>
         /// Returns 0 on success with the state reported by the device; on a COM failure it returns

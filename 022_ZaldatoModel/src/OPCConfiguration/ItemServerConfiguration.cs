@@ -802,15 +802,15 @@ namespace Zaldato.Model.OPCConfiguration
         }
 
         /// <summary>
-        /// This gives the length in bits for the access path. BIT1 is always 1, even for arrays.
+        /// This gives the length in bits for the access path. bit is always 1, even for arrays.
         /// Other types give byte size times 8 times arrayElements when that is above 0. Example:
-        /// INT16 with 3 elements gives 48.
+        /// signed16 with 3 elements gives 48.
         /// </summary>
         private int GetLengthFromDataType(SignalDataType dataType, uint arrayElements)
         {
             int res = 0;
 
-            if (dataType == SignalDataType.BIT1)
+            if (dataType == SignalDataType.bit)
             {
                 res = 1;
             }
@@ -827,91 +827,91 @@ namespace Zaldato.Model.OPCConfiguration
         }
 
         /// <summary>
-        /// This gives the size in bytes of one element. BIT1, VOID, UNKNOWN and any unlisted type
+        /// This gives the size in bytes of one element. bit, string, wstring and any unlisted type
         /// give 0, so such signals do not advance the byte offset.
         /// </summary>
         private int GetOffsetFromDataType(SignalDataType dataType)
         {
             switch (dataType)
             {
-                case SignalDataType.BIT1:
+                case SignalDataType.bit:
                     return 0;
 
-                case SignalDataType.UINNT8:
+                case SignalDataType.unsigned8:
                     return 1;
-                case SignalDataType.INT8:
+                case SignalDataType.signed8:
                     return 1;
-                case SignalDataType.char_:
+                case SignalDataType.@byte:
                     return 1;
 
-                case SignalDataType.UINT16:
+                case SignalDataType.unsigned16:
                     return 2;
-                case SignalDataType.INT16:
+                case SignalDataType.signed16:
                     return 2;
-                case SignalDataType.float16:
+                case SignalDataType.word:
                     return 2;
 
-                case SignalDataType.FLOAT24:
+                case SignalDataType.signed24:
                     return 3;
-                case SignalDataType.UINT24:
+                case SignalDataType.unsigned24:
                     return 3;
 
-                case SignalDataType.UINT32:
+                case SignalDataType.unsigned32:
                     return 4;
-                case SignalDataType.INT32:
+                case SignalDataType.signed32:
                     return 4;
-                case SignalDataType.FLOAT:
+                case SignalDataType.real32:
                     return 4;
 
-                case SignalDataType.float40:
+                case SignalDataType.signed40:
                     return 5;
-                case SignalDataType.UINT40:
+                case SignalDataType.unsigned40:
                     return 5;
 
-                case SignalDataType.float48:
+                case SignalDataType.signed48:
                     return 6;
-                case SignalDataType.UINT48:
+                case SignalDataType.unsigned48:
                     return 6;
 
-                case SignalDataType.UINT56:
+                case SignalDataType.unsigned56:
                     return 7;
-                case SignalDataType.float56:
+                case SignalDataType.signed56:
                     return 7;
 
-                case SignalDataType.DOUBLE:
+                case SignalDataType.real64:
                     return 8;
-                case SignalDataType.LONG:
+                case SignalDataType.signed64:
                     return 8;
-                case SignalDataType.UINT64:
+                case SignalDataType.unsigned64:
                     return 8;
 
-                case SignalDataType.CHAR_TIME:
+                case SignalDataType.dword:
                     return 4;
 
-                case SignalDataType.TIMEOFDAY:
+                case SignalDataType.lword:
                     return 8;
 
-                case SignalDataType.UNKNOWN:
+                case SignalDataType.@string:
                     return 0;
 
-                case SignalDataType.VOID:
+                case SignalDataType.wstring:
                     return 0;
             }
             return 0;
         }
 
         /// <summary>
-        /// This assigns access paths in sequence and advances the running offsets. A BIT1 signal
+        /// This assigns access paths in sequence and advances the running offsets. A bit signal
         /// gives "byte.bit" and takes one bit. Eight bits fill a byte. Any other type starts on a
         /// fresh byte after a partly used bit byte, and it takes its byte size times arrayElements.
-        /// Example: offsets 0/0, then BIT1, BIT1, INT16 give "0.0", "0.1", "1", and the byte offset
+        /// Example: offsets 0/0, then bit, bit, signed16 give "0.0", "0.1", "1", and the byte offset
         /// ends at 3.
         /// </summary>
         private string CalculateSignalAccessPath(SignalDataType signalDataType, uint arrayElements, ref int byteOffset, ref int bitOffset, ref bool wasBit)
         {
             string signalAccessPath = string.Empty;
 
-            if (signalDataType == SignalDataType.BIT1)
+            if (signalDataType == SignalDataType.bit)
             {
                 signalAccessPath = string.Format("{0}.{1}", byteOffset, bitOffset);
                 wasBit = true;
@@ -1114,14 +1114,14 @@ namespace Zaldato.Model.OPCConfiguration
             {
                 // signal and status signal access path
                 signalData.SignalAccessPath = string.Format("C0#{0}0#A{1}#L{2}",
-                                                signal.signalType == SignalSignalType.INPUT ? "I" : "O",
+                                                signal.signalType == SignalSignalType.input ? "I" : "O",
                                                 signal.signalAccessPath,
                                                 GetLengthFromDataType(signal.dataType, signal.arrayElements).ToString());
                 // The status path always has length 1. Without a matching status signal it stays
                 // null, and property 6005 is then not written.
                 signalData.StatusPath = statusSignal != null
                                                 ? string.Format("C0#{0}0#A{1}#L1",
-                                                    statusSignal.signalType == SignalSignalType.INPUT ? "I" : "O",
+                                                    statusSignal.signalType == SignalSignalType.input ? "I" : "O",
                                                     statusSignal.signalAccessPath)
                                                 : null;
 
@@ -1145,12 +1145,12 @@ namespace Zaldato.Model.OPCConfiguration
             {
                 // signal and status signal access path
                 signalData.SignalAccessPath = string.Format("C0#{0}0#A{1}#L{2}",
-                                                signalAcyclic.signalTypeAcyclic == SignalAcyclicSignalTypeAcyclic.PAIINPUT || signalAcyclic.signalTypeAcyclic == SignalAcyclicSignalTypeAcyclic.TPDBINPUT || signalAcyclic.signalTypeAcyclic == SignalAcyclicSignalTypeAcyclic.VPDBINPUT ? "I" : "O",
+                                                signalAcyclic.signalTypeAcyclic == SignalAcyclicSignalTypeAcyclic.read_only || signalAcyclic.signalTypeAcyclic == SignalAcyclicSignalTypeAcyclic.read || signalAcyclic.signalTypeAcyclic == SignalAcyclicSignalTypeAcyclic.read_write ? "I" : "O",
                                                 signalAcyclic.signalAccessPath,
                                                 GetLengthFromDataType(signalAcyclic.dataType, signalAcyclic.arrayElements).ToString());
                 signalData.StatusPath = statusSignal != null
                                                 ? string.Format("C0#{0}0#A{1}#L1",
-                                                    statusSignal.signalType == SignalSignalType.INPUT ? "I" : "O",
+                                                    statusSignal.signalType == SignalSignalType.input ? "I" : "O",
                                                     statusSignal.signalAccessPath)
                                                 : null;
 
@@ -1164,7 +1164,7 @@ namespace Zaldato.Model.OPCConfiguration
         }
 
         /// <summary>
-        /// The four status signals are FLOAT inputs. They take access paths from the running
+        /// The four status signals are real32 inputs. They take access paths from the running
         /// offsets, 4 bytes each. The fixed device path is shared by all of them, and each has its
         /// own fixed signal path. The systemTags come from statusGuids, so they stay stable between
         /// saves until the fieldbus configuration changes.
@@ -1190,8 +1190,8 @@ namespace Zaldato.Model.OPCConfiguration
             Zaldato.XML.ProssesData.Signal statusSignal1 = new Zaldato.XML.ProssesData.Signal();
             statusSignal1.systemTag = this.statusGuids.StatusSignal1GUID;
             statusSignal1.displayName = "Communication Change of State";
-            statusSignal1.signalType = SignalSignalType.INPUT;
-            statusSignal1.dataType = SignalDataType.FLOAT;
+            statusSignal1.signalType = SignalSignalType.input;
+            statusSignal1.dataType = SignalDataType.real32;
             statusSignal1.opc = true;
             statusSignal1.blockNumber = 0;
             statusSignal1.signalAccessPath = CalculateSignalAccessPath(statusSignal1.dataType, 0, ref byteOffset, ref bitOffset, ref wasBit);
@@ -1204,8 +1204,8 @@ namespace Zaldato.Model.OPCConfiguration
             Zaldato.XML.ProssesData.Signal statusSignal2 = new Zaldato.XML.ProssesData.Signal();
             statusSignal2.systemTag = this.statusGuids.StatusSignal2GUID;
             statusSignal2.displayName = "Communication State";
-            statusSignal2.signalType = SignalSignalType.INPUT;
-            statusSignal2.dataType = SignalDataType.FLOAT;
+            statusSignal2.signalType = SignalSignalType.input;
+            statusSignal2.dataType = SignalDataType.real32;
             statusSignal2.opc = true;
             statusSignal2.blockNumber = 0;
             statusSignal2.signalAccessPath = CalculateSignalAccessPath(statusSignal2.dataType, 0, ref byteOffset, ref bitOffset, ref wasBit);
@@ -1218,8 +1218,8 @@ namespace Zaldato.Model.OPCConfiguration
             Zaldato.XML.ProssesData.Signal statusSignal3 = new Zaldato.XML.ProssesData.Signal();
             statusSignal3.systemTag = this.statusGuids.StatusSignal3GUID;
             statusSignal3.displayName = "Communication Error";
-            statusSignal3.signalType = SignalSignalType.INPUT;
-            statusSignal3.dataType = SignalDataType.FLOAT;
+            statusSignal3.signalType = SignalSignalType.input;
+            statusSignal3.dataType = SignalDataType.real32;
             statusSignal3.opc = true;
             statusSignal3.blockNumber = 0;
             statusSignal3.signalAccessPath = CalculateSignalAccessPath(statusSignal3.dataType, 0, ref byteOffset, ref bitOffset, ref wasBit);
@@ -1232,8 +1232,8 @@ namespace Zaldato.Model.OPCConfiguration
             Zaldato.XML.ProssesData.Signal statusSignal4 = new Zaldato.XML.ProssesData.Signal();
             statusSignal4.systemTag = this.statusGuids.StatusSignal4GUID;
             statusSignal4.displayName = "Error Count";
-            statusSignal4.signalType = SignalSignalType.INPUT;
-            statusSignal4.dataType = SignalDataType.FLOAT;
+            statusSignal4.signalType = SignalSignalType.input;
+            statusSignal4.dataType = SignalDataType.real32;
             statusSignal4.opc = true;
             statusSignal4.blockNumber = 0;
             statusSignal4.signalAccessPath = CalculateSignalAccessPath(statusSignal4.dataType, 0, ref byteOffset, ref bitOffset, ref wasBit);

@@ -23,7 +23,7 @@ using PDI2NXDLib;
 
 namespace Zaldato.Model.OPCConfiguration
 {
-    public class OPCConfiguration : IProjectService
+    public class OPCConfiguration : IProjectService, IInfo
     {
         /**
          * @brief   Constructor

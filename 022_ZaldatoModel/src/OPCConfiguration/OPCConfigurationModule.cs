@@ -2,7 +2,6 @@ using Microsoft.Practices.Composite.Modularity;
 using Unity;
 using Zaldato.CAL.Infrastructure;
 using Microsoft.Practices.Composite.Events;
-using Zaldato.CAL.Infrastructure.Constants;
 using Zaldato.Model.OPCConfig;
 
 namespace Zaldato.Model.OPCConfiguration
@@ -37,6 +36,9 @@ namespace Zaldato.Model.OPCConfiguration
             container.RegisterType<IProjectTemplate, ProjectTemplate>();
 
             container.RegisterType<OPCConfigurationPresenter>();
+            // The presenter joins the ribbon's OPC Download and OPC Configuration commands to the
+            // open project.
+            container.Resolve<OPCConfigurationPresenter>().Run();
             // RegisterInstance keeps this single server object for the container's lifetime, so
             // every resolve of its type shares one connection state; it is created here, at module
             // load, not on first use.
