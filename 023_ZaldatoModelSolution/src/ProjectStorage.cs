@@ -100,7 +100,7 @@ namespace Zaldato.Model.Solution
         {
             // Closing first raises ProjectClosed before the directory tree is removed recursively.
             Close(monitor);
-            Directory.Delete(_projectPath.LocalPath, true);
+            Directory.Delete(ProjDir, true);
         }
 
         public IFileStorage GetFile(string name)

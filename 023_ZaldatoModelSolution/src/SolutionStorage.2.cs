@@ -120,7 +120,7 @@ namespace Zaldato.Model.Solution
                 var data = new ProjectStorage(Uri, name);
                 _projects.Add(data);
 
-                using (var fs = File.Open(_solutionVollPath.LocalPath, FileMode.Open))
+                using (var fs = File.Open(_solutionVollPath.LocalPath, FileMode.Create))
                 {
                     XmlSerializer xs = new XmlSerializer(typeof(Zaldato.Model.Solution.Description.Solution));
 

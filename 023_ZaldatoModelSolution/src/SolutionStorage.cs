@@ -54,8 +54,8 @@ namespace Zaldato.Model.Solution
 
     public void Create(Stream source, IProgressMonitor monitor)
     {
-      // OpenWrite creates the file if it is missing.
-      using (Stream target = File.OpenWrite(Path.Combine(_path.LocalPath, Name)))
+      // Create makes the file, or empties one that exists, before the copy.
+      using (Stream target = File.Create(Path.Combine(_path.LocalPath, Name)))
       {
         CopyStream(source, target);
         target.Flush();
