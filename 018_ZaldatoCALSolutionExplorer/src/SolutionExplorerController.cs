@@ -80,13 +80,13 @@ namespace Zaldato.CAL.SolutionExplorer
 
         #region Methods
         /// <summary>
-        /// Requires Expert level or higher. With no rights service every user passes.
+        /// Requires planning engineer level (expert) or higher. With no rights service every user passes.
         /// </summary>
         private bool CheckUserRights()
         {
             if (userRights != null)
             {
-                return (int)userRights.CurUserLevel >= (int) Zaldato.CAL.Infrastructure.Interface.UserLevel.Expert;
+                return (int)userRights.CurUserLevel >= (int) Zaldato.CAL.Infrastructure.Interface.UserLevel.planningEngineer;
             }
 
             return true;
@@ -287,8 +287,8 @@ namespace Zaldato.CAL.SolutionExplorer
         }
 
         /// <summary>
-        /// Saving is set true first so CanSaveSolution stays false while the save runs. An
-        /// exception from Save leaves it true.
+        /// Saving is set true first so CanSaveSolution stays false while the save runs; it is
+        /// cleared again even when Save throws.
         /// </summary>
         public void SaveSolution(object parameter)
         {
@@ -337,8 +337,14 @@ namespace Zaldato.CAL.SolutionExplorer
                 MessageBox.Show("There are errors in the configuration! Database can not be created!", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
 
-            solutionService.Save(container.Resolve<INullProgressMonitor>());
-            solutionService.Saving = false;
+            try
+            {
+                solutionService.Save(container.Resolve<INullProgressMonitor>());
+            }
+            finally
+            {
+                solutionService.Saving = false;
+            }
         }
 
         public void ImportProject(object parameter)

@@ -20,7 +20,7 @@ namespace Zaldato.CAL.SolutionExplorer.DataModel
 
             // The catalog is parsed again on every call, so the result always follows the embedded
             // resource.
-            var rootDtms = new CatalogParsing.RootDtmCatagory();
+            var rootDtms = new RootDtmCatagory();
             rootDtms.Parse(Properties.Resources.RootDtmCatagory);
 
             foreach (var i in rootDtms.FdtProtocols)

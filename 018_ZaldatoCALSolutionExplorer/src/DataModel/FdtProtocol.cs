@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Zaldato.CAL.Infrastructure;
 
 namespace Zaldato.CAL.SolutionExplorer.DataModel
 {

@@ -121,10 +121,10 @@ namespace Zaldato.CAL.SolutionExplorer.DataModel
                     if (ret)
                     {
                         List<SYCONnet.Interfaces.CatalogDeviceType> deviceTypes = new List<SYCONnet.Interfaces.CatalogDeviceType>();
-                        deviceTypes.Add(SYCONnet.Interfaces.CatalogDeviceType.Device);
-                        deviceTypes.Add(SYCONnet.Interfaces.CatalogDeviceType.Board);
+                        deviceTypes.Add(SYCONnet.Interfaces.CatalogDeviceType.DEVICE);
+                        deviceTypes.Add(SYCONnet.Interfaces.CatalogDeviceType.GATEWAY);
 
-                        // The filter limits the catalog to devices and boards, minus the excluded
+                        // The filter limits the catalog to devices and gateway boards, minus the excluded
                         // drivers. It runs even when the list is empty.
                         ret = catalog.SetFilter(deviceTypes, blackDtms);
                     }
