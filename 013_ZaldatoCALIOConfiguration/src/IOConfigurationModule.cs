@@ -1,8 +1,10 @@
-using Zaldato.CAL.IOConfiguration.Services;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Regions;
 using Unity;
+using Zaldato.CAL.Infrastructure;
+using Zaldato.CAL.Infrastructure.Interface;
 using Zaldato.CAL.IOConfiguration.Views;
+using Zaldato.Model.OPCConfiguration;
 
 namespace Zaldato.CAL.IOConfiguration
 {
@@ -38,6 +40,25 @@ namespace Zaldato.CAL.IOConfiguration
             // before anything resolves the interfaces.
             container.RegisterType<IIOConfigurationView, IOConfigurationView>();
             container.RegisterType<IIOConfigurationPresentationModel, IOConfigurationPresentationModel>();
+
+            // Each OPC configuration project the solution opens or creates gets its IO
+            // configuration view in the main region.
+            container.Resolve<ISolutionService>().ProjectAdded += solutionService_ProjectAdded;
+        }
+
+        /// <summary>
+        /// Shows the IO configuration view of an added project. ProjectAdded comes after the
+        /// project is opened or created, so the model subscribes to the project's current
+        /// fieldbus configuration.
+        /// </summary>
+        private void solutionService_ProjectAdded(object sender, ProjectEventArgs e)
+        {
+            if (e.ProjectService is OPCConfiguration)
+            {
+                IIOConfigurationPresentationModel model = container.Resolve<IIOConfigurationPresentationModel>();
+                model.ProjectService = e.ProjectService;
+                regionManager.Regions[RegionNames.MainRegion].Add(model.View);
+            }
         }
 
         #endregion

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Zaldato.CAL.Infrastructure.Interface;
-using Microsoft.Windows.Controls;
+using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
 
 namespace Zaldato.CAL.IOConfiguration.Views
 {
