@@ -114,14 +114,14 @@ namespace Zaldato.CAL.ProgressMonitor.Monitors.DownloadProgressMonitor
                 this.OnPropertyChanged("WaitingState");
             }
 
-            if (this.WaitingState == false)
-                displayString += string.Format("({0}%)", this.ProgressPercent);
-
             // Integer division truncates: step 3 of 8 gives 300 / 8 = 37. A step past the count is
             // capped at 100, and zero steps give 0.
             var tempProgrssPercent = (e.NumberOfSteps != 0) ? (int)(e.Step * 100 / e.NumberOfSteps) : 0;
             this.ProgressPercent = (tempProgrssPercent < 100) ? tempProgrssPercent : 100;
             this.OnPropertyChanged("ProgressPercent");
+
+            if (this.WaitingState == false)
+                displayString += string.Format("({0}%)", this.ProgressPercent);
 
             this.BusyText = displayString;
             this.OnPropertyChanged("BusyText");
