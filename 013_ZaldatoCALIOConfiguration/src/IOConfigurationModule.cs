@@ -12,6 +12,8 @@ namespace Zaldato.CAL.IOConfiguration
     /// IO configuration Module
     /// </summary>
     [Module(ModuleName = "Zaldato.CAL.IOConfiguration.IOConfigurationModule")]
+    // Initialize resolves the solution service, which that module registers.
+    [ModuleDependency("Zaldato.Model.SolutionService.SolutionServiceModule")]
     public class IOConfigurationModule : IModule
     {
         #region Private Variables
