@@ -230,8 +230,8 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
                 if (protocol != value)
                 {
                     protocol = value;
-                    // Only 1 and 2 are accepted; 3 and any other value are normalised to 0 / None,
-                    // which IPAddressSettings later rejects.
+                    // 1, 2 and 3 (both) map as IPAddressSettings maps them back; any other value is
+                    // normalised to 0 / None, which IPAddressSettings later rejects.
                     switch (value)
                     {
                         case 1:
@@ -239,6 +239,9 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
                             break;
                         case 2:
                             netWorkDevice.Protocol = ENetWorkProtocols.DCP;
+                            break;
+                        case 3:
+                            netWorkDevice.Protocol = ENetWorkProtocols.NetIdent_and_DCP;
                             break;
                         default:
                             //set this value

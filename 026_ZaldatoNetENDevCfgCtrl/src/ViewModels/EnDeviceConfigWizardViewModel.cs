@@ -10,6 +10,7 @@ using Zaldato.Net.NetX;
 using Zaldato.CAL.Infrastructure;
 using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.Prism.Commands;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using System.Threading;
 using System.Windows.Threading;
 using Zaldato.Net.ENDevCfgCtrl.Interfaces;
@@ -23,21 +24,12 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
     /// </summary>
     public class EnDeviceConfigWizardViewModel : NotificationObject
     {
-        /// <summary>
-        /// Channel number, and the channel and driver path pieces that wrap the device IP to form
-        /// the connection address in DownloadNXD.
-        /// </summary>
-        private readonly uint chanel = 1;
-        private readonly string chanelPath = ":50111\\cifX0_Ch1";
-        private readonly string driverPath = "{B54C8CC7-F333-4135-8405-6E12FC88EE62}\\";
         private readonly string errorODM = "Could not connect to the device";
         private readonly string errorSetIP = "Could not set the IP address";
         /// <summary>
-        /// Mode values substituted for __FLAG1__ in the configuration template.
+        /// Fills the template and downloads the NXD (see NXDService).
         /// </summary>
-        private readonly string modeBootP = "8";
-        private readonly string modeDHCP = "16";
-        private readonly string modeStaticIP = "3";
+        private NXDService nxdService = new NXDService();
 
         private AxEthernetDeviceConfig axWmp;
 
@@ -335,10 +327,10 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
             worker.DoWork += DownloadNXD;
             worker.RunWorkerCompleted += (s, e) =>
                                              {
-                                                 // Cancelled is used as the failure signal;
-                                                 // DownloadNXD sets it when Nxd is null or the
-                                                 // download returns false.
-                                                 if (!e.Cancelled)
+                                                 // A failure ends as Cancelled (Nxd null or the
+                                                 // download returned false) or as Error (an
+                                                 // exception in DownloadNXD).
+                                                 if (NXDService.Succeeded(e))
                                                  {
                                                      // download was successful
                                                      ConfigurationFinish(p);
@@ -431,30 +423,7 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
 
             //read stream
             var reader = new System.IO.StreamReader(fileInfo.Stream);
-            var nxd = reader.ReadToEnd();
-
-            // create new xml file as RADif binary file
-            nxd = nxd.Replace("__IPADDRESS__", NetWorkDevice.IpAddress);
-            nxd = nxd.Replace("__NETMASK__", NetWorkDevice.SubNetMask);
-            nxd = nxd.Replace("__GATEWAY__", NetWorkDevice.Gateway);
-
-            // Static IP takes precedence when several modes are set; none set throws.
-            if (IPSettingViewModel.IsStaticIP)
-            {
-                nxd = nxd.Replace("__FLAG1__", modeStaticIP);
-            }
-            else if (IPSettingViewModel.IsBootP)
-            {
-                nxd = nxd.Replace("__FLAG1__", modeBootP);
-            }
-            else if (IPSettingViewModel.IsDHCP)
-            {
-                nxd = nxd.Replace("__FLAG1__", modeDHCP);
-            }
-            else
-            {
-                throw new Exception("Internal: No protocol selected like DHCP or static IP");
-            }
+            var nxd = NXDService.FillTemplate(reader.ReadToEnd(), NetWorkDevice, IPSettingViewModel);
 
             return Xml2nxd.XML2NXDBateArray(nxd);
         }
@@ -464,33 +433,9 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
         /// </summary>
         private void DownloadNXD(object sender, DoWorkEventArgs ev)
         {
-            var res = false;
-
-            // Cancel is flagged but execution continues, so the download below still runs with a
-            // null array.
-            if (Nxd == null)
-            {
-                ev.Cancel = true;
-            }
-
             BusyContent = "Sending NXD...";
 
-            // A new GUID names each connection so the retry does not reuse the first one.
-            var odm = new ODMMailboxSocket(Guid.NewGuid().ToString(), driverPath + NetWorkDevice.IpAddress + chanelPath, 0);
-            using (var rcx = new RCX(odm, IntPtr.Zero, chanel, 1596))
-            {
-                rcx.ProgressEvent += ProgressChanged;
-                rcx.ReceivePackageEvent += ReceivePackage;
-                res = rcx.DownloadFile("NWID.NXD", Nxd);
-            }
-
-            // if download failed
-            if (!res)
-            {
-                ev.Cancel = true;
-            }
-            // Disposed after the RCX has been disposed, so the socket outlives its user.
-            odm.Dispose();
+            nxdService.DownloadNXD(Nxd, NetWorkDevice.IpAddress, ProgressChanged, ev);
         }
 
 
@@ -513,15 +458,6 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
                                                            var progress = (int)((e.Step * 100) / e.MaxStep);
                                                            ProgressBar(progressPartDownloadNXD, progress);
                                                        }));
-        }
-
-        /// <summary>
-        /// Event occurs if there is an error.
-        /// </summary>
-        private void ReceivePackage(object s, ReceivePackageEventArgs e)
-        {
-            // Any received package is treated as a download error and thrown.
-            throw new Exception(String.Format("Internal: Error during download! user: {0} package: {1}", e.PvUser, e.ReceivePackage));
         }
 
         #endregion
