@@ -1,7 +1,9 @@
 using System;
 using Microsoft.Practices.Composite.Modularity;
 using Unity;
+using Unity.Resolution;
 using Microsoft.Practices.Composite.Regions;
+using Zaldato.CAL.Infrastructure;
 using Zaldato.CAL.CommunicationSettings.DeviceAssignment;
 using Zaldato.CAL.Infrastructure.Interface;
 using Zaldato.CAL.CommunicationSettings.Drivers;
@@ -14,6 +16,7 @@ namespace Zaldato.CAL.CommunicationSettings
     /// and firmware download, and the communication setting.
     /// </summary>
     [Module(ModuleName = "Zaldato.CAL.CommunicationSettings.CommunicationSettingsModule")]
+    [ModuleDependency("Zaldato.Model.SolutionService.SolutionServiceModule")]
     public class CommunicationSettingsModule : IModule
     {
 
@@ -47,6 +50,29 @@ namespace Zaldato.CAL.CommunicationSettings
 
             this.container.RegisterType<IFirmwareDownloadView, FirmwareDownloadView>();
             this.container.RegisterType<IFirmwareDownloadPresentationModel, FirmwarePresentationModel>() ;
+
+            this.container.Resolve<ISolutionService>().ProjectAdded += (sender, e) => OpenViews(e.ProjectService);
+        }
+
+        /// <summary>
+        /// Opens the device assignment, driver and firmware download screens of a project that the
+        /// solution opened or added: each model and view is built for that project.
+        /// </summary>
+        private void OpenViews(IProjectService projectService)
+        {
+            var forProject = new ParameterOverride("projectService", projectService);
+
+            IDeviceAssignmentPresentationModel deviceAssignment = this.container.Resolve<IDeviceAssignmentPresentationModel>(forProject);
+            deviceAssignment.ProjectService = projectService;
+            IDriversPresentationModel drivers = this.container.Resolve<IDriversPresentationModel>(forProject);
+            drivers.ProjectService = projectService;
+            IFirmwareDownloadPresentationModel firmwareDownload = this.container.Resolve<IFirmwareDownloadPresentationModel>(forProject);
+            firmwareDownload.ProjectService = projectService;
+
+            IRegion mainRegion = this.regionManager.Regions[RegionNames.MainRegion];
+            mainRegion.Add(deviceAssignment.View);
+            mainRegion.Add(drivers.View);
+            mainRegion.Add(firmwareDownload.View);
         }
 
         /// <summary>

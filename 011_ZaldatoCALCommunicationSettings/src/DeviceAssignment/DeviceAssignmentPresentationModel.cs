@@ -15,13 +15,9 @@ using Zaldato.CAL.Infrastructure;
 using netOPCODMDeviceAssignmentLib;
 
 using Zaldato.Model.OPCConfiguration;
-using Zaldato.HCTR.productConstants;
 using Zaldato.Model;
-using Zaldato.Model.OPCConfiguration.Composite.MappedObject;
 using Zaldato.TypeDefinitions;
 using System.Runtime.InteropServices;
-using Zaldato.Infrastructure.Service;
-using Zaldato.Infrastructure.Config;
 
 namespace Zaldato.CAL.CommunicationSettings.DeviceAssignment
 {
@@ -67,7 +63,7 @@ namespace Zaldato.CAL.CommunicationSettings.DeviceAssignment
             
             IUserRights rights = Container.Resolve<IUserRights>();
             if(rights!=null)
-                if ((int)rights.CurUserLevel < (int)Stage.Level3)
+                if ((int)rights.CurUserLevel < (int)UserLevel.maintenance)
                 {
                     (View as IDeviceAssignmentView).SetRestrictedMode(true);
                 }

@@ -34,9 +34,9 @@ namespace Zaldato.CAL.CommunicationSettings.Drivers {
                 (View as IDriversView).ChangeOnlineState(solutionService.IsOnline);
             };
             IUserRights userRights = Container.Resolve<IUserRights>();
-            // A missing IUserRights leaves editing unrestricted; only levels below Expert get
+            // A missing IUserRights leaves editing unrestricted; only levels below planningEngineer (Expert) get
             // restricted mode.
-            if (userRights != null && userRights.CurUserLevel < UserRightLevel.Expert) {
+            if (userRights != null && userRights.CurUserLevel < UserLevel.planningEngineer) {
                 (View as IDriversView).SetRestrictedMode(true);
             }
         }

@@ -27,6 +27,7 @@ namespace Zaldato.CAL.CommunicationSettings.Drivers
             // A Windows Forms control needs a WindowsFormsHost to sit in the WPF grid.
             host = new WindowsFormsHost();
             netOPCDriverSelection = new Zaldato.SYCONnet.netOPCDriverSelectionControl();
+            netOPCDriverSelection.HandleCreated += netOPCDriverSelection_HandleCreated;
             host.Child = netOPCDriverSelection;
             grid.Children.Add(host);
             // A project service that is not an OPCConfiguration leaves this null;

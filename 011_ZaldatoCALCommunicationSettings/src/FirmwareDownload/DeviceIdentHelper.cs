@@ -93,10 +93,10 @@ namespace Zaldato.CAL.CommunicationSettings.FirmwareDownload {
         /// this instance.
         /// </summary>
         public string GetManufacturerString(UInt16 usManufacturer) {
-            if (hwIdentificationDomDoc == null) {
-                hwIdentificationDomDoc = CreateHwIdentificationsDoc();
-            }
             try {
+                if (hwIdentificationDomDoc == null) {
+                    hwIdentificationDomDoc = CreateHwIdentificationsDoc();
+                }
                 // Matching is lazy, so a malformed manufacturerID throws during Count and ends in
                 // the catch below. Attribute values are read as hex, so "0x0010" and "10" both
                 // match 16.
@@ -148,10 +148,10 @@ namespace Zaldato.CAL.CommunicationSettings.FirmwareDownload {
         /// same class value can have different names per manufacturer.
         /// </summary>
         public string GetDeviceClassString(uint uiManufacturer, ushort usDevClass) {
-            if (hwIdentificationDomDoc == null) {
-                hwIdentificationDomDoc = CreateHwIdentificationsDoc();
-            }
             try {
+                if (hwIdentificationDomDoc == null) {
+                    hwIdentificationDomDoc = CreateHwIdentificationsDoc();
+                }
                 var hwDescr = from elHwDescr in hwIdentificationDomDoc.Root.Descendants("HWDescription") where (Convert.ToUInt32(elHwDescr.Attribute("manufacturerID").Value, 16) == uiManufacturer) select elHwDescr;
                 var devClasses = from elHwDescr in hwDescr from elDevClasses in elHwDescr.Descendants("DeviceClass") select new { elHwDescr, elDevClasses };
                 // A class attribute above 0xFFFF overflows ToUInt16, and the whole lookup falls

@@ -131,11 +131,12 @@ namespace Zaldato.CAL.CommunicationSettings.FirmwareDownload
                 OnPropertyChanged("IsDownloadAllowed");
             };
 
-            // A new assignment invalidates the checked file. FirmwareName is not cleared, so the
-            // next dialog can enable the command again even if it is cancelled.
+            // A new assignment invalidates the checked file, so a cancelled dialog afterwards
+            // leaves the download disabled.
             communicationSetting.AssignmentChanged += (s, e) =>
             {
                 // If the assignment was changed, reset already selected firmware and disable the download
+                FirmwareName = "-";
                 isFirmwareSelect = false;
                 downloadFirmwareCommand.RaiseCanExecuteChanged();
             };
@@ -143,7 +144,7 @@ namespace Zaldato.CAL.CommunicationSettings.FirmwareDownload
             var userRights = Container.Resolve<IUserRights>();
             // Users below Operator level are restricted. The value is read once, so a change of
             // user rights needs a new instance.
-            IsRestricted = (userRights.CurUserLevel < SecurityLevels.Operator);
+            IsRestricted = (userRights.CurUserLevel < UserLevel.@operator);
         }
 
         /// <summary>
@@ -356,8 +357,8 @@ namespace Zaldato.CAL.CommunicationSettings.FirmwareDownload
             browseFirmwareDlg.Filter = string.Format("Firmware Files({0})|{0}", extention);
             browseFirmwareDlg.ShowDialog(Application.Current.MainWindow);
             // FirmwareName starts as "-", which has length 1, so a longer name means a file was
-            // accepted. A name kept from an earlier selection also counts when the dialog is
-            // cancelled.
+            // accepted. A name kept from an earlier selection (for the same assignment) also counts
+            // when the dialog is cancelled.
             isFirmwareSelect = FirmwareName.Length > 1;
             downloadFirmwareCommand.RaiseCanExecuteChanged();
         }
