@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Zaldato.Interfaces;
 using Zaldato.CAL.Infrastructure;
 using Zaldato.CAL.Infrastructure.Interface;
@@ -557,7 +558,8 @@ namespace Zaldato.Model.SolutionService
                     solutionFilesTopology += string.Format("{0}{1}", '\r', rootXmlFilePath);
                 }
 
-                foreach (IProjectStorage projectStorage in this.Storage.Projects)
+                // Only this project's own storage holds its files.
+                foreach (IProjectStorage projectStorage in this.Storage.Projects.Where(storage => storage.Name == projName))
                 {
                     IFileStorage[] files = projectStorage.Files;
                     foreach (IFileStorage file in files)
