@@ -43,6 +43,18 @@ namespace Zaldato.SYCONnet
         adeOwMsgWarningLevel2 = 6,
         adeOwMsgResultError = 7,
         adeOwMsgResultOk = 8,
-        adeOwMsgInfo = 9
+        adeOwMsgInfo = 9,
+        // The names the network view (015) maps to log categories; which of the add-in's message
+        // types above they stand for is not in the tree.
+        OWMT_COMPLETE,
+        OWMT_ERROR_CHANNEL,
+        OWMT_ERROR_DEVICE,
+        OWMT_ERROR_ACTION,
+        OWMT_ERROR_SYSTEM,
+        OWMT_INFORMATION,
+        OWMT_WARNING_DEVICE,
+        OWMT_HEADLINE,
+        OWMT_CLEAR,
+        OWMT_UNKNOWN
     };
 }

@@ -3,8 +3,6 @@ using AXADDINLib;
 
 namespace Zaldato.SYCONnet
 {
-    public delegate void WriteOutputViewEventHandler(string Message, OutputWindowMessageType MessageType);
-
     /// <summary>
     /// Output window given to the add-ins; it forwards entries as OnWriteOutputView events and does
     /// nothing for Activate, Clear and ShowFirstEntry.

@@ -104,7 +104,7 @@ namespace Zaldato.SYCONnet
 
         #endregion 
 
-        private const int E_NOTIMPL = 4001;
+        private const int E_NOTIMPL = unchecked((int)0x80004001);
 
         private const uint STREAM_SEEK_SET = 0;
         private const uint STREAM_SEEK_CUR = 1;

@@ -316,7 +316,7 @@ namespace Zaldato.SYCONnet
             }
             catch (System.Exception ex)
             {
-                throw new System.Exception("Internal error: The catalog filter cound't been set\n {0}", ex);
+                throw new System.Exception("Internal error: The properties cound't been set\n {0}", ex);
             }
         }
 
@@ -500,14 +500,17 @@ namespace Zaldato.SYCONnet
 
                 netConfig = netConfigAdmin.GetNetConfig();
 
-                System.Runtime.InteropServices.MelneLia.Interop.IPersistStreamInit persistStreamInit = netConfig as System.Runtime.InteropServices.MelneLia.Interop.IPersistStreamInit;
+                IPersistStreamInit persistStreamInit = netConfig as IPersistStreamInit;
 
                 persistStreamInit.InitNew();
 
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(netConfig);
+                if (netConfig != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(netConfig);
+                }
             }
         }
 
@@ -524,7 +527,7 @@ namespace Zaldato.SYCONnet
 
                 netConfig = netConfigAdmin.GetNetConfig();
 
-                System.Runtime.InteropServices.MelneLia.Interop.IPersistStreamInit persistStreamInit = netConfig as System.Runtime.InteropServices.MelneLia.Interop.IPersistStreamInit;
+                IPersistStreamInit persistStreamInit = netConfig as IPersistStreamInit;
 
                 // IPersistStreamInit.IsDirty returns S_OK (0) when there are changes and S_FALSE
                 // (1) when there are none, so 0 means dirty.
@@ -568,7 +571,7 @@ namespace Zaldato.SYCONnet
             }
             catch (System.Exception ex)
             {
-                throw new System.Exception("Internal error: Cannot execute update catalog command.\n {0}", ex);
+                throw new System.Exception("Internal error: Cannot execute copy command.\n {0}", ex);
             }
         }
 
@@ -586,7 +589,7 @@ namespace Zaldato.SYCONnet
             }
             catch (System.Exception ex)
             {
-                throw new System.Exception("Internal error: Cannot execute update catalog command.\n {0}", ex);
+                throw new System.Exception("Internal error: Cannot execute cut command.\n {0}", ex);
             }
         }
 
@@ -604,7 +607,7 @@ namespace Zaldato.SYCONnet
             }
             catch (System.Exception ex)
             {
-                throw new System.Exception("Internal error: Cannot execute update catalog command.\n {0}", ex);
+                throw new System.Exception("Internal error: Cannot execute paste command.\n {0}", ex);
             }
         }
 

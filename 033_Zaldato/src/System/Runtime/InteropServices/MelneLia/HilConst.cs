@@ -89,7 +89,7 @@ namespace System.Runtime.InteropServices.MelneLia
                   int dwLockType);
             void Stat(
                 [Out]
-                Interop.STATSTG pstatstg,
+                System.Runtime.InteropServices.ComTypes.STATSTG pstatstg,
                 [In, MarshalAs(System.Runtime.InteropServices.UnmanagedType.I4)]
                   int grfStatFlag);
 
@@ -266,7 +266,14 @@ namespace Zaldato.SYCONnet
         public  bool Reload(bool force)
         {
             bool success = false;
-            AXADDINLib.CReloadCatalogClass reloadCatalog = new AXADDINLib.CReloadCatalogClass();
+            AXADDINLib.CReloadCatalogClass reloadCatalog = null;
+            try
+            {
+                reloadCatalog = new AXADDINLib.CReloadCatalogClass();
+            }
+            catch (Exception)
+            {
+            }
             if (reloadCatalog != null)
             {
                 success = true;
@@ -281,8 +288,6 @@ namespace Zaldato.SYCONnet
                     }
                     catch (Exception)
                     {                        
-                        // Only a failed Reload gives false. Exceptions from constructing the
-                        // reload object are not caught here.
                         success = false;
                     }
                 }
@@ -381,11 +386,11 @@ namespace Zaldato.SYCONnet
         {
             enumRemoveResult result = enumRemoveResult.eResultInvalidSystemTag;
             AXADDINLib.enumRemoveResult tmpResult = AXADDINLib.enumRemoveResult.eResultInvalidSystemTag;
-            if (AddInf != null)
+            if (AddInfInClass != null)
             {
                 try
                 {
-                    AddInf.RemoveRoot(systemTag, removeSlaves, out tmpResult);
+                    AddInfInClass.RemoveRoot(systemTag, removeSlaves, out tmpResult);
                 }
                 catch (Exception)
                 {
@@ -428,7 +433,7 @@ namespace Zaldato.SYCONnet
             bool ret = false;
             try
             {
-                AddInf.ExportConfigurationData(dataType, path, out ret);
+                AddInfInClass.ExportConfigurationData(dataType, path, out ret);
             }
             catch (Exception)
             { }
