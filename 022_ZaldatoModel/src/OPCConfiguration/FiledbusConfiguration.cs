@@ -76,14 +76,16 @@ namespace Zaldato.Model.OPCConfiguration
       // Rewinds so the whole buffered configuration is copied, not just what follows the last
       // write.
       Stream.Seek(0, SeekOrigin.Begin);
+      // The target is emptied first, so a shorter configuration leaves none of an older one.
+      stream.SetLength(0);
       CopyStream(Stream, stream);
       IsDirty = false;
     }
 
     public void Load(Stream stream)
     {
-      // Appends at the current position without rewinding or truncating, so loading twice keeps
-      // both copies in the buffer.
+      // The loaded bytes replace the buffered configuration.
+      Stream.SetLength(0);
       CopyStream(stream, Stream);
       IsDirty = false;
     }

@@ -424,8 +424,8 @@ namespace Zaldato.Model.OPCConfiguration
         public bool IsDirty { get; private set; }
 
         /// <summary>
-        /// This must be called before Dispose, because both use
-        /// OPCConfiguration.FiledbusConfiguration.
+        /// Links the configuration to its project; from then on it follows the PDI of the project's
+        /// fieldbus configuration.
         /// </summary>
         public void SetProjectService(IProjectService projectService)
         {
@@ -452,8 +452,11 @@ namespace Zaldato.Model.OPCConfiguration
                         var oldSignal = deviceDataCollection.FirstOrDefault(d => d.systemTag == signal.systemTag);
                         if (oldSignal != null)
                         {
-                            signal.HighLimit = oldSignal.HighLimit;
+                            // The limits are checked against each other, so the high limit
+                            // is cleared before the carried-over pair is set.
+                            signal.HighLimit = null;
                             signal.LowLimit = oldSignal.LowLimit;
+                            signal.HighLimit = oldSignal.HighLimit;
                             signal.NormalizationAdd = oldSignal.NormalizationAdd;
                             signal.NormalizationMulti = oldSignal.NormalizationMulti;
                             // The unchecked setter is needed here. ContainsLogicalName still
@@ -644,7 +647,7 @@ namespace Zaldato.Model.OPCConfiguration
                     {
                         d.device,
                         d.module,
-                        signalAcyclics = (d.module.SubModule != null && d.module.SubModule.Length > 0 ? d.module.SubModule[0].SignalAcyclic : d.module.SignalAcyclic)
+                        signalAcyclics = (d.module.SubModule != null && d.module.SubModule.Length > 0 ? d.module.SubModule.SelectMany(sm => sm.SignalAcyclic, (sm, s) => s) : d.module.SignalAcyclic)
                     })
                     .Where(d => d.signalAcyclics != null)
                     .SelectMany(d => d.signalAcyclics, (d, signalAcyclic) => new { d.device, d.module, signalAcyclic })
@@ -717,7 +720,7 @@ namespace Zaldato.Model.OPCConfiguration
                     {
                         d.device,
                         d.module,
-                        signals = (d.module.SubModule != null && d.module.SubModule.Length > 0 ? d.module.SubModule[0].Signal : d.module.Signal)
+                        signals = (d.module.SubModule != null && d.module.SubModule.Length > 0 ? d.module.SubModule.SelectMany(sm => sm.Signal, (sm, s) => s) : d.module.Signal)
                     })
                     .Where(d => d.signals != null)
                     .SelectMany(d => d.signals, (d, signal) => new { d.device, d.module, signal })
@@ -1003,13 +1006,11 @@ namespace Zaldato.Model.OPCConfiguration
                                             // Add all configured signals if allSignal == true or add only opc signals if allSignal == false
                                             if (allSignals || signal.opc)
                                             {
-                                                // Properties are added before the access path is
-                                                // computed. AddPropertiesToSignal therefore reads
-                                                // the signalAccessPath that came with the cloned
-                                                // data, not the offset assigned on the next line.
-                                                AddPropertiesToSignal(signal, moduleStatusSignal);
-
+                                                // The access path is computed first, because
+                                                // AddPropertiesToSignal builds property 6004 from it.
                                                 signal.signalAccessPath = CalculateSignalAccessPath(signal.dataType, signal.arrayElements, ref c_Byte_Offset, ref c_bit_Offset, ref isBit);
+
+                                                AddPropertiesToSignal(signal, moduleStatusSignal);
 
                                                 wEnabledSignal.Add(signal);
                                             }
@@ -1026,9 +1027,9 @@ namespace Zaldato.Model.OPCConfiguration
                                         {
                                             if (allSignals || signalAcyclic.opc)
                                             {
-                                                AddPropertiesToSignalAcyclic(signalAcyclic, moduleStatusSignal);
-
                                                 signalAcyclic.signalAccessPath = CalculateSignalAccessPath(signalAcyclic.dataType, signalAcyclic.arrayElements, ref c_Byte_Offset, ref c_bit_Offset, ref isBit);
+
+                                                AddPropertiesToSignalAcyclic(signalAcyclic, moduleStatusSignal);
 
                                                 wEnabledSignalAcyclic.Add(signalAcyclic);
                                             }
@@ -1055,7 +1056,7 @@ namespace Zaldato.Model.OPCConfiguration
                                 var modules = module.SubModule != null && module.SubModule.Length > 0 ? module.SubModule : new[] { module };
                                 foreach (var m in modules)
                                 {
-                                    var moduleStatusSignal = (deviceStatusSignal == null ? (pData.Controller[0].Status == null ? null : pData.Controller[0].Status.Signal.FirstOrDefault(s => s.nodeReference == m.systemTag && s.displayName.ToLower().Contains("state"))) : deviceStatusSignal);
+                                    var moduleStatusSignal = (deviceStatusSignal == null ? (device.Status == null ? null : device.Status.Signal.FirstOrDefault(s => s.nodeReference == m.systemTag && s.displayName.ToLower().Contains("state"))) : deviceStatusSignal);
 
                                     // Add signal information
                                     if (m.Signal != null)
@@ -1066,9 +1067,9 @@ namespace Zaldato.Model.OPCConfiguration
                                         {
                                             if (allSignals || signal.opc)
                                             {
-                                                AddPropertiesToSignal(signal, moduleStatusSignal);
-
                                                 signal.signalAccessPath = CalculateSignalAccessPath(signal.dataType, signal.arrayElements, ref c_Byte_Offset, ref c_bit_Offset, ref isBit);
+
+                                                AddPropertiesToSignal(signal, moduleStatusSignal);
 
                                                 wEnabledSignal.Add(signal);
                                             }
@@ -1556,7 +1557,10 @@ namespace Zaldato.Model.OPCConfiguration
 
         public void Dispose()
         {
-            this.OPCConfiguration.FiledbusConfiguration.PDIXMLChanged -= this.FiledbusConfiguration_PDIXMLChanged;
+            if (this.OPCConfiguration != null)
+            {
+                this.OPCConfiguration.FiledbusConfiguration.PDIXMLChanged -= this.FiledbusConfiguration_PDIXMLChanged;
+            }
 
             if (deviceDataCollection != null)
             {
