@@ -3,7 +3,7 @@ using System.Text;
 using Xunit;
 using Zaldato.CAL.Infrastructure;
 
-namespace Zaldato.Tests.Infrastructure
+namespace Zaldato.Tests.Base.Infrastructure
 {
     public class CompoundDownloadTests
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 using Zaldato.XML.ProssesData;
 
-namespace Zaldato.Tests.ProcessData
+namespace Zaldato.Tests.Base.ProcessData
 {
     public class ProcessDataTests
     {

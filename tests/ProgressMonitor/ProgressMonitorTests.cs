@@ -5,7 +5,7 @@ using Xunit;
 using Zaldato.CAL.Infrastructure;
 using Zaldato.Interfaces;
 
-namespace Zaldato.Tests.ProgressMonitor
+namespace Zaldato.Tests.Base.ProgressMonitor
 {
     public class ProgressMonitorTests
     {

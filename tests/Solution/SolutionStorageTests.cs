@@ -7,7 +7,7 @@ using Xunit;
 using Zaldato.Interfaces;
 using Zaldato.Model.Solution;
 
-namespace Zaldato.Tests.Solution
+namespace Zaldato.Tests.Base.Solution
 {
     public class SolutionStorageTests : IDisposable
     {

@@ -4,7 +4,7 @@ using Xunit;
 using Zaldato.CAL.Infrastructure.Interface;
 using Zaldato.Model.UserRights;
 
-namespace Zaldato.Tests.UserRights
+namespace Zaldato.Tests.Base.UserRights
 {
     public class UserRightsTests
     {
