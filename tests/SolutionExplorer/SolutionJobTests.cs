@@ -111,9 +111,9 @@ namespace Zaldato.Tests.SolutionExplorer
             //                    New   Open  Save   Import Close
             Assert.Equal(new[] { true, true, false, true, false }, Hubs());
 
-            ((UserRights)container.Resolve<IUserRights>()).CurUserLevel = UserLevel.maintenance;
+            ((Zaldato.Model.UserRights.UserRights)container.Resolve<IUserRights>()).CurUserLevel = UserLevel.maintenance;
             Assert.Equal(new[] { false, true, false, false, false }, Hubs());
-            ((UserRights)container.Resolve<IUserRights>()).CurUserLevel = UserLevel.planningEngineer;
+            ((Zaldato.Model.UserRights.UserRights)container.Resolve<IUserRights>()).CurUserLevel = UserLevel.planningEngineer;
             Assert.True(SolutionCommands.NewSolutionCommand.CanExecute(null));
         }
 
