@@ -81,6 +81,19 @@ namespace Microsoft.Practices.Composite.Presentation.Events
                 subscriptions.Add(subscription);
         }
 
+        /// <summary>
+        /// Removes the first subscription made with an equal delegate; does nothing when there is none.
+        /// </summary>
+        public virtual void Unsubscribe(Action<TPayload> subscriber)
+        {
+            lock (subscriptions)
+            {
+                int index = subscriptions.FindIndex(s => s.Action == subscriber);
+                if (index >= 0)
+                    subscriptions.RemoveAt(index);
+            }
+        }
+
         public virtual void Publish(TPayload payload)
         {
             Subscription[] current;
