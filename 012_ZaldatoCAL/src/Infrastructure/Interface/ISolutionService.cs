@@ -19,6 +19,8 @@ namespace Zaldato.CAL.Infrastructure.Interface
       event EventHandler NameChanged;
       event EventHandler SolutionOpened;
       event EventHandler<ProjectEventArgs> ProjectAdded;
+      event EventHandler SolutionCloseded;
+      event EventHandler OnlineStateChanged;
 
       void AddProject(IProjectService projectService);
       void Create(IProgressMonitor monitor, ISolutionStorage solutionStorage);
