@@ -26,6 +26,9 @@ namespace Zaldato.CAL.TargetDevice
     /// type, so it must be changed by hand if the class is renamed or moved.
     /// </summary>
     [Module(ModuleName = "Zaldato.CAL.TargetDevice.TargetDeviceModule")]
+    [ModuleDependency("Zaldato.Model.UserRights.UserRightsModule")]
+    [ModuleDependency("Zaldato.Model.SolutionService.SolutionServiceModule")]
+    [ModuleDependency("Zaldato.CAL.CommunicationSettings.CommunicationSettingsModule")]
     public class TargetDeviceModule : IModule
     {
         #region Data
@@ -219,12 +222,12 @@ namespace Zaldato.CAL.TargetDevice
             }
         }
         /// <summary>
-        /// Rights are granted from the media-user level upward; the check compares the enum's
-        /// integer values, so it relies on higher levels having larger numbers.
+        /// Rights are granted from the media-user level (maintenance) upward; the check compares
+        /// the enum's integer values, so it relies on higher levels having larger numbers.
         /// </summary>
         bool CheckUserRights()
         {
-            bool hasRights = (int)userRights.CurUserLevel >= (int)UserLevel.enMediaUser;
+            bool hasRights = (int)userRights.CurUserLevel >= (int)UserLevel.maintenance;
             return hasRights;
         }
 

@@ -1,5 +1,7 @@
 using System;
 using Microsoft.Practices.Composite.Presentation;
+using Microsoft.Practices.Prism.ViewModel;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using System.ComponentModel;
 using Zaldato.CAL.TargetDevice.Utils;
 using Zaldato.CAL.Infrastructure;

@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.Composite.Presentation;
+using Microsoft.Practices.Prism.ViewModel;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 using Zaldato.CAL.Infrastructure.Interface;
 using Zaldato.CAL.Infrastructure;
 using Microsoft.Practices.Composite.Logging;

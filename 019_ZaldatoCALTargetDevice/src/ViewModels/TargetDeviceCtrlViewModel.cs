@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Practices.Composite.Presentation;
+using Microsoft.Practices.Prism.ViewModel;
 
 namespace Zaldato.CAL.TargetDevice.ViewModels
 {

@@ -33,7 +33,7 @@ namespace Zaldato.CAL.TargetDevice.Views
 
                         // Device selection hides the folder chooser; any other action hides the
                         // SD-card option. Hidden keeps the layout space of the control.
-                        if (Model.Action == TargetDevWizardAction.TargetDevSelect)
+                        if (Model.Action == Zaldato.CAL.TargetDevice.Utils.KindOfAction.enStore)
                         {
                             ExploreButton.Visibility = System.Windows.Visibility.Hidden;
                         }
