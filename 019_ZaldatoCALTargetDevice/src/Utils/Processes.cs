@@ -197,8 +197,8 @@ namespace Zaldato.CAL.TargetDevice.Utils
     public static class Processes
     {
         /// <summary>
-        /// Any package received during the download flags the store as failed, but the result of
-        /// DownloadFile then overwrites that flag.
+        /// Any package received during the download flags the store as failed, as does a failed
+        /// DownloadFile.
         /// </summary>
         public static bool ProcessStore(byte[] data, string deviceAssignment, EventHandler<ProgressEventArgs> progressEventHandler = null)
         {
@@ -221,7 +221,7 @@ namespace Zaldato.CAL.TargetDevice.Utils
                     ret = false;
                 };
 
-                ret = rcx.DownloadFile(ZipHelper._packageName, data);
+                ret = rcx.DownloadFile(ZipHelper._packageName, data) && ret;
             }
             if (progressEventHandler != null)
             {
@@ -271,7 +271,6 @@ namespace Zaldato.CAL.TargetDevice.Utils
         public static bool CheckSDCardAvailable(string deviceAssignment, ILoggerFacade log = null)
         {
             bool ret = false;
-            IntPtr pData = new IntPtr(0);
 
             ODMMailboxSocket socket_CheckSdCard = new ODMMailboxSocket("check_SD_card", deviceAssignment, 0);
             try
@@ -302,21 +301,7 @@ namespace Zaldato.CAL.TargetDevice.Utils
                     byte[] recData = new byte[recArray.Length];
                     Buffer.BlockCopy(recArray, 0, recData, 0, recArray.Length);
 
-                    TLR_PACKET_HEADER structure = new TLR_PACKET_HEADER();
-                    // Creates a block of memory large enough for the TLR_PACKET_HEADER structure
-                    int nDataSize = Marshal.SizeOf(structure);
-                    pData = Marshal.AllocHGlobal(nDataSize);
-                    // Copies bytes from the receice array (managed) to an array (unmanaged)
-                    Marshal.Copy(recData, 0, pData, nDataSize);
-                    // Marshals data from an array (unmanaged) to a pointer
-                    structure = (TLR_PACKET_HEADER)Marshal.PtrToStructure(pData, structure.GetType());
-
-                    // check SD card
-                    if (DirListPacket.STATE_DIR_EMPTY == structure.ulSta ||
-                        0 == structure.ulSta)
-                    {
-                        ret = true;
-                    }
+                    ret = SDCardListed(recData);
                 }
             }
             catch (Exception ex)
@@ -330,11 +315,42 @@ namespace Zaldato.CAL.TargetDevice.Utils
             finally
             {
                 socket_CheckSdCard.Close();
-                // pData stays zero if the transfer failed earlier; FreeHGlobal of a zero pointer
-                // does nothing.
-                Marshal.FreeHGlobal(pData);
             }
 
+            return ret;
+        }
+
+        /// <summary>
+        /// Reads the answer to the directory-list request: the SD card is there when the listing
+        /// succeeded or found the directory empty. A reply shorter than the packet header throws
+        /// ArgumentException, which CheckSDCardAvailable takes as no card.
+        /// </summary>
+        private static bool SDCardListed(byte[] recData)
+        {
+            bool ret = false;
+            IntPtr pData = new IntPtr(0);
+            try
+            {
+                TLR_PACKET_HEADER structure = new TLR_PACKET_HEADER();
+                // Creates a block of memory large enough for the TLR_PACKET_HEADER structure
+                int nDataSize = Marshal.SizeOf(structure);
+                pData = Marshal.AllocHGlobal(nDataSize);
+                // Copies bytes from the receice array (managed) to an array (unmanaged)
+                Marshal.Copy(recData, 0, pData, nDataSize);
+                // Marshals data from an array (unmanaged) to a pointer
+                structure = (TLR_PACKET_HEADER)Marshal.PtrToStructure(pData, structure.GetType());
+
+                // check SD card
+                if (DirListPacket.STATE_DIR_EMPTY == structure.ulSta ||
+                    0 == structure.ulSta)
+                {
+                    ret = true;
+                }
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pData);
+            }
             return ret;
         }
 
@@ -425,7 +441,7 @@ namespace Zaldato.CAL.TargetDevice.Utils
                     mailboxSocket_WriteToSd.Close();
 
                     // Only a successful backup is followed by writing StartUp.ini; the download
-                    // result decides the return value.
+                    // result, and any package received during it, decide the return value.
                     if (0 == structure.ulSta)
                     {
                         ret = true;
@@ -439,7 +455,7 @@ namespace Zaldato.CAL.TargetDevice.Utils
                                 ret = false;
                             };
 
-                            ret = rcx.DownloadFile(IniFile.iniFileName, IniFile.GenerateIniFile());
+                            ret = rcx.DownloadFile(IniFile.iniFileName, IniFile.GenerateIniFile()) && ret;
                         }
                     }
                 }

@@ -43,10 +43,10 @@ namespace Zaldato.CAL.TargetDevice.Utils
             string solutionDirName = string.Format("{0}", nameArray[count - 2]);
             string pathWithoutSolFolderName = Path.GetDirectoryName(solutionFullPath);
 
-            // With the root folder kept, the entry paths start right after the parent of the
-            // solution folder; otherwise the substring start moves back by the folder name length,
-            // so entry names keep a leading separator plus the folder name offset.
-            int startDirNameLen = fWithRootFolder ? 0 : solutionDirName.Length;
+            // pathWithoutSolFolderName is the solution folder itself: the entry paths start right
+            // after it, or, with the root folder kept, the folder name length earlier, so that they
+            // begin with the folder name.
+            int startDirNameLen = fWithRootFolder ? solutionDirName.Length : 0;
             
             // FileMode.Create overwrites an existing package file of the same name rather than
             // appending parts to it.
@@ -58,14 +58,13 @@ namespace Zaldato.CAL.TargetDevice.Utils
                 string localSolFilePath = solutionFullPath.Substring(pathWithoutSolFolderName.Length - startDirNameLen);
                 ZipHelper.CreateFilePackagePartByPath(solutionFullPath, localSolFilePath, rootPackage);
 
-                // Only files in the direct subfolders of the solution folder are packed; deeper
-                // levels are not walked, and the solution folder's own files apart from the
-                // solution file are not added here.
+                // The files of the subfolders are packed at every depth; the solution folder's own
+                // files apart from the solution file are not added here.
                 string[] dirsInProjectFolder = Directory.GetDirectories(Path.GetDirectoryName(solutionFullPath));
 
                 foreach (string dirPath in dirsInProjectFolder)
                 {
-                    string[] files = Directory.GetFiles(dirPath);
+                    string[] files = Directory.GetFiles(dirPath, "*", SearchOption.AllDirectories);
                     foreach (string filePath in files)
                     {
                         localSolFilePath = filePath.Substring(pathWithoutSolFolderName.Length - startDirNameLen);
@@ -121,7 +120,7 @@ namespace Zaldato.CAL.TargetDevice.Utils
                         // after the solution file, not after its directory.
                         if (fWithRootFolder)
                         {
-                            localFilePath = Path.Combine("\\", solutionFilename);
+                            localFilePath = Path.Combine(Path.DirectorySeparatorChar.ToString(), solutionFilename);
                         }
 
                         // This is a plain substring test, so a file in a sibling folder whose path
