@@ -18,6 +18,12 @@ namespace Zaldato.CAL.netDevice.Views
         /// <value>The logger facade</value>
         ILoggerFacade LoggerFacade { get; }
 
+        /// <summary>
+        /// Gets/sets the project whose fieldbus configuration the view shows; setting it loads the
+        /// configuration into the view.
+        /// </summary>
+        Zaldato.CAL.Infrastructure.IProjectService ProjectService { get; set; }
+
         #endregion
     }
 

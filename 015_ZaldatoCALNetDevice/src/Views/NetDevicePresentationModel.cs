@@ -11,7 +11,7 @@ using Unity;
 
 namespace Zaldato.CAL.netDevice.Views
 {
-    public class NetDevicePresentationModel : INetDevicePresentationModel
+    public class NetDevicePresentationModel : INetDevicePresentationModel, IHeaderInfoProvider
     {
         private IProjectService projectService;
         private bool sdnProjectImported;

@@ -26,7 +26,7 @@ namespace Zaldato.CAL.netDevice.Views
     /// <summary>
     /// Interaction logic for NetDeviceView.xaml
     /// </summary>
-    public partial class NetDeviceView : UserControl, INetDeviceView
+    public partial class NetDeviceView : UserControl, INetDeviceView, INetDeviceStorage
     {
         #region Fields
         private SyconNetUserControl sdn; // The user control of SYCONnet.
@@ -38,6 +38,122 @@ namespace Zaldato.CAL.netDevice.Views
         private WindowsFormsHost host; // The host of the SYCONnet user control.
         private readonly IUnityContainer container; // The IUnityContainer reference.
         private bool forceToSave; // Make sure configuration have been saved once. (Example: Project's firmver version is not updated)
+        #endregion
+
+        #region Constructor and Dispose
+
+        /// <summary>
+        /// Hosts the SYCONnet user control in the view, puts the view's commands on the network
+        /// device command hubs, subscribes the view's handlers and starts the control's add-ins.
+        /// </summary>
+        public NetDeviceView(IUnityContainer container)
+        {
+            InitializeComponent();
+
+            this.container = container;
+            eventAggregator = container.Resolve<IEventAggregator>();
+            commandProxy = new netDeviceCommandsProxy();
+
+            sdn = new SyconNetUserControl();
+            host = new WindowsFormsHost();
+            host.Child = sdn;
+            grid.Children.Add(host);
+
+            mouseActivatedTimer = new DispatcherTimer();
+            mouseActivatedTimer.Tick += new EventHandler(MouseActivatedTimer_Tick);
+
+            ReloadDeviceCatalogCommand = new DelegateCommand<object>(ReloadDeviceCatalog, CanReloadDeviceCatalog);
+            AddBuslineCommand = new DelegateCommand<object>(AddBusline, CanAddBusline);
+            DeleteBuslineCommand = new DelegateCommand<object>(DeleteBusline, CanDeleteBusline);
+            StartDebugCommand = new DelegateCommand<object>(StartDebug, CanStartDebug);
+            StopDebugCommand = new DelegateCommand<object>(StopDebug, CanStopDebug);
+            DeviceDescriptionImportCommand = new DelegateCommand<object>(ImportDeviceDescription, CanImportDeviceDescription);
+            PrintProjectDataCommand = new DelegateCommand<object>(PrintProjectData, CanPrintProjectData);
+            ConnectCommand = new DelegateCommand<object>(Connect, CanConnect);
+            DisconnectCommand = new DelegateCommand<object>(Disconnect, CanDisconnect);
+            UploadCommand = new DelegateCommand<object>(Upload, CanUpload);
+            DownloadCommand = new DelegateCommand<object>(Download, CanDownload);
+            ConfigurationCommand = new DelegateCommand<object>(Configuration, CanConfiguration);
+            MeasuredValueCommand = new DelegateCommand<object>(MeasuredValue, CanMeasuredValue);
+            SimulationCommand = new DelegateCommand<object>(Simulation, CanSimulation);
+            DiagnosticCommand = new DelegateCommand<object>(Diagnostic, CanDiagnostic);
+
+            commandProxy.ReloadDeviceCatalogCommand.RegisterCommand(ReloadDeviceCatalogCommand);
+            commandProxy.AddBuslineCommand.RegisterCommand(AddBuslineCommand);
+            commandProxy.DeleteLastBuslineCommand.RegisterCommand(DeleteBuslineCommand);
+            commandProxy.StartDebugCommand.RegisterCommand(StartDebugCommand);
+            commandProxy.StopDebugCommand.RegisterCommand(StopDebugCommand);
+            commandProxy.DeviceDescriptionImportCommand.RegisterCommand(DeviceDescriptionImportCommand);
+            commandProxy.PrintProjectDataCommand.RegisterCommand(PrintProjectDataCommand);
+            commandProxy.ConnectDeviceCommand.RegisterCommand(ConnectCommand);
+            commandProxy.DisconnectDeviceCommand.RegisterCommand(DisconnectCommand);
+            commandProxy.DeviceUploadCommand.RegisterCommand(UploadCommand);
+            commandProxy.DeviceDownloadCommand.RegisterCommand(DownloadCommand);
+            commandProxy.DeviceConfigCommand.RegisterCommand(ConfigurationCommand);
+            commandProxy.DeviceMeasuredValueCommand.RegisterCommand(MeasuredValueCommand);
+            commandProxy.DeviceSimulationCommand.RegisterCommand(SimulationCommand);
+            commandProxy.DeviceDiagnosticCommand.RegisterCommand(DiagnosticCommand);
+
+            host.LostFocus += WindowsFormsHost_LostFocus;
+            sdn.OnWriteOutputView += sdn_OnWriteOutputView;
+            sdn.MouseActivated += sdn_MouseActivated;
+            eventAggregator.GetEvent<Zaldato.CAL.Infrastructure.ViewActivated>().Subscribe(ViewActivated);
+            eventAggregator.GetEvent<Zaldato.CAL.Infrastructure.OPCConfigurationRequestSaveStream>().Subscribe(OPCConfigurationRequestSaveStream);
+            System.Windows.Application.Current.Exit += Current_Exit;
+
+            sdn.StartUp();
+            SetNetDeviceProperties();
+
+            AXADDINLib.CAddInfInClass netDeviceAddIn = sdn.NetDeviceAddIn;
+            netDeviceAddIn.AfterDTMConnected += NetDeviceAddIn_AfterDTMConnected;
+            netDeviceAddIn.AfterDTMDisconnected += NetDeviceAddIn_AfterDTMDisconnected;
+            netDeviceAddIn.OnConfigurationUpdated += OnConfigurationUpdated;
+        }
+
+        /// <summary>
+        /// Undoes the constructor: takes the commands off their hubs, drops the handlers, shuts the
+        /// control's add-ins down and disposes the control and its host.
+        /// </summary>
+        public void Dispose()
+        {
+            AXADDINLib.CAddInfInClass netDeviceAddIn = sdn.NetDeviceAddIn;
+            netDeviceAddIn.AfterDTMConnected -= NetDeviceAddIn_AfterDTMConnected;
+            netDeviceAddIn.AfterDTMDisconnected -= NetDeviceAddIn_AfterDTMDisconnected;
+            netDeviceAddIn.OnConfigurationUpdated -= OnConfigurationUpdated;
+
+            System.Windows.Application.Current.Exit -= Current_Exit;
+            eventAggregator.GetEvent<Zaldato.CAL.Infrastructure.ViewActivated>().Unsubscribe(ViewActivated);
+            eventAggregator.GetEvent<Zaldato.CAL.Infrastructure.OPCConfigurationRequestSaveStream>().Unsubscribe(OPCConfigurationRequestSaveStream);
+            sdn.MouseActivated -= sdn_MouseActivated;
+            sdn.OnWriteOutputView -= sdn_OnWriteOutputView;
+            host.LostFocus -= WindowsFormsHost_LostFocus;
+
+            commandProxy.ReloadDeviceCatalogCommand.UnregisterCommand(ReloadDeviceCatalogCommand);
+            commandProxy.AddBuslineCommand.UnregisterCommand(AddBuslineCommand);
+            commandProxy.DeleteLastBuslineCommand.UnregisterCommand(DeleteBuslineCommand);
+            commandProxy.StartDebugCommand.UnregisterCommand(StartDebugCommand);
+            commandProxy.StopDebugCommand.UnregisterCommand(StopDebugCommand);
+            commandProxy.DeviceDescriptionImportCommand.UnregisterCommand(DeviceDescriptionImportCommand);
+            commandProxy.PrintProjectDataCommand.UnregisterCommand(PrintProjectDataCommand);
+            commandProxy.ConnectDeviceCommand.UnregisterCommand(ConnectCommand);
+            commandProxy.DisconnectDeviceCommand.UnregisterCommand(DisconnectCommand);
+            commandProxy.DeviceUploadCommand.UnregisterCommand(UploadCommand);
+            commandProxy.DeviceDownloadCommand.UnregisterCommand(DownloadCommand);
+            commandProxy.DeviceConfigCommand.UnregisterCommand(ConfigurationCommand);
+            commandProxy.DeviceMeasuredValueCommand.UnregisterCommand(MeasuredValueCommand);
+            commandProxy.DeviceSimulationCommand.UnregisterCommand(SimulationCommand);
+            commandProxy.DeviceDiagnosticCommand.UnregisterCommand(DiagnosticCommand);
+
+            mouseActivatedTimer.Stop();
+            mouseActivatedTimer.Tick -= new EventHandler(MouseActivatedTimer_Tick);
+
+            sdn.Exit();
+            grid.Children.Remove(host);
+            host.Child = null;
+            host.Dispose();
+            sdn.Dispose();
+        }
+
         #endregion
 
         [DllImport("ole32.dll", EntryPoint = "ProgIDFromCLSID")]
@@ -421,7 +537,9 @@ namespace Zaldato.CAL.netDevice.Views
             if (model.OPCConfiguration.FiledbusConfiguration.PDIXML.CommunicationDevices.Length > 0)
             {
                 // Load attaches the access-path handler to the first device so later path edits in
-                // the model are pushed back to the control.
+                // the model are pushed back to the control; it is removed first, so it is attached
+                // once however often Load runs.
+                model.OPCConfiguration.FiledbusConfiguration.PDIXML.CommunicationDevices[0].DeviceAccessPathChanged -= new EventHandler(NetDeviceView_DeviceAccessPathChanged);
                 model.OPCConfiguration.FiledbusConfiguration.PDIXML.CommunicationDevices[0].DeviceAccessPathChanged += new EventHandler(NetDeviceView_DeviceAccessPathChanged);
                 _rootSystemTag = model.OPCConfiguration.FiledbusConfiguration.PDIXML.CommunicationDevices[0].SystemTag;
             }
@@ -675,7 +793,7 @@ namespace Zaldato.CAL.netDevice.Views
                 // The catalog shows only slave and gateway types, minus the DTMs on the black
                 // list.
                 List<CatalogDeviceType> includedDeviceTypes = new List<CatalogDeviceType>();
-                includedDeviceTypes.Add(CatalogDeviceType.SLAVE);
+                includedDeviceTypes.Add(CatalogDeviceType.DEVICE);
                 includedDeviceTypes.Add(CatalogDeviceType.GATEWAY);
 
                 isOk = catalog.SetFilter(includedDeviceTypes, blackDtmList);
@@ -763,9 +881,10 @@ namespace Zaldato.CAL.netDevice.Views
 
                             if (model.OPCConfiguration.FiledbusConfiguration.PDIXML.CommunicationDevices.Length > 0)
                             {
-                                // The handler is added with +=, so each action-0 notification for
-                                // the same root adds one more registration. The removal for action
-                                // 1 takes away one registration per call.
+                                // The handler is removed before it is added, so repeated action-0
+                                // notifications for the same root keep one registration, which the
+                                // removal for action 1 takes away.
+                                model.OPCConfiguration.FiledbusConfiguration.PDIXML.CommunicationDevices[0].DeviceAccessPathChanged -= new EventHandler(NetDeviceView_DeviceAccessPathChanged);
                                 model.OPCConfiguration.FiledbusConfiguration.PDIXML.CommunicationDevices[0].DeviceAccessPathChanged += new EventHandler(NetDeviceView_DeviceAccessPathChanged);
                                 Trace.Assert(model.OPCConfiguration.FiledbusConfiguration.PDIXML.CommunicationDevices[0].SystemTag == _rootSystemTag);
                             }
@@ -958,9 +1077,8 @@ namespace Zaldato.CAL.netDevice.Views
         /// <param name="e">The argument of this event</param>
         private void sdn_MouseActivated(object sender, EventArgs e)
         {
-            // A Tick handler is added on each activation. The command runs 100 ms later on the
-            // dispatcher thread rather than inside the control's event.
-            mouseActivatedTimer.Tick += new EventHandler(MouseActivatedTimer_Tick);
+            // The command runs 100 ms later on the dispatcher thread rather than inside the
+            // control's event (the Tick handler is added once, in the constructor).
             mouseActivatedTimer.Interval = new TimeSpan(0, 0, 0, 0, 100);
             mouseActivatedTimer.Start();
         }
