@@ -66,7 +66,8 @@ namespace Zaldato.Model.OPCConfig {
         
         public static OpcServer CreateOpcServer() {
             var fullDir = InternalDir;
-            System.IO.Directory.Exists(fullDir);
+            if (!System.IO.Directory.Exists(fullDir))
+                System.IO.Directory.CreateDirectory(fullDir);
 
             if (!System.IO.File.Exists(InternalFullPath))
                 return new OpcServer();
@@ -90,12 +91,12 @@ namespace Zaldato.Model.OPCConfig {
         private bool P_func(Configuration p, string systemTag) {
             var isValid = p.ItemServer != null;
             isValid &= p.ItemServer.IOConfiguration != null;
-            if (isValid && p.ItemServer.IOConfiguration.Controller != null) {
+            if (isValid && p.ItemServer.IOConfiguration.Controller.Length > 0) {
                 var controller = p.ItemServer.IOConfiguration.Controller.FirstOrDefault(c => c.systemTag==systemTag);
                 return controller!=null;
             }
-            if (isValid && p.ItemServer.IOConfiguration.Adapter != null) {
-                return false;
+            if (isValid && p.ItemServer.IOConfiguration.Adapter.Length > 0) {
+                return p.ItemServer.IOConfiguration.Adapter.Any(a => a.systemTag == systemTag);
             }
             return isValid;                   
         }
@@ -139,7 +140,7 @@ namespace Zaldato.Model.OPCConfig {
         }
         public static string InternalDir {
             get {
-                return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Zaldato GmbH\OPC server NETX\");
+                return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Zaldato GmbH", "OPC server NETX");
             }
         }
         private static string InternalFullPath
@@ -205,7 +206,7 @@ namespace Zaldato.Model.OPCConfig {
                 confignxdMD5 = value.CommunicationDevices[0].ConfigMD5;
                 channel = Channel.ToString();
                 deviceAccessPath = String.Format("PATH=\\{0},SLOTNUMBER={1}",value.CommunicationDevices[0].DeviceAccessPath, SlotNumber);
-                configfile = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), String.Format(@"Zaldato GmbH\OPC server NETX\{0}.xml", value.CommunicationDevices[0].SystemTag));
+                configfile = System.IO.Path.Combine(OpcServer.InternalDir, String.Format("{0}.xml", value.CommunicationDevices[0].SystemTag));
                 processData = value;
             }
         }
