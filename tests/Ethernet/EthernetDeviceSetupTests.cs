@@ -142,7 +142,7 @@ namespace Zaldato.Tests.Ethernet
         [InlineData(new byte[] { 1, 2, 3 })]
         public void FailedDownloadIsNotSuccess(byte[] nxd)
         {
-            // Here the download fails: no NXD, or no device-management server (COM) to reach 192.0.2.10.
+            // Here the download fails: no NXD, or no device-management server (COM) to reach 127.0.0.1.
             RunWorkerCompletedEventArgs completed = null;
             var done = new ManualResetEvent(false);
             var context = SynchronizationContext.Current;
@@ -150,7 +150,7 @@ namespace Zaldato.Tests.Ethernet
             try
             {
                 var worker = new BackgroundWorker();
-                worker.DoWork += (s, e) => new NXDService().DownloadNXD(nxd, "192.0.2.10", null, e);
+                worker.DoWork += (s, e) => new NXDService().DownloadNXD(nxd, "127.0.0.1", null, e);
                 worker.RunWorkerCompleted += (s, e) => { completed = e; done.Set(); };
                 worker.RunWorkerAsync();
                 Assert.True(done.WaitOne(30000));
@@ -166,7 +166,7 @@ namespace Zaldato.Tests.Ethernet
         public void NullNxdIsNotDownloaded()
         {
             var ev = new DoWorkEventArgs(null);
-            new NXDService().DownloadNXD(null, "192.0.2.10", null, ev);
+            new NXDService().DownloadNXD(null, "127.0.0.1", null, ev);
             Assert.True(ev.Cancel);
         }
 
