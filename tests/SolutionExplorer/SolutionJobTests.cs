@@ -43,10 +43,11 @@ namespace Zaldato.Tests.SolutionExplorer
             container.RegisterInstance<ILoggerFacade>(new TraceLogger());
             container.RegisterType<IEventAggregator, EventAggregator>(new ContainerControlledLifetimeManager());
             container.RegisterType<IRegionManager, RegionManager>(new ContainerControlledLifetimeManager());
-            // ProgressMonitorModule's null monitor (the module also makes WPF views), and stand-ins
-            // for 011's communication setting and 017's download dialog, which OPCConfiguration takes.
+            // ProgressMonitorModule's null monitor and CommunicationSettingsModule's setting (both
+            // modules also make WPF views), and a stand-in for 017's download dialog, which
+            // OPCConfiguration takes.
             container.RegisterType(typeof(INullProgressMonitor), Type.GetType("Zaldato.CAL.ProgressMonitor.Monitors.ProgressBarMonitor.NullProgressMonitor, Zaldato.CAL.ProgressMonitor.Monitor", true));
-            container.RegisterType<ICommunicationSetting, CommunicationSettingStandIn>();
+            container.RegisterType<ICommunicationSetting, Zaldato.CAL.CommunicationSettings.CommunicationSettingEx>();
             container.RegisterType<IDownloadProgressMonitor, DownloadDialogStandIn>();
             new UserRightsModule(container).Initialize();
             new SolutionModule(container).Initialize();
@@ -129,7 +130,9 @@ namespace Zaldato.Tests.SolutionExplorer
             Assert.Equal(new[] { "P1" }, service.ProjectCollection.Select(p => p.Name));
             Assert.Equal(ProjectDataFMT.ID_SYSTEM_RCS, service.GetMetadata(KindOfMetadata.DataFMT));
             Assert.Equal("CANopen", service.GetMetadata(KindOfMetadata.FdtProtocol));
-            Assert.Equal(new[] { false, false, false, false, true }, Hubs());
+            // The communication setting is first written at Save, so the project is dirty; that is
+            // why NewSolution saves next.
+            Assert.Equal(new[] { false, false, true, false, true }, Hubs());
         }
 
         [Fact]
@@ -226,23 +229,6 @@ namespace Zaldato.Tests.SolutionExplorer
         public void Import(object[] args, IProgressMonitor monitor) { Calls.Add("Import"); }
         public object GetProperty(string propName) { return null; }
         public bool SetProperty(string propName, object propValue) { return false; }
-    }
-
-    /// <summary>Stands in for 011's CommunicationSettingEx: keeps what it is given.</summary>
-    class CommunicationSettingStandIn : ICommunicationSetting, IPersistStream
-    {
-        public string Assignment { get; set; }
-        public string BrowseDriverFilter { set { } }
-        public string BrowseInfoFilter { set { } }
-        public string CurrentBrowseInfoFilter { get; set; }
-        public string DataFMT { get; set; }
-        public string FdtProtocol { get; set; }
-        public string SlotNumber { get { return "0"; } }
-        public bool IsRCS { get { return DataFMT == ProjectDataFMT.ID_SYSTEM_RCS; } }
-        public event EventHandler AssignmentChanged;
-        public bool IsDirty { get { return false; } }
-        public void Save(Stream stream) { }
-        public void Load(Stream stream) { }
     }
 
     /// <summary>Stands in for 017's download dialog, which OPCConfiguration takes but New doesn't use.</summary>
