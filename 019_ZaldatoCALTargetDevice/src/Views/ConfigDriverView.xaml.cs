@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using Zaldato.CAL.Infrastructure;
+using Zaldato.SYCONnet;
 
 
 namespace Zaldato.CAL.TargetDevice.Views
