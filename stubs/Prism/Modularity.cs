@@ -144,13 +144,31 @@ namespace Microsoft.Practices.Composite.Modularity
                 {
                     types = assembly.GetExportedTypes();
                 }
+                catch (ReflectionTypeLoadException e)
+                {
+                    // Some types need an assembly that isn't there (e.g. WPF under Mono): the
+                    // modules are looked for among the types that did load.
+                    types = e.Types.Where(t => t != null).ToArray();
+                }
                 catch (Exception e)
                 {
                     throw new InvalidOperationException("DirectoryModuleCatalog: cannot read the types of '" + file + "': " + e.Message, e);
                 }
 
-                foreach (Type type in types.Where(t => t.IsClass && !t.IsAbstract && typeof(IModule).IsAssignableFrom(t)))
+                foreach (Type type in types.Where(IsModuleType))
                     Items.Add(CreateModuleInfo(type));
+            }
+        }
+
+        private static bool IsModuleType(Type type)
+        {
+            try
+            {
+                return type.IsClass && !type.IsAbstract && typeof(IModule).IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false; // a field or base type needs an assembly that isn't there (e.g. WPF under Mono)
             }
         }
 

@@ -13,6 +13,8 @@ using Microsoft.Practices.Composite.Regions;
 using Unity;
 using Unity.Lifetime;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Zaldato.Tests")]
+
 namespace Microsoft.Practices.Composite.UnityExtensions
 {
     public abstract class UnityBootstrapper
@@ -139,7 +141,7 @@ namespace Microsoft.Practices.Composite.UnityExtensions
         /// Catalog order, except that each module comes after the modules it depends on. A
         /// dependency on a module missing from the catalog, a cycle, or two modules of one name throw.
         /// </summary>
-        private static List<ModuleInfo> OrderByDependencies(IEnumerable<ModuleInfo> modules)
+        internal static List<ModuleInfo> OrderByDependencies(IEnumerable<ModuleInfo> modules)
         {
             var byName = new Dictionary<string, ModuleInfo>();
             foreach (ModuleInfo info in modules)
