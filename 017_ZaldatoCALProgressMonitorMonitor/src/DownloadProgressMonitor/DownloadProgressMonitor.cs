@@ -130,6 +130,10 @@ namespace Zaldato.CAL.ProgressMonitor.Monitors.DownloadProgressMonitor
         
         public bool EndProgressMonitor()
         {
+            // The download worker ends the dialog from its own thread; the window is only touched
+            // on the thread that owns it.
+            if (progressView != null && !progressView.Dispatcher.CheckAccess())
+                return progressView.Dispatcher.Invoke(new Func<bool>(EndProgressMonitor));
             bool retVal = false;
             try
             {
