@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.IO.Compression;
 using ADELib;
 using Xunit;
 using Zaldato.SYCONnet;
@@ -24,6 +26,32 @@ namespace Zaldato.Tests.NetDevice
 
                 Assert.Equal("device missing", message);
                 Assert.Equal(OutputWindowMessageType.adeOwMsgWarningLevel1, type);
+            }
+        }
+
+        // The network view's load and save of the project's fieldbus configuration (gzip of what the
+        // add-in's net configuration persists).
+        [Fact]
+        public void ProjectConfigurationLoadsIntoTheAddInAndSavesBackUnchanged()
+        {
+            using (var control = new SyconNetUserControl())
+            {
+                byte[] config = { 1, 2, 3, 4, 5 };
+                var project = new MemoryStream();
+                using (var gzip = new GZipStream(project, CompressionMode.Compress, true))
+                    gzip.Write(config, 0, config.Length);
+                project.Position = 0;
+
+                control.Load(project);
+                Assert.False(control.IsDirty());
+
+                var saved = new MemoryStream();
+                control.Save(saved);
+                saved.Position = 0;
+                var unzipped = new MemoryStream();
+                using (var gzip = new GZipStream(saved, CompressionMode.Decompress))
+                    gzip.CopyTo(unzipped);
+                Assert.Equal(config, unzipped.ToArray());
             }
         }
 

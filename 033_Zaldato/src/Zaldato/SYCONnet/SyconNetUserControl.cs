@@ -389,10 +389,11 @@ namespace Zaldato.SYCONnet
             }
             finally
             {
-                if (netConfig != null)
+                if (netConfig != null && Marshal.IsComObject(netConfig))
                 {
                     // The config object from GetNetConfig is released at once, not left to the
-                    // finalizer, even when an exception occurred.
+                    // finalizer, even when an exception occurred. A managed one (the add-in
+                    // stand-in's) is no COM object and has nothing to release.
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(netConfig);
                 }
             }
@@ -446,7 +447,7 @@ namespace Zaldato.SYCONnet
             }
             finally
             {
-                if (netConfig != null)
+                if (netConfig != null && Marshal.IsComObject(netConfig))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(netConfig);
                 }
@@ -507,7 +508,7 @@ namespace Zaldato.SYCONnet
             }
             finally
             {
-                if (netConfig != null)
+                if (netConfig != null && Marshal.IsComObject(netConfig))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(netConfig);
                 }
@@ -541,7 +542,7 @@ namespace Zaldato.SYCONnet
             }
             finally
             {
-                if (netConfig != null)
+                if (netConfig != null && Marshal.IsComObject(netConfig))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(netConfig);
                 }
