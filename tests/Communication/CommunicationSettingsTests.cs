@@ -113,25 +113,11 @@ namespace Zaldato.Tests.Communication
         }
     }
 
+    // The string table comes from the build output: Resource/ZaldatoDeviceParameter.xml beside the
+    // folder of the part's assembly, as 011 ships it; without it every check below throws.
     public class FirmwareFileTests : IDisposable
     {
-        static readonly XNamespace Ns = "x-schema:XMLResourceSchema.xml";
         readonly string file = Path.GetTempFileName();
-
-        public FirmwareFileTests()
-        {
-            // The string table is read from Resource beside the folder of the part's assembly.
-            string partDir = Path.GetDirectoryName(typeof(FwCheck).Assembly.Location);
-            string resourceDir = Path.Combine(Directory.GetParent(partDir).FullName, "Resource");
-            Directory.CreateDirectory(resourceDir);
-            Func<string, string, string, XElement> entry = (table, id, text) =>
-                new XElement(Ns + "StringTable", new XAttribute("TableID", table),
-                    new XElement(Ns + "String", new XAttribute("StringID", id), new XElement(Ns + "Text", new XAttribute("LCID", "1033"), text)));
-            new XDocument(new XElement(Ns + "Root", new XElement(Ns + "StringRoot",
-                entry("Hardware Options", "16", "RS232"), entry("Hardware Options", "128", "Ethernet"),
-                entry("Protocol Class", "19", "PROFIBUS"), entry("Communication Class", "2", "Master"))))
-                .Save(Path.Combine(resourceDir, "ZaldatoDeviceParameter.xml"));
-        }
 
         public void Dispose() { File.Delete(file); }
 
@@ -164,8 +150,8 @@ namespace Zaldato.Tests.Communication
             string hwOptions, fileInfo, fwVersion, invalid;
             Assert.True(FwCheck.InterpretNetXFirmware(file, Device(0x11, 2, 0x10, 0x30, 0xFFFE, 0x80), 1, out hwOptions, out fileInfo, out fwVersion, out invalid));
             Assert.Equal("2.3.4.5", fwVersion);
-            Assert.Equal("RS232/-/-/Ethernet", hwOptions);
-            Assert.EndsWith(", PROFIBUS Master", fileInfo);
+            Assert.Equal("Serial RS232/RS422/RS485/-/-/Ethernet", hwOptions);
+            Assert.EndsWith(", PROFIBUS DP MASTER", fileInfo);
             Assert.Equal("", invalid);
         }
 
@@ -179,7 +165,7 @@ namespace Zaldato.Tests.Communication
             Assert.Equal("Manufacturer: UNDEFINED (0x0001) (file), UNDEFINED (0x0007) (device)\n" +
                          "Device class: UNDEFINED (0x0011) (file), UNDEFINED (0x0012) (device)\n" +
                          "Hardware compatibility: 2 (file), 3 (device)\n" +
-                         "Hardware options: RS232/-/-/- (file), Ethernet/-/-/- (device)\n", invalid);
+                         "Hardware options: Serial RS232/RS422/RS485/-/-/- (file), Ethernet/-/-/- (device)\n", invalid);
         }
 
         [Fact]
