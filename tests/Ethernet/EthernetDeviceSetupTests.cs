@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Linq;
 using System.Reflection;
-using System.Resources;
 using System.Runtime.InteropServices.ComTypes;
-using System.Threading;
-using System.Xml.Linq;
 using AxEthernetDeviceConfigLib;
 using EnDevCfgInterfaceLib;
 using EthernetDeviceConfigLib;
@@ -14,7 +9,6 @@ using Xunit;
 using Zaldato.Net.ENDevCfgCtrl.Models;
 using Zaldato.Net.ENDevCfgCtrl.Services;
 using Zaldato.Net.ENDevCfgCtrl.ViewModels;
-using Zaldato.Net.NetX;
 
 namespace Zaldato.Tests.Ethernet
 {
@@ -53,9 +47,9 @@ namespace Zaldato.Tests.Ethernet
             var control = new Control();
             var ax = Host(control);
             var scan = new ENDevCtrlViewModel(device, ax);
-            // As the scan view hands on GetDevice's values.
-            scan.IpAddress = IPAddressSettings.SwichtAddressBytes(0xC0A80001u);
-            scan.Gateway = IPAddressSettings.SwichtAddressBytes(0xC0A800FEu);
+            // As the scan view hands on GetDevice's values, most significant byte first.
+            scan.IpAddress = new byte[] { 192, 168, 0, 1 };
+            scan.Gateway = new byte[] { 192, 168, 0, 254 };
             scan.MacAddress = "00-02-A2-00-00-01";
             scan.Protocol = 2;
 
@@ -112,68 +106,6 @@ namespace Zaldato.Tests.Ethernet
             Assert.Equal("00-02-A2-00-00-01", page.MacID);
             Assert.Equal("device", page.DeviceName);
             Assert.Equal("192.0.2.10", device.OldIPAddress);
-        }
-
-        [Theory]
-        [InlineData(true, false, false, "3")]
-        [InlineData(false, true, false, "16")]
-        [InlineData(false, false, true, "8")]
-        [InlineData(false, false, false, null)]
-        public void TemplateIsFilledWithTheDeviceAndTheMode(bool isStaticIP, bool isDHCP, bool isBootP, string flag)
-        {
-            var device = new NetWorkDevice { IpAddress = "192.0.2.10", SubNetMask = "255.255.255.0", Gateway = "192.0.2.1" };
-            var page = new IPSettingViewModel(device) { IsStaticIP = isStaticIP, IsDHCP = isDHCP, IsBootP = isBootP };
-            // The template as the pack URI ...;Component/Resources/TCP_IP_Configuration.xml finds it.
-            var template = new System.IO.StreamReader(new ResourceManager("Zaldato.Net.ENDevCfgCtrl.g", typeof(NXDService).Assembly)
-                .GetStream("resources/tcp_ip_configuration.xml")).ReadToEnd();
-
-            if (flag == null)
-            {
-                Assert.Throws<Exception>(() => NXDService.FillTemplate(template, device, page));
-                return;
-            }
-            var xml = XDocument.Parse(NXDService.FillTemplate(template, device, page)).Root;
-            Assert.Equal(new[] { "192.0.2.10", "255.255.255.0", "192.0.2.1", flag },
-                new[] { "IPAddress", "NetMask", "Gateway", "Flags" }.Select(n => xml.Element(n).Value));
-        }
-
-        [Theory]
-        [InlineData(null)]
-        [InlineData(new byte[] { 1, 2, 3 })]
-        public void FailedDownloadIsNotSuccess(byte[] nxd)
-        {
-            // Here the download fails: no NXD, or no device-management server (COM) to reach 127.0.0.1.
-            RunWorkerCompletedEventArgs completed = null;
-            var done = new ManualResetEvent(false);
-            var context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                var worker = new BackgroundWorker();
-                worker.DoWork += (s, e) => new NXDService().DownloadNXD(nxd, "127.0.0.1", null, e);
-                worker.RunWorkerCompleted += (s, e) => { completed = e; done.Set(); };
-                worker.RunWorkerAsync();
-                Assert.True(done.WaitOne(30000));
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
-            Assert.False(NXDService.Succeeded(completed));
-        }
-
-        [Fact]
-        public void NullNxdIsNotDownloaded()
-        {
-            var ev = new DoWorkEventArgs(null);
-            new NXDService().DownloadNXD(null, "127.0.0.1", null, ev);
-            Assert.True(ev.Cancel);
-        }
-
-        [Fact]
-        public void ReceivedPackageThrowsNothingIntoTheNativeCallback()
-        {
-            Assert.Null(Record.Exception(() => new NXDService().ReceivePackage(null, new ReceivePackageEventArgs(new byte[] { 1 }, IntPtr.Zero))));
         }
 
         /// <summary>A connection point that keeps the sinks advised to it.</summary>

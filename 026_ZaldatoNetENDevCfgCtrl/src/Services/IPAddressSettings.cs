@@ -104,19 +104,9 @@ namespace Zaldato.Net.ENDevCfgCtrl.Services
         }
 
         /// <summary>
-        /// Change the byte order of an address read from the control: on a little-endian host,
-        /// 0xC0A80001 gives {0x01, 0x00, 0xA8, 0xC0}, which the swap turns into {0xC0, 0xA8, 0x00, 0x01},
-        /// most significant byte first, which reads as 192.168.0.1.
-        /// </summary>
-        internal static byte[] SwichtAddressBytes(uint address)
-        {
-            return SwichtAddressBytes(BitConverter.GetBytes(address));
-        }
-
-        /// <summary>
         /// Change the byte order of the IP-Address array.
         /// </summary>
-        private static byte[] SwichtAddressBytes(byte[] address)
+        private byte[] SwichtAddressBytes(byte[] address)
         {
             // This is the same array, not a copy, so the caller's bytes are reversed in place.
             var swichtedAddress = address;

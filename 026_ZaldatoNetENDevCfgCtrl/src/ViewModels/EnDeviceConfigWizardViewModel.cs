@@ -24,12 +24,26 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
     /// </summary>
     public class EnDeviceConfigWizardViewModel : NotificationObject
     {
+        /// <summary>
+        /// Channel number, and the channel and driver path pieces that wrap the device IP to form
+        /// the connection address in DownloadNXD.
+        /// </summary>
+        private readonly uint chanel = 1;
+        private readonly string chanelPath = ":50111\\cifX0_Ch1";
+        private readonly string driverPath = "{B54C8CC7-F333-4135-8405-6E12FC88EE62}\\";
         private readonly string errorODM = "Could not connect to the device";
         private readonly string errorSetIP = "Could not set the IP address";
         /// <summary>
-        /// Fills the template and downloads the NXD (see NXDService).
+        /// Mode values substituted for __FLAG1__ in the configuration template.
         /// </summary>
-        private NXDService nxdService = new NXDService();
+        private readonly string modeBootP = "8";
+        private readonly string modeDHCP = "16";
+        private readonly string modeStaticIP = "3";
+        /// <summary>
+        /// Set by ReceivePackage, which the native toolkit calls during DownloadFile; DownloadNXD
+        /// throws it once the download has returned, so no exception crosses the native frames.
+        /// </summary>
+        private Exception receiveError;
 
         private AxEthernetDeviceConfig axWmp;
 
@@ -327,10 +341,11 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
             worker.DoWork += DownloadNXD;
             worker.RunWorkerCompleted += (s, e) =>
                                              {
-                                                 // A failure ends as Cancelled (Nxd null or the
-                                                 // download returned false) or as Error (an
-                                                 // exception in DownloadNXD).
-                                                 if (NXDService.Succeeded(e))
+                                                 // Cancelled is used as the failure signal;
+                                                 // DownloadNXD sets it when Nxd is null or the
+                                                 // download returns false. An exception in it
+                                                 // ends as Error.
+                                                 if (!e.Cancelled && e.Error == null)
                                                  {
                                                      // download was successful
                                                      ConfigurationFinish(p);
@@ -423,7 +438,30 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
 
             //read stream
             var reader = new System.IO.StreamReader(fileInfo.Stream);
-            var nxd = NXDService.FillTemplate(reader.ReadToEnd(), NetWorkDevice, IPSettingViewModel);
+            var nxd = reader.ReadToEnd();
+
+            // create new xml file as RADif binary file
+            nxd = nxd.Replace("__IPADDRESS__", NetWorkDevice.IpAddress);
+            nxd = nxd.Replace("__NETMASK__", NetWorkDevice.SubNetMask);
+            nxd = nxd.Replace("__GATEWAY__", NetWorkDevice.Gateway);
+
+            // Static IP takes precedence when several modes are set; none set throws.
+            if (IPSettingViewModel.IsStaticIP)
+            {
+                nxd = nxd.Replace("__FLAG1__", modeStaticIP);
+            }
+            else if (IPSettingViewModel.IsBootP)
+            {
+                nxd = nxd.Replace("__FLAG1__", modeBootP);
+            }
+            else if (IPSettingViewModel.IsDHCP)
+            {
+                nxd = nxd.Replace("__FLAG1__", modeDHCP);
+            }
+            else
+            {
+                throw new Exception("Internal: No protocol selected like DHCP or static IP");
+            }
 
             return Xml2nxd.XML2NXDBateArray(nxd);
         }
@@ -433,9 +471,38 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
         /// </summary>
         private void DownloadNXD(object sender, DoWorkEventArgs ev)
         {
-            BusyContent = "Sending NXD...";
+            var res = false;
 
-            nxdService.DownloadNXD(Nxd, NetWorkDevice.IpAddress, ProgressChanged, ev);
+            // Nothing to download: flagged as failed.
+            if (Nxd == null)
+            {
+                ev.Cancel = true;
+                return;
+            }
+
+            BusyContent = "Sending NXD...";
+            receiveError = null;
+
+            // A new GUID names each connection so the retry does not reuse the first one.
+            var odm = new ODMMailboxSocket(Guid.NewGuid().ToString(), driverPath + NetWorkDevice.IpAddress + chanelPath, 0);
+            using (var rcx = new RCX(odm, IntPtr.Zero, chanel, 1596))
+            {
+                rcx.ProgressEvent += ProgressChanged;
+                rcx.ReceivePackageEvent += ReceivePackage;
+                res = rcx.DownloadFile("NWID.NXD", Nxd);
+            }
+
+            // if download failed
+            if (!res)
+            {
+                ev.Cancel = true;
+            }
+            // Disposed after the RCX has been disposed, so the socket outlives its user.
+            odm.Dispose();
+            if (receiveError != null)
+            {
+                throw receiveError;
+            }
         }
 
 
@@ -458,6 +525,15 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
                                                            var progress = (int)((e.Step * 100) / e.MaxStep);
                                                            ProgressBar(progressPartDownloadNXD, progress);
                                                        }));
+        }
+
+        /// <summary>
+        /// Event occurs if there is an error.
+        /// </summary>
+        private void ReceivePackage(object s, ReceivePackageEventArgs e)
+        {
+            // Any received package is treated as a download error.
+            receiveError = new Exception(String.Format("Internal: Error during download! user: {0} package: {1}", e.PvUser, e.ReceivePackage));
         }
 
         #endregion

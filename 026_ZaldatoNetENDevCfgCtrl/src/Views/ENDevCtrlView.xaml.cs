@@ -873,9 +873,9 @@ namespace Zaldato.Net.ENDevCfgCtrl.Views
           // Each assignment raises its own change event at once, in this order. A handler for
           // IPAddressChanged therefore still sees the previous subnet mask, gateway, MAC address,
           // protocol and name.
-          this.IPAddress = Services.IPAddressSettings.SwichtAddressBytes(ipValue);
-          this.SubNetMask = Services.IPAddressSettings.SwichtAddressBytes(snmValue);
-          this.Gateway = Services.IPAddressSettings.SwichtAddressBytes(gwValue);
+          this.IPAddress = this.SwichtAddressBytes(ipValue);
+          this.SubNetMask = this.SwichtAddressBytes(snmValue);
+          this.Gateway = this.SwichtAddressBytes(gwValue);
           this.MacAddress = mac;
           this.Protocol = protocol;
           this.DeviceName = location;
@@ -891,6 +891,36 @@ namespace Zaldato.Net.ENDevCfgCtrl.Views
           this.IsDeviceSelected = false;
         }
       }
+    }
+
+    /// <summary>
+    /// Switches the address bytes.
+    /// </summary>
+    /// <param name="address">The address.</param>
+    /// <returns>The changed address.</returns>
+    private byte[] SwichtAddressBytes(uint address)
+    {
+      // On a little-endian host, 0xC0A80001 gives {0x01, 0x00, 0xA8, 0xC0}. After the swaps below
+      // the result is {0xC0, 0xA8, 0x00, 0x01}, most significant byte first, which reads as
+      // 192.168.0.1.
+      byte[] bytes = BitConverter.GetBytes(address);
+
+      byte temp = 0;
+
+      int four = 4;
+
+      // GetBytes of a uint always returns four bytes, so the swap always runs.
+      if (bytes.Length == four)
+      {
+        temp = bytes[0]; 
+        bytes[0] = bytes[3];
+        bytes[3] = temp;
+
+        temp = bytes[1];
+        bytes[1] = bytes[2];
+        bytes[2] = temp;
+      }
+      return bytes;
     }
 
     /// <summary>
