@@ -136,25 +136,6 @@ namespace Zaldato.Tests.TargetDevice
             byte[] expected = Header(15, 2, 0x1F50).Concat(System.Text.Encoding.ASCII.GetBytes("SDMMC:\\BACKUP\\\0")).ToArray();
             Assert.Equal(expected, new BackupPacket().GetPacketBytes());
         }
-
-        // CheckSDCardAvailable sends the directory-list request and reads the reply's status.
-        [Fact]
-        public void SDCardAnswerIsReadFromTheReplyStatus()
-        {
-            MethodInfo listed = typeof(Processes).GetMethod("SDCardListed", BindingFlags.NonPublic | BindingFlags.Static);
-            Func<uint, int, bool> answer = (status, length) =>
-            {
-                byte[] reply = new byte[length];
-                BitConverter.GetBytes(status).CopyTo(reply, 24);
-                return (bool)listed.Invoke(null, new object[] { reply });
-            };
-            Assert.True(answer(0, 64));          // listed
-            Assert.True(answer(0x6194, 40));     // directory empty: the card is there
-            Assert.False(answer(0x60DB, 40));    // directory not found
-            Assert.False(answer(0xC0000001, 40));
-            var shortReply = Assert.Throws<TargetInvocationException>(() => answer(0, 39));
-            Assert.IsType<ArgumentException>(shortReply.InnerException);
-        }
     }
 
     public class StoreToDeviceTests

@@ -271,6 +271,7 @@ namespace Zaldato.CAL.TargetDevice.Utils
         public static bool CheckSDCardAvailable(string deviceAssignment, ILoggerFacade log = null)
         {
             bool ret = false;
+            IntPtr pData = new IntPtr(0);
 
             ODMMailboxSocket socket_CheckSdCard = new ODMMailboxSocket("check_SD_card", deviceAssignment, 0);
             try
@@ -301,7 +302,21 @@ namespace Zaldato.CAL.TargetDevice.Utils
                     byte[] recData = new byte[recArray.Length];
                     Buffer.BlockCopy(recArray, 0, recData, 0, recArray.Length);
 
-                    ret = SDCardListed(recData);
+                    TLR_PACKET_HEADER structure = new TLR_PACKET_HEADER();
+                    // Creates a block of memory large enough for the TLR_PACKET_HEADER structure
+                    int nDataSize = Marshal.SizeOf(structure);
+                    pData = Marshal.AllocHGlobal(nDataSize);
+                    // Copies bytes from the receice array (managed) to an array (unmanaged)
+                    Marshal.Copy(recData, 0, pData, nDataSize);
+                    // Marshals data from an array (unmanaged) to a pointer
+                    structure = (TLR_PACKET_HEADER)Marshal.PtrToStructure(pData, structure.GetType());
+
+                    // check SD card
+                    if (DirListPacket.STATE_DIR_EMPTY == structure.ulSta ||
+                        0 == structure.ulSta)
+                    {
+                        ret = true;
+                    }
                 }
             }
             catch (Exception ex)
@@ -315,42 +330,11 @@ namespace Zaldato.CAL.TargetDevice.Utils
             finally
             {
                 socket_CheckSdCard.Close();
-            }
-
-            return ret;
-        }
-
-        /// <summary>
-        /// Reads the answer to the directory-list request: the SD card is there when the listing
-        /// succeeded or found the directory empty. A reply shorter than the packet header throws
-        /// ArgumentException, which CheckSDCardAvailable takes as no card.
-        /// </summary>
-        private static bool SDCardListed(byte[] recData)
-        {
-            bool ret = false;
-            IntPtr pData = new IntPtr(0);
-            try
-            {
-                TLR_PACKET_HEADER structure = new TLR_PACKET_HEADER();
-                // Creates a block of memory large enough for the TLR_PACKET_HEADER structure
-                int nDataSize = Marshal.SizeOf(structure);
-                pData = Marshal.AllocHGlobal(nDataSize);
-                // Copies bytes from the receice array (managed) to an array (unmanaged)
-                Marshal.Copy(recData, 0, pData, nDataSize);
-                // Marshals data from an array (unmanaged) to a pointer
-                structure = (TLR_PACKET_HEADER)Marshal.PtrToStructure(pData, structure.GetType());
-
-                // check SD card
-                if (DirListPacket.STATE_DIR_EMPTY == structure.ulSta ||
-                    0 == structure.ulSta)
-                {
-                    ret = true;
-                }
-            }
-            finally
-            {
+                // pData stays zero if the transfer failed earlier; FreeHGlobal of a zero pointer
+                // does nothing.
                 Marshal.FreeHGlobal(pData);
             }
+
             return ret;
         }
 
