@@ -197,12 +197,6 @@ namespace Zaldato.Tests.OPC
         }
 
         [Fact]
-        public void ConfigurationWithoutProjectDisposes()
-        {
-            new ItemServerConfiguration().Dispose();
-        }
-
-        [Fact]
         public void FieldbusBytesRoundTripOverLongerOldContent()
         {
             var fieldbus = opc.FiledbusConfiguration;

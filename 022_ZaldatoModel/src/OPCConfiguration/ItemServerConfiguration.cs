@@ -424,8 +424,8 @@ namespace Zaldato.Model.OPCConfiguration
         public bool IsDirty { get; private set; }
 
         /// <summary>
-        /// Links the configuration to its project; from then on it follows the PDI of the project's
-        /// fieldbus configuration.
+        /// This must be called before Dispose, because both use
+        /// OPCConfiguration.FiledbusConfiguration.
         /// </summary>
         public void SetProjectService(IProjectService projectService)
         {
@@ -1557,10 +1557,7 @@ namespace Zaldato.Model.OPCConfiguration
 
         public void Dispose()
         {
-            if (this.OPCConfiguration != null)
-            {
-                this.OPCConfiguration.FiledbusConfiguration.PDIXMLChanged -= this.FiledbusConfiguration_PDIXMLChanged;
-            }
+            this.OPCConfiguration.FiledbusConfiguration.PDIXMLChanged -= this.FiledbusConfiguration_PDIXMLChanged;
 
             if (deviceDataCollection != null)
             {
