@@ -190,9 +190,9 @@ namespace Zaldato.CAL.Infrastructure
                }
 
 
-               // The whole protocol subfolder is deleted even when some copies failed, so files
-               // that failed to copy are lost from the source.
-               if (deleteSource)
+               // The whole protocol subfolder is deleted only when every copy succeeded, so files
+               // that failed to copy stay in the source.
+               if (deleteSource && successCopyFiles == filesList.Length)
                {
                   try
                   {
