@@ -510,9 +510,10 @@ namespace Zaldato.CAL.netDevice.Views
                 return;
 
             // The root tag first comes from the first device of the item server process data;
-            // indexing [0] throws if that list is empty. If the fieldbus process data has devices,
+            // it stays null if that list is empty. If the fieldbus process data has devices,
             // the tag is replaced from there further down.
-            _rootSystemTag = model.OPCConfiguration.ItemServerConfiguration.GetProcessData().CommunicationDevices[0].SystemTag;
+            var itemServerDevices = model.OPCConfiguration.ItemServerConfiguration.GetProcessData().CommunicationDevices;
+            _rootSystemTag = itemServerDevices.Length > 0 ? itemServerDevices[0].SystemTag : null;
 
             string DtmProgID = string.Empty;
             bool isOk = GetDtmProgIDFromSystemTag(_rootSystemTag, out DtmProgID);
