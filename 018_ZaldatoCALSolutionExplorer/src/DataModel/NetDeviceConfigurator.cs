@@ -61,7 +61,7 @@ namespace Zaldato.CAL.SolutionExplorer.DataModel
             {
             }
 
-            if (topo != null && catalog != null && property != null)
+            if (topo != null && catalog != null && property != null && dtmSettings != null)
             {
                 if (progressBarMonitor != null)
                 {
