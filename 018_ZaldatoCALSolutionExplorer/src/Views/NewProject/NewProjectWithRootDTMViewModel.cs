@@ -388,7 +388,7 @@ namespace Zaldato.CAL.SolutionExplorer.Views.NewProject
         else if (columnName == "SolutionName")
         {
           // This checks the nested path from InternalFullSolutionName, not FullSolutionName.
-          if (File.Exists(this.InternalFullSolutionName) || string.IsNullOrEmpty(this.SolutionName) || this.SolutionName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0) return "Solution file exists or invalid solution name!";
+          if (string.IsNullOrEmpty(this.SolutionName) || this.SolutionName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || File.Exists(this.InternalFullSolutionName)) return "Solution file exists or invalid solution name!";
         }
 
         return string.Empty;
@@ -560,11 +560,11 @@ namespace Zaldato.CAL.SolutionExplorer.Views.NewProject
           }
         }
 
-        if (!isSelected)
+        if (!isSelected && dtmInfoList.Count > 0)
         {
-          // With no installed default, this takes the first root DTM in the protocol's list,
-          // whether or not it passed the ProgID check above.
-          selectedDtmUuid = fdtProtocol.RootDtmInfos[0].Uuid;
+          // With no installed default, this takes the first root DTM that passed the ProgID
+          // check above.
+          selectedDtmUuid = dtmInfoList[0].Uuid;
         }
       }
 
