@@ -44,8 +44,11 @@ namespace Zaldato.CAL.SolutionExplorer.Views.NewProject
         {
             TextBox textBox = (TextBox)sender;
 
-            textBox.Focus();
-            e.Handled = true;
+            if (!textBox.IsKeyboardFocusWithin)
+            {
+                textBox.Focus();
+                e.Handled = true;
+            }
         }
 
         
