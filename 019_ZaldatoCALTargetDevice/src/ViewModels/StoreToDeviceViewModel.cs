@@ -220,6 +220,10 @@ namespace Zaldato.CAL.TargetDevice.ViewModels
                 worker.RunWorkerCompleted += delegate(object o, RunWorkerCompletedEventArgs ea)
                 {
                     endStoreTicks = System.DateTime.Now.Ticks;
+                    if (ea.Error != null)
+                    {
+                        ret = false;
+                    }
                     // The SD backup runs only after a successful store; its timer estimate is
                     // based on the measured store duration.
                     if (this.SDWriteChecked && ret)
@@ -245,6 +249,10 @@ namespace Zaldato.CAL.TargetDevice.ViewModels
                 workerBackup.RunWorkerCompleted += delegate(object o, RunWorkerCompletedEventArgs ea)
                 {
                     StopSDWriteTimer();
+                    if (ea.Error != null)
+                    {
+                        ret = false;
+                    }
                     this.BusyText = (ret == true) ? "Finish...(100%)" : "Error";
                     RaisePropertyChanged("BusyText");
                     if (!ret)
@@ -288,6 +296,10 @@ namespace Zaldato.CAL.TargetDevice.ViewModels
                 worker.RunWorkerCompleted += delegate(object o, RunWorkerCompletedEventArgs ea)
                 {
                     StopSDWriteTimer();
+                    if (ea.Error != null)
+                    {
+                        ret = false;
+                    }
                     this.BusyText = (ret == true) ? "Finish...(100%)" : "Error";
                     RaisePropertyChanged("BusyText");
                     if (!ret)
