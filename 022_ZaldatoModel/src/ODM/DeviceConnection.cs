@@ -453,7 +453,7 @@ namespace Zaldato.Model.ODM
 
             int iError = 0;
             try
-            { iDevMngt.Download(DeviceConnection.ODM_DEVICE_MODE_FIRMWARE, (ODMV3Lib.IStream)compoundDownloadUcom, this); }
+            { iDevMngt.Download(DeviceConnection.ODM_DEVICE_MODE_COMPOUND_DOWNLOAD, (ODMV3Lib.IStream)compoundDownloadUcom, this); }
             catch (System.Runtime.InteropServices.COMException e) { iError = e.ErrorCode; szError = e.Message; }
             catch (Exception e) { iError = -1; szError = e.Message; }
             return iError;
