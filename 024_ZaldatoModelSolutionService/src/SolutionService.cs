@@ -409,10 +409,9 @@ namespace Zaldato.Model.SolutionService
             string dir = System.IO.Path.GetDirectoryName(localPath);
 
             //Chaeck if directory exist
-            if (Directory.Exists(dir))
+            if (Directory.Exists(dir) && File.Exists(localPath))
             {
-                // Only the directory holding the path is checked, not the file itself, e.g.
-                // "C:\Work\Plant.psftsln" is true whenever "C:\Work" exists.
+                // Both the directory holding the path and the file itself must exist.
                 return true;
             }
             else

@@ -124,6 +124,9 @@ namespace Zaldato.Tests.SolutionExplorer
             New("P1", RcsConfiguration);
 
             Assert.Contains("<Project name=\"P1\" />", File.ReadAllText(Path.Combine(SolutionDir, "Demo.psftsln")));
+            // The new-solution dialog takes the first name that Exists reports free.
+            Assert.True(service.Exists(new Uri(Path.Combine(SolutionDir, "Demo.psftsln"))));
+            Assert.False(service.Exists(new Uri(Path.Combine(SolutionDir, "Other.psftsln"))));
             Assert.True(File.Exists(Path.Combine(SolutionDir, "P1", "P1")));
             Assert.True(File.Exists(Path.Combine(SolutionDir, "P1", "Zaldato.Model.OPCConfiguration.FiledbusConfiguration")));
             Assert.True(File.Exists(Path.Combine(SolutionDir, "P1", "Zaldato.Model.OPCConfiguration.ItemServerConfiguration")));
