@@ -272,9 +272,16 @@ namespace Zaldato.Net.ODMV3
       CreateStreamOnHGlobal(hgbl, true, ref iStream);
       byte[] bytes = new byte[compoundDownloadStm.Length];
       // The stream must support Length, and its size must fit in an int.
-      compoundDownloadStm.Read(bytes, 0, (int) compoundDownloadStm.Length);
+      compoundDownloadStm.Position = 0;
+      int read = 0;
+      while (read < bytes.Length)
+      {
+        int n = compoundDownloadStm.Read(bytes, read, bytes.Length - read);
+        if (n == 0) break;
+        read += n;
+      }
       IntPtr bytesWritten = new System.IntPtr(0);
-      iStream.Write(bytes, (int)compoundDownloadStm.Length, bytesWritten);
+      iStream.Write(bytes, read, bytesWritten);
 
       int retVal = 0;
       try
