@@ -32,6 +32,9 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
             IpAddress = IPAddress.Parse(this.netWorkDevice.IpAddress).GetAddressBytes();
             SubNetMask = IPAddress.Parse(this.netWorkDevice.SubNetMask).GetAddressBytes();
             Gateway = IPAddress.Parse(this.netWorkDevice.Gateway).GetAddressBytes();
+            DeviceName = this.netWorkDevice.DeviceName;
+            MacID = this.netWorkDevice.MacID;
+            IsStaticIP = this.netWorkDevice.StaticIP;
             //register to events of networkdevice
             this.netWorkDevice.netWorkDeviceChanges += OnNetWorkDeviceChange;
         }
