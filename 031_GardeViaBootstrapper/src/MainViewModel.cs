@@ -711,6 +711,25 @@ namespace GardeVia.Bootstrapper
                 // handle.
                 this.Bootstrapper.Engine.Apply(IntPtr.Zero);
             }
+            else
+            {
+                this.IsThinking = false;
+                this.InstallVisible = false;
+                this.UninstallVisible = false;
+                this.ExitEnabled = true;
+                string errorMessage = string.Empty;
+                if (this.launchAction == LaunchAction.Uninstall)
+                {
+                    errorMessage = Properties.Resources.UninstallFailed;
+                }
+                else
+                {
+                    errorMessage = Properties.Resources.InstallFailed;
+                }
+                // Shown by the message timer, as the detection messages are.
+                this.messages.Add(errorMessage);
+                this.messageTimer.Enabled = true;
+            }
         }
 
         #region Item changed events

@@ -179,6 +179,7 @@ namespace Zaldato.Tests.Installer
 
             application.OnPlanComplete(E_FAIL);
             Assert.Equal(0, engine.Applies);
+            Assert.True(viewModel.ExitEnabled);
             application.OnPlanComplete(0);
             Assert.Equal(1, engine.Applies);
 
