@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ADELib;
 using Xunit;
 using Zaldato.SYCONnet;
@@ -77,6 +78,7 @@ namespace Zaldato.Tests.NetDevice
             Assert.Null(host.ControlBars.Item(2));
             Assert.Null(host.ControlBars.Item("other"));
             Assert.IsType<AXADDINLib.CAddInfInClass>(host.AddIns.Item(1).Object);
+            Assert.Same(host.AddIns.Item(1), Assert.Single(host.AddIns.Cast<object>()));
             Assert.Equal("AxAddIn.AddInfIn.1", host.AddIns.Item("AddInfIn").ProgID);
             Assert.Null(host.OutputWindows.Item(1));
             Assert.Equal(1031, host.Properties.Item(1).Value);

@@ -116,7 +116,7 @@ namespace Zaldato.SYCONnet.AddIn
         /// <returns>An IEnumerator.</returns>
         public System.Collections.IEnumerator GetEnumerator()
         {
-            return m_AddInsEx.GetEnumerator();
+            return m_AddInsEx.Values.GetEnumerator();
         }
 
         /// <summary>
