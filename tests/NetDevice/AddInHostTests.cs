@@ -46,6 +46,7 @@ namespace Zaldato.Tests.NetDevice
 
             host.UnadviseProjectObserver(firstCookie);
             Assert.True(host.CloseProject());
+            Assert.False(host.IsProjectOpen());
             Assert.Equal(3, first.Calls.Count);
             Assert.Equal(new[] { "before close", "after close" }, second.Calls.GetRange(3, 2));
         }

@@ -192,7 +192,7 @@ namespace Zaldato.SYCONnet.AddIn
                     break;
             }
             // AfterProjectClose goes out only when every observer has agreed, and then to all of
-            // them; m_ProjectEx is kept, so IsProjectOpen still returns true.
+            // them; m_ProjectEx is then cleared, so IsProjectOpen returns false.
             if(!cancel)
             {
                 foreach(DictionaryEntry entry in m_ProjectObserver)
@@ -200,6 +200,7 @@ namespace Zaldato.SYCONnet.AddIn
                     observer = (IAdeProjectObserver)entry.Value;
                     observer.AfterProjectClose(name);
                 }
+                m_ProjectEx = null;
             }
             return !cancel;
         }        
