@@ -45,7 +45,7 @@ namespace Zaldato.SYCONnet.AddIn
         {
             // GetFullPath throws for a null or empty name and resolves relative names against the
             // current directory.
-            get { return System.IO.Path.GetFullPath(this.m_ProjectFullName); }
+            get { return System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(this.m_ProjectFullName)); }
         }
 
         public ADELib.Application Application
