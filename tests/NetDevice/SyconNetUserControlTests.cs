@@ -67,12 +67,13 @@ namespace Zaldato.Tests.NetDevice
         }
 
         [Fact]
-        public void InitNewWithoutTheAddInReportsThatError()
+        public void InitNewAndSaveWithoutTheAddInReportThatError()
         {
             using (var control = new SyconNetUserControl())
             {
                 ((AddInEx)control.Application.AddIns.Item("AddInfIn")).AddAddIn("AddInfIn", "AxAddIn.AddInfIn.1", null);
                 Assert.Throws<NullReferenceException>(() => control.InitNew());
+                Assert.Throws<NullReferenceException>(() => control.Save(new MemoryStream()));
             }
         }
     }

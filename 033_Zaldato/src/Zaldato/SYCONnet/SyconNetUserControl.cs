@@ -341,8 +341,7 @@ namespace Zaldato.SYCONnet
 
         /// <summary>
         /// Writes the network configuration to data as a gzip stream. The COM object saves into a
-        /// MemoryStream first, which is then compressed. Any failure is swallowed, so the caller
-        /// cannot tell a failed save from a good one.
+        /// MemoryStream first, which is then compressed. Any failure is passed on to the caller.
         /// </summary>
         public void Save(System.IO.Stream data)
         {
@@ -383,9 +382,6 @@ namespace Zaldato.SYCONnet
                     sm.Close();
                     gzs.Close();
                 }
-            }
-            catch (Exception)
-            {
             }
             finally
             {
