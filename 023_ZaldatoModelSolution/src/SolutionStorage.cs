@@ -3,269 +3,215 @@ using System.Collections.Generic;
 using System.Linq;
 using Zaldato.Interfaces;
 using System.IO;
+using System.Xml.Serialization;
+using Unity;
 
 namespace Zaldato.Model.Solution
 {
-  using System.Diagnostics;
-
-  using Zaldato.Model.Solution.Description;
-
-  using File = System.IO.File;
-
-  /// <summary>
-  /// A file addressed by its folder's Uri plus Name. Changing Name changes the path used later but
-  /// does not rename anything on disk.
-  /// </summary>
-  public class FileStorage : IFileStorage
-  {
-    string _name;
-    Uri _path;
-
-    internal FileStorage(Uri path, string name)
-    {
-      _path = path;
-      _name = name;
-    }
-    public string Name
-    {
-      get
-      {
-        return _name;
-      }
-      set
-      {
-        this._name = value;
-      }
-    }
-
     /// <summary>
-    /// Append creates the file if missing and opens it write-only at the end, so the returned
-    /// stream cannot be read.
+    /// Storage for a workspace: a solution file listing project names, with each project folder
+    /// placed in the same directory as that file.
     /// </summary>
-    public Stream GetStream()
+    public class SolutionStorage : ISolutionStorage, IDisposable, IParentPath
     {
-      return GetStream(FileMode.Append);
-    }
+        Uri _solutionVollPath;
 
-    public Stream GetStream(FileMode mode)
-    {
-      return File.Open(Path.Combine(_path.LocalPath, Name), mode);
-    }
+        bool _isOpen;
+        readonly IUnityContainer container;
 
-    public void Create(Stream source, IProgressMonitor monitor)
-    {
-      // Create makes the file, or empties one that exists, before the copy.
-      using (Stream target = File.Create(Path.Combine(_path.LocalPath, Name)))
-      {
-        CopyStream(source, target);
-        target.Flush();
-      }
-    }
-
-    public void Delete(IProgressMonitor monitor)
-    {
-      File.Delete(Path.Combine(_path.LocalPath, Name));
-    }
-
-    static void CopyStream(Stream source, Stream target)
-    {
-      byte[] buffer = new byte[4096];
-      int count = 0;
-
-      // Rewinds first, so the whole source is copied whatever its position was. This needs a
-      // seekable source.
-      source.Position = 0;
-      while ((count = source.Read(buffer, 0, 4096)) > 0)
-      {
-        target.Write(buffer, 0, count);
-      }
-    }
-    public bool IsExists
-    {
-      get
-      {
-        return File.Exists(Path.Combine(_path.LocalPath, Name));
-      }
-    }
-
-    public bool IsReadOnly
-    {
-      get
-      {
-        return false;
-      }
-    }
-  }
-  internal interface IParentPath
-  {
-    Uri Uri { get; }
-  }
-  class FolderStorage : IFolderSorage, IParentPath
-  {
-    string _name;
-    Uri _parent;
-    List<IFileStorage> _files = new List<IFileStorage>();
-    List<IFolderSorage> _foldes = new List<IFolderSorage>();
-
-    public FolderStorage(Uri parent, string name)
-    {
-      _parent = parent;
-      _name = name;
-    }
-    /// <summary>
-    /// Name is set before the children are built because each child captures this.Uri, which is
-    /// derived from Name.
-    /// </summary>
-    public FolderStorage(Uri parent, Description.Folder folder)
-    {
-      _parent = parent;
-      _name = folder.Name;
-
-      // An absent Folders or Files element deserializes to null rather than an empty array.
-      if (folder.Folders != null)
-      {
-        foreach (Description.Folder sub in folder.Folders)
+        public SolutionStorage(IUnityContainer container)
         {
-          _foldes.Add(new FolderStorage(this.Uri, sub));
+            this.container = container;
         }
-      }
-      if (folder.Files != null)
-      {
-        foreach (Description.File file in folder.Files)
+
+        public event EventHandler NameChanged;
+        public event EventHandler SolutionClosed;
+
+        public bool IsOpen
         {
-          _files.Add(new FileStorage(this.Uri, file.Name));
+            get { return _isOpen; }
         }
-      }
 
-    }
+        public string Name
+        {
+            get { return Path.GetFileNameWithoutExtension(_solutionVollPath.LocalPath); }
+        }
 
-    
-    public IFolderSorage[] Folders
-    {
-      get
-      {
-        return _foldes.ToArray();
-      }
-    }
+        public IProjectStorage[] Projects
+        {
+            get { return _projects.ToArray(); }
+        }
 
-    public IFileStorage[] Files
-    {
-      get
-      {
-        return _files.ToArray();
-      }
-    }
-    public string Name
-    {
-      get
-      {
-        return _name;
-      }
-      set
-      {
-        this._name = value;
-      }
-    }
+        List<ProjectStorage> _projects = new List<ProjectStorage>();
 
-    public void Create(IProgressMonitor monitor)
-    {
-      Directory.CreateDirectory(Path.Combine(_parent.LocalPath, Name));
-    }
+        public void Close(IProgressMonitor monitor)
+        {
+            // One work unit per project, so the monitor total equals the project count.
+            monitor.BeginTask("Close Sollution Storage:" + Name, _projects.Count);
 
-    public void Delete(IProgressMonitor monitor)
-    {
-      // Counts only direct children. Nested folders report their own tasks through the same
-      // monitor.
-      monitor.BeginTask("Delete Folders & Files:" + Name, _foldes.Count + _files.Count);
-      monitor.SubTask("Delete Folders");
-      // Children go first because Directory.Delete without the recursive flag fails on a non-empty
-      // directory.
-      while (_foldes.Count!=0)
-      {
-        // Folders returns a copy. Taking the last index keeps the index valid as the list shrinks.
-        IFolderSorage folder = Folders[_foldes.Count - 1];
-        folder.Delete(monitor);
-        _foldes.Remove(folder);
-        monitor.Worked(1);
-      }
-      monitor.SubTask("Delete Files");
-      while(_files.Count!=0)
-      {
-        IFileStorage file = _files[_files.Count-1];
-        file.Delete(monitor);
-        _files.Remove(file);
-        monitor.Worked(1);
-      }
+            for (int i = 0; i < _projects.Count;i++ )
+            {
+                var pro = _projects[i];
+                // Each project closes with its own monitor from the container, so its steps add
+                // nothing to this task's count.
+                pro.Close(container.Resolve<INullProgressMonitor>());
+                pro = null;
+                monitor.Worked(1);
+            }
 
-      System.IO.Directory.Delete(Uri.LocalPath);
-      monitor.Done();
-    }
-    /// <summary>
-    /// Returns the known entry, or adds one without creating it on disk. Names are compared
-    /// case-sensitively.
-    /// </summary>
-    public IFileStorage GetFile(string name)
-    {
-      IFileStorage result = null;
-      IFileStorage[] ExistingFiles = _files.Where(tmp => tmp.Name == name).ToArray();
-      // Names are expected to be unique within a folder.
-      Trace.Assert(ExistingFiles.Length <= 1);
-      if (ExistingFiles.Length == 1)
-      {
-        result = ExistingFiles[0];
-      }
-      else
-      {
-        result = new FileStorage(Uri, name);
-        _files.Add(result);
-      }
-      return result;
-    }
+            // After Close no project objects remain and IsOpen is false, so a later Open reads the
+            // list from the file again.
+            _projects.Clear();
+            _isOpen = false;
 
-    public IFolderSorage GetFolder(string name)
-    {
-      IFolderSorage result = null;
-      IFolderSorage[] ExistingFiles = _foldes.Where(tmp => tmp.Name == name).ToArray();
-      Trace.Assert(ExistingFiles.Length <= 1);
-      if (ExistingFiles.Length == 1)
-      {
-        result = ExistingFiles[0];
-      }
-      else
-      {
-        result = new FolderStorage(Uri, name);
-        _foldes.Add(result);
-      }
-      return result;
-    }
+            monitor.Done();
 
-    /// <summary>
-    /// Rebuilt on every call from the parent path and the current Name. Children keep the value
-    /// they got when created.
-    /// </summary>
-    public Uri Uri
-    {
-      get
-      {
-        return new Uri(Path.Combine(_parent.LocalPath, Name));
-      }
-    }
+            if (SolutionClosed != null)
+                SolutionClosed(this, EventArgs.Empty);
+        }
 
-    public bool IsExists
-    {
-      get
-      {
-        return Directory.Exists(Path.Combine(_parent.LocalPath, Name));
-      }
-    }
+        public void Create(IProgressMonitor monitor, Uri solutionName)
+        {
+            // An existing file is adopted without being rewritten; an existing directory at that
+            // path is refused.
+            if (File.Exists(solutionName.LocalPath))
+            {
+                _solutionVollPath = solutionName;
+                OnNameChanged();
+                return;
+            }
+            else if (Directory.Exists(solutionName.LocalPath))
+            {
+                throw new ArgumentException("The project cannot be created because another project already exists in the folder!");
+            }
 
-    public bool IsReadOnly
-    {
-      get
-      {
-        return false;
-      }
-    }
-  }
+            // Example: C:\Ws\Demo.sln gives folder C:\Ws\Demo and file C:\Ws\Demo\Demo.sln, so a
+            // new solution always sits one level below the given path.
+            string soluName = Path.Combine(Path.GetDirectoryName(solutionName.LocalPath), Path.GetFileNameWithoutExtension(solutionName.LocalPath));
+            string file = Path.Combine(soluName, Path.GetFileName(solutionName.LocalPath));
 
+            Directory.CreateDirectory(soluName);
+
+            using (var fs = File.Open(file, FileMode.OpenOrCreate))
+            {
+                XmlSerializer xs = new XmlSerializer(typeof(Zaldato.Model.Solution.Description.Solution));
+                // Projects is set to an empty list so the new file starts with no projects.
+                var sb = new Zaldato.Model.Solution.Description.Solution() { Projects = new System.Collections.Generic.List<Zaldato.Model.Solution.Description.Project>() };
+                xs.Serialize(fs, sb);
+                _solutionVollPath = new Uri(file, UriKind.Absolute);
+                OnNameChanged();
+            }
+        }
+
+        public IProjectStorage GetProject(string name)
+        {
+            IProjectStorage pr;
+            // An unknown name adds a project and rewrites the solution file with every known
+            // project name, including the new one.
+            var datas = Projects.Where(tmp => tmp.Name == name).ToArray();
+            System.Diagnostics.Trace.Assert(datas.Length <= 1);
+            if (datas.Length == 1)
+            {
+                pr = datas[0];
+            }
+            else
+            {
+                // Project folders are created under the solution file's directory.
+                var data = new ProjectStorage(Uri, name);
+                _projects.Add(data);
+
+                using (var fs = File.Open(_solutionVollPath.LocalPath, FileMode.Create))
+                {
+                    XmlSerializer xs = new XmlSerializer(typeof(Zaldato.Model.Solution.Description.Solution));
+
+                    var sb = new Zaldato.Model.Solution.Description.Solution();
+
+                    _projects.ForEach(delegate(ProjectStorage project)
+                    {
+                        sb.Projects.Add(new Zaldato.Model.Solution.Description.Project()
+                        {
+                            Name = project.Name
+                        });
+                    });
+
+                    xs.Serialize(fs, sb);
+                }
+                pr = data;
+            }
+            
+            return pr;
+        }
+
+        public void Open(IProgressMonitor monitor)
+        {
+            // Create must have set the path first. The file check runs before the IsOpen check, so
+            // a missing file throws even while open.
+            if (_solutionVollPath == null || File.Exists(_solutionVollPath.LocalPath)==false)
+                throw new Exception("Not Solution Name Avalible!");
+
+            // A second Open does nothing, so projects are not listed twice.
+            if (IsOpen)
+                return;
+
+            using (var fs = File.Open(_solutionVollPath.LocalPath, FileMode.Open))
+            {
+                XmlSerializer xs = new XmlSerializer(typeof(Zaldato.Model.Solution.Description.Solution));
+                var sb = ((Zaldato.Model.Solution.Description.Solution)xs.Deserialize(fs));
+                // Only names are read; no project folder is touched here.
+                foreach (var pr in sb.Projects)
+                {
+                    var prs = new ProjectStorage(Uri, pr.Name);
+                    _projects.Add(prs);
+                }
+            }
+
+            _isOpen = true;
+        }
+
+        private void OnNameChanged()
+        {
+            if (NameChanged != null)
+                NameChanged(this, EventArgs.Empty);
+        }
+
+        public void Delete(IProgressMonitor monitor)
+        {
+            throw new NotImplementedException();
+        }
+
+        #region IResource Members
+
+
+        public bool IsExists
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+        public bool IsReadOnly
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+        #endregion
+
+        #region IDisposable Members
+
+        public void Dispose()
+        {
+
+        }
+
+        #endregion
+
+        #region IParentPath Members
+
+        public Uri Uri
+        {
+            // Directory of the solution file, e.g. C:\Ws\Demo for C:\Ws\Demo\Demo.sln. This is
+            // only valid after Create has set the path.
+            get { return new Uri(Path.GetDirectoryName(_solutionVollPath.LocalPath), UriKind.Absolute); }
+        }
+
+        #endregion
+    }
 }
