@@ -91,8 +91,7 @@ namespace AXADDINLib
 		eDriverConfiguration = 2,
 		eDeviceAssignment = 3,
 		eFirmwareDownload = 4,
-		// The pages the network view sets; their numbers in the add-in's newer library are not in
-		// the tree.
+		// The pages the network view sets.
 		eOUPG_COMMUNICATION,
 		eOUPG_PARAMETER,
 		eOUPG_PROCESSDATA,
@@ -117,8 +116,7 @@ namespace AXADDINLib
 		eIsOnline = 4,
 		eAccessDenied = 5,
 		eUserAbort = 6,
-		// The names NetDeviceManager reads; eOk is the success value, the others' numbers in the
-		// add-in's newer library are not in the tree.
+		// The names NetDeviceManager reads; eOk is the success value.
 		eOk = eSucceeded,
 		eInvalidSystemTag = 7,
 		eDeviceNotFound,
