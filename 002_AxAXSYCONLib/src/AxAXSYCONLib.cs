@@ -58,10 +58,9 @@ namespace AxAXSYCONLib
             {
                 throw new AxHost.InvalidActiveXStateException("OnBeforeClose", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            // The control's return value is cast to int and returned to the caller unchanged. The
-            // wrapper gives it no meaning.
-            int ret = (int)ocx.OnBeforeClose();
-            return ret;
+            // The control's return value is returned to the caller unchanged. The wrapper gives it
+            // no meaning.
+            return ocx.OnBeforeClose();
         }
 
         public virtual void OnAfterClose()
@@ -87,8 +86,7 @@ namespace AxAXSYCONLib
             {
                 throw new AxHost.InvalidActiveXStateException("OnDownload", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int ret = (int)ocx.OnDownload();
-            return ret;
+            return ocx.OnDownload();
         }
         public virtual void Save()
         {
@@ -143,8 +141,7 @@ namespace AxAXSYCONLib
                 throw new AxHost.InvalidActiveXStateException("IsDirty", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             // The result is passed through as int and is not converted to bool here.
-            int ret = (int)ocx.IsDirty();
-            return ret;
+            return ocx.IsDirty();
         }
 
         public virtual void GetWorkingMode(ref int plWorkingMode)
@@ -175,8 +172,7 @@ namespace AxAXSYCONLib
             }
             // Returns the control's int result. The topology text comes back through the ref
             // string, which the caller must supply.
-            int ret = (int)ocx.GetTopology(ref pstrTopology);
-            return ret;
+            return ocx.GetTopology(ref pstrTopology);
         }
 
         public virtual int GetDevParameter(String strSystemTag, ref string pstrParameter)
@@ -187,8 +183,7 @@ namespace AxAXSYCONLib
             }
             // The ref string receives the parameter data. The int result is returned as the
             // control gives it.
-            int ret = (int)ocx.GetDevParameter(strSystemTag, ref pstrParameter);
-            return ret;
+            return ocx.GetDevParameter(strSystemTag, ref pstrParameter);
         }
 
         public virtual int GetIconPath(String strSystemTag, ref string pstrIconPath)
@@ -197,8 +192,7 @@ namespace AxAXSYCONLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetIconPath", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int ret = (int)ocx.GetIconPath(strSystemTag, ref pstrIconPath);
-            return ret;
+            return ocx.GetIconPath(strSystemTag, ref pstrIconPath);
         }
 
         public virtual int GetSymbolicName(String strSystemTag, ref string pstrSymbolicName)
@@ -207,8 +201,7 @@ namespace AxAXSYCONLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetSymbolicName", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int ret = (int)ocx.GetSymbolicName(strSystemTag, ref pstrSymbolicName);
-            return ret;
+            return ocx.GetSymbolicName(strSystemTag, ref pstrSymbolicName);
         }
 
         public virtual int GetDeviceType(String strSystemTag, ref int psDevType)
@@ -217,8 +210,7 @@ namespace AxAXSYCONLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetDeviceType", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int ret = (int)ocx.GetDeviceType(strSystemTag, ref psDevType);
-            return ret;
+            return ocx.GetDeviceType(strSystemTag, ref psDevType);
         }
 
         public virtual int GetMasterId(String strSystemTag, ref string pstrMasterId)
@@ -227,8 +219,7 @@ namespace AxAXSYCONLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetMasterId", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int ret = (int)ocx.GetMasterId(strSystemTag, ref pstrMasterId);
-            return ret;
+            return ocx.GetMasterId(strSystemTag, ref pstrMasterId);
         }
 
         public virtual int GetProcessDataInfoBySystemTag(String bstrSystemtag, ref string pbstrProcessDataInfo)
@@ -237,8 +228,7 @@ namespace AxAXSYCONLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetProcessDataInfoBySystemTag", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int ret = (int)ocx.GetProcessDataInfoBySystemTag(bstrSystemtag, ref pbstrProcessDataInfo);
-            return ret;
+            return ocx.GetProcessDataInfoBySystemTag(bstrSystemtag, ref pbstrProcessDataInfo);
         }
 
         public virtual int GetProcessDataInfo(ref string pbstrProcessDataInfo)
@@ -247,8 +237,7 @@ namespace AxAXSYCONLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetProcessDataInfo", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int ret = (int)ocx.GetProcessDataInfo(ref pbstrProcessDataInfo);
-            return ret;
+            return ocx.GetProcessDataInfo(ref pbstrProcessDataInfo);
         }
         public virtual void ExportConfigDataBySystemTag(String strSystemTag, String strType, String strFileName, ref bool pfResult)
         {
@@ -277,8 +266,7 @@ namespace AxAXSYCONLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetDtmParameter", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int ret = (int)ocx.GetDtmParameter(strSystemTag, ref pstrParameter);
-            return ret;
+            return ocx.GetDtmParameter(strSystemTag, ref pstrParameter);
         }
 
         public virtual void Execute(int lCommandId)
@@ -637,8 +625,7 @@ namespace AxAXSYCONLib
             {
                 throw new AxHost.InvalidActiveXStateException("OnBeforeClose", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int ret = (int)ocx.OnBeforeClose();
-            return ret;
+            return ocx.OnBeforeClose();
         }
 
         public virtual void OnAfterClose()
