@@ -210,16 +210,12 @@ namespace AxEthernetDeviceConfigLib
 		public virtual bool SetLanguage(uint lcidLanguage) {
 			if (ocx == null ) throw new AxHost.InvalidActiveXStateException
 				("SetLanguage", AxHost.ActiveXInvokeKind.MethodInvoke);
-			bool RetVal ;
-			RetVal = ocx.SetLanguage(lcidLanguage) ;
-			return RetVal;
+			return ocx.SetLanguage(lcidLanguage);
 		}
 		public virtual string GetVersion() {
 			if (ocx == null ) throw new AxHost.InvalidActiveXStateException
 				("GetVersion", AxHost.ActiveXInvokeKind.MethodInvoke);
-			string RetVal ;
-			RetVal = ocx.GetVersion() ;
-			return RetVal;
+			return ocx.GetVersion();
 		}
 		public virtual void ShowDCPConfigDialog() {
 			if (ocx == null ) throw new AxHost.InvalidActiveXStateException
