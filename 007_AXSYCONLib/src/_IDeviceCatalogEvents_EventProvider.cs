@@ -35,7 +35,7 @@ namespace AXSYCONLib
               out tmp);
               
 
-      m_ConnectionPoint = (IConnectionPoint)tmp;
+      m_ConnectionPoint = tmp;
 
       // initiate enumerable collection of event sink helpers m_aEventSinkHelpers.
       m_aEventSinkHelpers = new System.Collections.ArrayList();
