@@ -63,7 +63,7 @@ namespace Zaldato.CAL.CommunicationSettings.DeviceAssignment
             
             IUserRights rights = Container.Resolve<IUserRights>();
             if(rights!=null)
-                if ((int)rights.CurUserLevel < (int)UserLevel.maintenance)
+                if (rights.CurUserLevel < UserLevel.maintenance)
                 {
                     (View as IDeviceAssignmentView).SetRestrictedMode(true);
                 }
@@ -275,16 +275,16 @@ namespace Zaldato.CAL.CommunicationSettings.DeviceAssignment
 
             try
             {
-                RCX_READ_CHNL_INFO_BLOCK_CNF_DATA rcxHwIdentifyCNF;
-                if (!this.TransformArrayToFwProperties(aFwProperties, out rcxHwIdentifyCNF))
+                RCX_READ_CHNL_INFO_BLOCK_CNF_DATA channelInfoCnf;
+                if (!this.TransformArrayToFwProperties(aFwProperties, out channelInfoCnf))
                     return bReturn;
 
-                if (rcxHwIdentifyCNF.tChannelInfo.tSystem.bChannelType != COMM_CHANNEL_TYPE)
+                if (channelInfoCnf.tChannelInfo.tSystem.bChannelType != COMM_CHANNEL_TYPE)
                 {
                     bReturn = false;
                 }
-                else if ((rcxHwIdentifyCNF.tChannelInfo.tCom.usCommunicationClass == curRcxCommunicationsClass) &&
-                    (rcxHwIdentifyCNF.tChannelInfo.tCom.usProtocolClass == curRcxProtocolClass))
+                else if ((channelInfoCnf.tChannelInfo.tCom.usCommunicationClass == curRcxCommunicationsClass) &&
+                    (channelInfoCnf.tChannelInfo.tCom.usProtocolClass == curRcxProtocolClass))
                 {
                     bReturn = true;
                 }
@@ -301,17 +301,17 @@ namespace Zaldato.CAL.CommunicationSettings.DeviceAssignment
             return bReturn;
         }
 
-        private bool TransformArrayToFwProperties(Array aFwProperties, out Zaldato.TypeDefinitions.RCX_READ_CHNL_INFO_BLOCK_CNF_DATA rcxHwIdentifyCNF)
+        private bool TransformArrayToFwProperties(Array aFwProperties, out Zaldato.TypeDefinitions.RCX_READ_CHNL_INFO_BLOCK_CNF_DATA channelInfoCnf)
         {
             // initialize out parameter
-            rcxHwIdentifyCNF = null;
+            channelInfoCnf = null;
 
             // An empty array returns false with a null out value.
             if (aFwProperties == null || aFwProperties.Length == 0)
                 return false;
 
-            // create rcxHwIdentify
-            rcxHwIdentifyCNF = new Zaldato.TypeDefinitions.RCX_READ_CHNL_INFO_BLOCK_CNF_DATA();
+            // create channelInfoCnf
+            channelInfoCnf = new Zaldato.TypeDefinitions.RCX_READ_CHNL_INFO_BLOCK_CNF_DATA();
 
             try
             {
@@ -328,14 +328,13 @@ namespace Zaldato.CAL.CommunicationSettings.DeviceAssignment
                     fixed (byte* p = &aData[0])
                     {
                         IntPtr ptrFwProperties = new IntPtr(p);
-                        Marshal.PtrToStructure(ptrFwProperties, rcxHwIdentifyCNF);
+                        Marshal.PtrToStructure(ptrFwProperties, channelInfoCnf);
                     }
                 }
             }
             catch (Exception ex)
             {
-                string strMessage = ex.Message;
-                MessageBox.Show(strMessage);
+                MessageBox.Show(ex.Message);
                 return false;
             }
 
