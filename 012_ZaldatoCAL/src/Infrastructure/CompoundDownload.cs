@@ -39,8 +39,8 @@ namespace Zaldato.CAL.Infrastructure
          xmlSerializer.Serialize(stream, this);
          stream.Flush();
          stream.Position = 0;
-         var writer = new System.IO.StreamReader(stream);
-         return writer.ReadToEnd();
+         var reader = new System.IO.StreamReader(stream);
+         return reader.ReadToEnd();
       }
 
       [System.Xml.Serialization.XmlAnyElementAttribute()]

@@ -41,41 +41,41 @@ namespace Zaldato.CAL.Infrastructure
       public string GetCLSID()
       {
          string CLSid = string.Empty;
-         string guidName = string.Empty;
+         string progId = string.Empty;
 
          switch (this.fdtProtocol)
          {
             case "PROFIBUS":
-               guidName = "GSDDTM.DTMDev.1";
+               progId = "GSDDTM.DTMDev.1";
                CLSid = "{C3711D78-FA6D-4A13-9324-21E405613328}";
                break;
             case "AS-i":
-               guidName = "Zaldato.AS-iSlaveDTM.1";
+               progId = "Zaldato.AS-iSlaveDTM.1";
                CLSid = "{4F08A58B-51FD-4d1b-B1DF-053E32101E60}";
                break;
             case "CANopen":
-               guidName = "Zaldato.COGenSlaveDTM.1";
+               progId = "Zaldato.COGenSlaveDTM.1";
                CLSid = "{B0E64518-8D5E-4556-AA8D-83EBCB1C56FF}";
                break;
             case "DeviceNet":
-               guidName = "ZaldatoDnGenSlave.DNGenSlaveDTM.1";
+               progId = "ZaldatoDnGenSlave.DNGenSlaveDTM.1";
                CLSid = "{71B6DD94-CE20-4A23-A932-9E210A021001}";
                break;
             case "EtherCAT":
-               guidName = "Zaldato.ECATGenSlaveDTM.1";
+               progId = "Zaldato.ECATGenSlaveDTM.1";
                CLSid = "{C2AA6D28-6DB3-40a6-8636-02F33F83A5C0}";
                break;
             case "EtherNet/IP":
                // No ProgID here, so the built-in class id is always used for this protocol.
-               guidName = "";
+               progId = "";
                CLSid = "{85BC38CF-8329-427E-B598-AFCB1CA520BD}";
                break;
             case "PROFINET IO":
-               guidName = "Zaldato.PNIOGenDevDTM2.1";
+               progId = "Zaldato.PNIOGenDevDTM2.1";
                CLSid = "{250407BC-0002-4e15-A937-CA9C3973233D}";
                break;
             case "SERCOS III":
-               guidName = "Zaldato.SIIIGenSlaveDTM.1";
+               progId = "Zaldato.SIIIGenSlaveDTM.1";
                CLSid = "{58FB9458-5C92-4EF2-8885-D125B1149030}";
                break;
          }
@@ -83,7 +83,7 @@ namespace Zaldato.CAL.Infrastructure
          Guid clsid;
          // The Length check skips the interop call for protocols without a ProgID; a nonzero
          // HRESULT keeps the built-in value.
-         if (guidName.Length > 0 && CLSIDFromProgID(guidName, out clsid) == 0)
+         if (progId.Length > 0 && CLSIDFromProgID(progId, out clsid) == 0)
          {
             CLSid = clsid.ToString("B");
          }

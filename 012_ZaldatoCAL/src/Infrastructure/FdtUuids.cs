@@ -2,8 +2,8 @@ namespace Zaldato.CAL.Infrastructure
 {
    /// <summary>
    /// Fieldbus protocol ids, written as the bus categories of the generic slave DTM table in
-   /// 033's NetDeviceManager.SetGenericSlaveDTM, which compares them without braces. The tree
-   /// names no id for Hart: its value is a placeholder.
+   /// NetDeviceManager.SetGenericSlaveDTM, which compares them without braces. Hart's value is a
+   /// placeholder.
    /// </summary>
    public static class FdtUuids
    {

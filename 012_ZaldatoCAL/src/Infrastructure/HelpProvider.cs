@@ -75,8 +75,7 @@ namespace Zaldato.CAL.Infrastructure
             return;
          }
 
-         string chmFileName = null;
-         chmFileName = "frame2_psf_1033.chm";
+         string chmFileName = "frame2_psf_1033.chm";
          
          string relativePath = string.Format(@"Help\{0}", chmFileName);
          Assembly assembly = Assembly.GetExecutingAssembly();

@@ -9,7 +9,7 @@ namespace Zaldato.CAL.Infrastructure
 {
 	public class TreeItemPresenter : ISETreeItem, INotifyPropertyChanged
 	{
-		ObservableCollection<ISETreeItem> treeItemPresenter = new ObservableCollection<ISETreeItem>();
+		ObservableCollection<ISETreeItem> items = new ObservableCollection<ISETreeItem>();
 		Func<string> nameGetFunk;
 		Action<string> nameSetFunk;
 		ICommand openView;
@@ -38,7 +38,7 @@ namespace Zaldato.CAL.Infrastructure
 
 		public ObservableCollection<ISETreeItem> Items
 		{
-			get { return treeItemPresenter; }
+			get { return items; }
 		}
 
 		public string Name
