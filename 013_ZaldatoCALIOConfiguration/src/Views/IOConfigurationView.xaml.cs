@@ -38,7 +38,7 @@ namespace Zaldato.CAL.IOConfiguration.Views
 
     public void Dispose()
     {
-      ((IModel)this.Model).Dispose();
+      this.Model.Dispose();
     }
     #endregion
     #region Private methods
@@ -56,7 +56,7 @@ namespace Zaldato.CAL.IOConfiguration.Views
       if ((oDepObjParent = VisualTreeHelper.GetParent(oDependencyObject)) is GroupItem)
       {
         ((GroupItem)oDepObjParent).GotFocus +=
-          new RoutedEventHandler(IOConfigurationView_GotFocus);
+          new RoutedEventHandler(groupItem_GotFocus);
       }
 
       // Loop through all child/visual elements.
@@ -121,8 +121,7 @@ namespace Zaldato.CAL.IOConfiguration.Views
         Expander exp = (Expander)sender;
         // The header's toggle button takes the Expander's own IsTabStop, so both take part in
         // tabbing alike.
-        bool fIsTabStop = exp.IsTabStop;
-        SetExpanderToggleButtonIsTabStop(exp, fIsTabStop);
+        SetExpanderToggleButtonIsTabStop(exp, exp.IsTabStop);
       }
     }
     private void LogicalNameTextBox_Initialized(object sender, EventArgs e)
@@ -161,7 +160,7 @@ namespace Zaldato.CAL.IOConfiguration.Views
         }
       }
     }
-    void IOConfigurationView_GotFocus(object sender, RoutedEventArgs e)
+    void groupItem_GotFocus(object sender, RoutedEventArgs e)
     {
       if (sender is GroupItem)
       {
