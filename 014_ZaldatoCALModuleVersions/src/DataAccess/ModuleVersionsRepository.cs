@@ -43,8 +43,7 @@ namespace Zaldato.CAL.ModuleVersions.DataAccess
             // Callers get a shallow copy of the list, so a later Update clearing and refilling the
             // internal list does not change a list already handed out; the ModuleVersion objects
             // themselves are shared.
-            List<ModuleVersion> allModuleVersions = new List<ModuleVersion>(_moduleVersions);
-            return allModuleVersions;
+            return new List<ModuleVersion>(_moduleVersions);
         }
 
         /// <summary>

@@ -171,7 +171,7 @@ namespace Zaldato.CAL.ModuleVersions.ViewModel
         private void CopyToClipboard(object parameter)
         {
             // Calculate size in characters of longest expressions
-            string number = "";
+            string clipboardText = "";
             // Column widths start at the header lengths so the headings still fit when every value
             // is shorter, or when the list is empty.
             int maxNameLength = "Name".Length;
@@ -202,31 +202,31 @@ namespace Zaldato.CAL.ModuleVersions.ViewModel
             {
                 // The header and the "=" rule are written only before the first row, so an empty
                 // list copies only a line break and no header.
-                if (number.Length == 0)
+                if (clipboardText.Length == 0)
                 {
-                    number += "Name";
-                    number += GenerateStringPattern(maxNameLength - "Name".Length, " ");
-                    number += "Version";
-                    number += GenerateStringPattern(maxVersionLength - "Version".Length, " ");
-                    number += "State";
-                    number += Environment.NewLine;
+                    clipboardText += "Name";
+                    clipboardText += GenerateStringPattern(maxNameLength - "Name".Length, " ");
+                    clipboardText += "Version";
+                    clipboardText += GenerateStringPattern(maxVersionLength - "Version".Length, " ");
+                    clipboardText += "State";
+                    clipboardText += Environment.NewLine;
                     // Example: names up to 10, versions up to 7 and states up to 11 characters
                     // give widths 12, 9 and 11, and a rule of 32 "=" characters.
-                    number += GenerateStringPattern(maxNameLength + maxVersionLength + maxStateLength, "=");
+                    clipboardText += GenerateStringPattern(maxNameLength + maxVersionLength + maxStateLength, "=");
                 }
-                number += Environment.NewLine;
-                number += moduleVersion.ModuleName;
+                clipboardText += Environment.NewLine;
+                clipboardText += moduleVersion.ModuleName;
                 // A row's padding is the column width minus its own length, which is never
                 // negative because the width is the maximum plus two.
-                number += GenerateStringPattern(maxNameLength - moduleVersion.ModuleName.Length, " ");
-                number += moduleVersion.ModuleType;
-                number += GenerateStringPattern(maxVersionLength - moduleVersion.ModuleType.Length, " ");
-                number += moduleVersion.ModState;
+                clipboardText += GenerateStringPattern(maxNameLength - moduleVersion.ModuleName.Length, " ");
+                clipboardText += moduleVersion.ModuleType;
+                clipboardText += GenerateStringPattern(maxVersionLength - moduleVersion.ModuleType.Length, " ");
+                clipboardText += moduleVersion.ModState;
             }
-            number += Environment.NewLine;
+            clipboardText += Environment.NewLine;
             // Clipboard.SetText must run on a thread that can use the clipboard, which here is the
             // UI thread running the command.
-            Clipboard.SetText(number);
+            Clipboard.SetText(clipboardText);
         }
 
         /// <summary>
@@ -235,8 +235,8 @@ namespace Zaldato.CAL.ModuleVersions.ViewModel
         private void CreateAllModuleVersions()
 		{
 			// here we convert each element from the module version repository...
-			var moduleVersionlist = (from cust in _moduleVersionsRepository.GetModuleVersions()
-                         select new ModuleVersionViewModel(cust, _moduleVersionsRepository))
+			var moduleVersionlist = (from moduleVersion in _moduleVersionsRepository.GetModuleVersions()
+                         select new ModuleVersionViewModel(moduleVersion, _moduleVersionsRepository))
                          .ToList();
             // and save them in a new ObservableCollection...
 			moduleVersionViewModelCollection = new ObservableCollection<ModuleVersionViewModel>(moduleVersionlist);
