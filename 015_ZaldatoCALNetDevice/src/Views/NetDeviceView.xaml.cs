@@ -554,10 +554,10 @@ namespace Zaldato.CAL.netDevice.Views
                 {
                     // A failure on any page stops the remaining pages from being set, because all
                     // four share one try block.
-                    sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, (AXADDINLib.eOdmPage)AXADDINLib.eOdmPage.eOUPG_COMMUNICATION, (AXADDINLib.eViewStatus)AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
-                    sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, (AXADDINLib.eOdmPage)AXADDINLib.eOdmPage.eOUPG_PARAMETER, (AXADDINLib.eViewStatus)AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
-                    sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, (AXADDINLib.eOdmPage)AXADDINLib.eOdmPage.eOUPG_PROCESSDATA, (AXADDINLib.eViewStatus)AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
-                    sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, (AXADDINLib.eOdmPage)AXADDINLib.eOdmPage.eOUPG_PARAM_GD, (AXADDINLib.eViewStatus)AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
+                    sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, AXADDINLib.eOdmPage.eOUPG_COMMUNICATION, AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
+                    sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, AXADDINLib.eOdmPage.eOUPG_PARAMETER, AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
+                    sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, AXADDINLib.eOdmPage.eOUPG_PROCESSDATA, AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
+                    sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, AXADDINLib.eOdmPage.eOUPG_PARAM_GD, AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
                 }
                 catch (Exception) { }
 
@@ -675,14 +675,14 @@ namespace Zaldato.CAL.netDevice.Views
 
                 if ((dtmSettings != null) && (property != null))
                 {
-                    string genericSlaveDTMprogID = string.Empty;
-                    string defaultDatabaseXML = string.Empty;
+                    string genericSlaveDtmProtocols = string.Empty;
+                    string genericSlaveDtmProgID = string.Empty;
 
                     // If there is no generic slave info for this master, nothing is set and the
                     // method returns true. Resolve failures are swallowed and also return true.
-                    bool hasInfo = dtmSettings.GetGenericSlaveDtmInfo(masterDtmProgID, out defaultDatabaseXML, out genericSlaveDTMprogID);
+                    bool hasInfo = dtmSettings.GetGenericSlaveDtmInfo(masterDtmProgID, out genericSlaveDtmProgID, out genericSlaveDtmProtocols);
                     if (hasInfo == true)
-                        isOk = property.SetGenericSlaveDTM(genericSlaveDTMprogID, defaultDatabaseXML, false);
+                        isOk = property.SetGenericSlaveDTM(genericSlaveDtmProtocols, genericSlaveDtmProgID, false);
                 }
             }
             catch (Exception)
@@ -892,10 +892,10 @@ namespace Zaldato.CAL.netDevice.Views
 
                             try
                             {
-                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, (AXADDINLib.eOdmPage)AXADDINLib.eOdmPage.eOUPG_COMMUNICATION, (AXADDINLib.eViewStatus)AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
-                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, (AXADDINLib.eOdmPage)AXADDINLib.eOdmPage.eOUPG_PARAMETER, (AXADDINLib.eViewStatus)AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
-                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, (AXADDINLib.eOdmPage)AXADDINLib.eOdmPage.eOUPG_PROCESSDATA, (AXADDINLib.eViewStatus)AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
-                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, (AXADDINLib.eOdmPage)AXADDINLib.eOdmPage.eOUPG_PARAM_GD, (AXADDINLib.eViewStatus)AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
+                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, AXADDINLib.eOdmPage.eOUPG_COMMUNICATION, AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
+                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, AXADDINLib.eOdmPage.eOUPG_PARAMETER, AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
+                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, AXADDINLib.eOdmPage.eOUPG_PROCESSDATA, AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
+                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, AXADDINLib.eOdmPage.eOUPG_PARAM_GD, AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
                             }
                             catch (Exception) { }
 
@@ -946,9 +946,9 @@ namespace Zaldato.CAL.netDevice.Views
 
                             try
                             {
-                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, (AXADDINLib.eOdmPage)AXADDINLib.eOdmPage.eOUPG_COMMUNICATION, (AXADDINLib.eViewStatus)AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
-                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, (AXADDINLib.eOdmPage)AXADDINLib.eOdmPage.eOUPG_PARAMETER, (AXADDINLib.eViewStatus)AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
-                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, (AXADDINLib.eOdmPage)AXADDINLib.eOdmPage.eOUPG_PROCESSDATA, (AXADDINLib.eViewStatus)AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
+                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, AXADDINLib.eOdmPage.eOUPG_COMMUNICATION, AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
+                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, AXADDINLib.eOdmPage.eOUPG_PARAMETER, AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
+                                sdn.NetDeviceAddIn.SetViewStatus(_rootSystemTag, AXADDINLib.eOdmPage.eOUPG_PROCESSDATA, AXADDINLib.eViewStatus.eVIEW_BROWSEALLOWED);
                             }
                             catch (Exception) { }
 
