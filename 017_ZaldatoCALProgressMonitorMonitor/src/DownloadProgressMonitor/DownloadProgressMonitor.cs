@@ -119,10 +119,7 @@ namespace Zaldato.CAL.ProgressMonitor.Monitors.DownloadProgressMonitor
             {
                 if (null != this.logger)
                 {
-                    if (null != this.logger)
-                    {
-                        this.logger.Log("Progress Monitor: " + ex.Message, Category.Exception, Priority.Low);
-                    }
+                    this.logger.Log("Progress Monitor: " + ex.Message, Category.Exception, Priority.Low);
                 }
             }
             return retVal;

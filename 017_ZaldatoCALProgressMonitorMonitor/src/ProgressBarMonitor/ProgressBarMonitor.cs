@@ -189,7 +189,6 @@ namespace Zaldato.CAL.ProgressMonitor.Monitors.ProgressBarMonitor
 		}
 		public string SubTask(string name)
 		{
-			string takName = String.Empty;
 			lock (locker)
 			{
 				if (model.Dispatcher.CheckAccess())
@@ -202,7 +201,7 @@ namespace Zaldato.CAL.ProgressMonitor.Monitors.ProgressBarMonitor
 				}
 			}
 			// Always returns String.Empty.
-			return takName;
+			return String.Empty;
 		}
 		public void Worked(int work)
 		{

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
+using Zaldato.CAL.Infrastructure;
 using Zaldato.CAL.Infrastructure.ExtensionMethods;
 using Microsoft.Practices.Composite.Regions;
 
@@ -25,7 +26,7 @@ namespace Zaldato.CAL.ProgressMonitor.Monitors.ProgressBarMonitor
             // Captures the dispatcher of the thread that constructs the model.
             this.Dispatcher = Dispatcher.CurrentDispatcher;
 
-            this.regionManager.Regions["ProgressBarRegion"].Add(this.view);
+            this.regionManager.Regions[RegionNames.ProgressBarRegion].Add(this.view);
         }
 
         /// <summary>
