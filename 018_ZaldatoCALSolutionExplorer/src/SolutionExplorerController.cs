@@ -294,9 +294,8 @@ namespace Zaldato.CAL.SolutionExplorer
         {
             solutionService.Saving = true;
 
-            // Despite its name, true here means the check found an error. The save still goes
-            // ahead after the warning.
-            bool isProjectCorrect = false;
+            // The save still goes ahead after the warning.
+            bool hasConfigurationError = false;
 
             // check database of the project before save solution 
             try
@@ -310,7 +309,7 @@ namespace Zaldato.CAL.SolutionExplorer
                     // error
                     if (hbf == null)
                     {
-                        isProjectCorrect = true;
+                        hasConfigurationError = true;
                     }
                 }
                 else // check PDI file
@@ -319,7 +318,7 @@ namespace Zaldato.CAL.SolutionExplorer
 
                     if (String.IsNullOrEmpty(pdiInfo))
                     {
-                        isProjectCorrect = true;
+                        hasConfigurationError = true;
                     }
 
                 }
@@ -328,11 +327,11 @@ namespace Zaldato.CAL.SolutionExplorer
             catch (Exception)
             {
 
-                isProjectCorrect = true;
+                hasConfigurationError = true;
 
             }
 
-            if (isProjectCorrect)
+            if (hasConfigurationError)
             {
                 MessageBox.Show("There are errors in the configuration! Database can not be created!", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
@@ -355,9 +354,9 @@ namespace Zaldato.CAL.SolutionExplorer
             openFileDialog.Title = "Import Project";
 
 
-            bool? messageBoxResult = openFileDialog.ShowDialog();
+            bool? dialogResult = openFileDialog.ShowDialog();
 
-            if(!messageBoxResult.HasValue || !messageBoxResult.Value)
+            if(!dialogResult.HasValue || !dialogResult.Value)
             {
                 return;
             }
@@ -371,9 +370,9 @@ namespace Zaldato.CAL.SolutionExplorer
                     ImportProjectViewModel(container, importProjectView, container.Resolve<IEventAggregator>());
                 importProjectViewModel.SyconProjectFilePath = openFileDialog.FileName;
                 
-                messageBoxResult = importProjectViewModel.ShowDialog();
+                dialogResult = importProjectViewModel.ShowDialog();
 
-                if (messageBoxResult.HasValue && messageBoxResult.Value)
+                if (dialogResult.HasValue && dialogResult.Value)
                 {
                     if (importProjectViewModel.IsSyconXmlFileAvailable)
                     {
@@ -469,9 +468,9 @@ namespace Zaldato.CAL.SolutionExplorer
         /// <summary>
         /// Imported projects always use the RCS format, whatever the root driver is.
         /// </summary>
-        private void ImportProject(INewProjectPresentationModel newProjectView, string syconProjectFilePath)
+        private void ImportProject(INewProjectPresentationModel newProjectModel, string syconProjectFilePath)
         {
-            if (newProjectView == null)
+            if (newProjectModel == null)
             {
                 throw new ArgumentNullException("INewProjectPresentationModel is null!");
             }
@@ -484,7 +483,7 @@ namespace Zaldato.CAL.SolutionExplorer
 
                 if (!solutionService.IsOpen)
                 {
-                    Uri path = new Uri(newProjectView.FullSolutionName, UriKind.Absolute);
+                    Uri path = new Uri(newProjectModel.FullSolutionName, UriKind.Absolute);
                     ISolutionStorage ss = container.Resolve<ISolutionStorage>();
 
                     ss.Create(container.Resolve<INullProgressMonitor>(), path);
@@ -494,7 +493,7 @@ namespace Zaldato.CAL.SolutionExplorer
                     solutionService.Open(container.Resolve<INullProgressMonitor>());
                 }
 
-                IProjectService projectService = newProjectView.ProjectType.CreateProjectEx(newProjectView.ProjectName, 
+                IProjectService projectService = newProjectModel.ProjectType.CreateProjectEx(newProjectModel.ProjectName, 
                                                                                              ProjectDataFMT.ID_SYSTEM_RCS);
                 object[] importObj = new object[] { syconProjectFilePath };
                 projectService.Import(importObj, container.Resolve<INullProgressMonitor>());

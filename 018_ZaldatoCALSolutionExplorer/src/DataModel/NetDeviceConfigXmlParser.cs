@@ -93,7 +93,7 @@ namespace Zaldato.CAL.SolutionExplorer.DataModel
                 // nested elements.
                 var uuids = from el in root.Elements(DTM)
                             where !(el.Attribute(Uuid) == null)
-                            select (string)el.Attribute(Uuid).Value;
+                            select el.Attribute(Uuid).Value;
 
                 if (uuids != null)
                 {
@@ -142,17 +142,15 @@ namespace Zaldato.CAL.SolutionExplorer.DataModel
         {
             bool ret = true;
 
-            // This local hides the root field, so the search below is scoped to the matching DTM
-            // element.
-            XElement root = GetDtm(uuid);
+            XElement rootDtm = GetDtm(uuid);
 
             list = new List<string>();
 
-            if (root != null)
+            if (rootDtm != null)
             {
                 // Only the first BlackDTMList under the entry is read. Its DTM descendants without
                 // a progId are skipped.
-                XElement blackDtmList = root.Descendants(BlackDTMList).FirstOrDefault();
+                XElement blackDtmList = rootDtm.Descendants(BlackDTMList).FirstOrDefault();
 
                 if (blackDtmList != null)
                 {

@@ -100,13 +100,13 @@ namespace Zaldato.CAL.SolutionExplorer.DataModel
                         ret = parser.GetRootDtmInfo (rootDtmUuid, out dtmProgId, out dtmDeviceName);
                         if (ret)
                         {
-                            List<string> ll = null;
+                            List<string> blackDtmList = null;
 
-                            ret = parser.GetBlackDtmListOfRootDtm(rootDtmUuid, out ll);
+                            ret = parser.GetBlackDtmListOfRootDtm(rootDtmUuid, out blackDtmList);
 
                             if (ret)
                             {
-                                blackDtms.AddRange(ll);
+                                blackDtms.AddRange(blackDtmList);
                             }
                         }
 

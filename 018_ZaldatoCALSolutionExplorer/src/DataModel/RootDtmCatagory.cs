@@ -16,7 +16,7 @@ namespace Zaldato.CAL.SolutionExplorer.DataModel
         private static readonly string AttributeNameDisplayName = "displayName";
         private static readonly string AttributeNameProgramId = "progId";
         private static readonly string AttributeNameDeviceName = "deviceName";
-        private static readonly string IsDefault = "isDefault";
+        private static readonly string AttributeNameIsDefault = "isDefault";
 
         private List<FdtProtocol> fdtProtocols = new List<FdtProtocol>();
 
@@ -143,7 +143,7 @@ namespace Zaldato.CAL.SolutionExplorer.DataModel
                 }
 
                 bool isDefault = false;
-                XAttribute defaultValue = dtm.Attribute(IsDefault);
+                XAttribute defaultValue = dtm.Attribute(AttributeNameIsDefault);
                 if (defaultValue != null)
                 {
                     // Only the exact text "1" sets the default flag. "true", " 1" or "01" all

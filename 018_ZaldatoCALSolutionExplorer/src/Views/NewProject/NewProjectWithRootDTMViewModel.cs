@@ -95,12 +95,12 @@ namespace Zaldato.CAL.SolutionExplorer.Views.NewProject
       // With n projects this tries NewProject1 to NewProject(n+1), so at least one candidate is
       // free if the names are distinct. For example, with NewProject1 and NewProject2 taken it
       // picks NewProject3.
-      for (Int32 ii = 1; ii < this.solutionService.ProjectCollection.Length + 2; ii++)
+      for (Int32 counter = 1; counter < this.solutionService.ProjectCollection.Length + 2; counter++)
       {
-        String tmp = String.Format(ProjectNameTemplate, ii);
-        if (!this.solutionService.ProjectCollection.Any(project => tmp == project.Name))
+        String newProjectName = String.Format(ProjectNameTemplate, counter);
+        if (!this.solutionService.ProjectCollection.Any(project => newProjectName == project.Name))
         {
-          this.ProjectName = tmp;
+          this.ProjectName = newProjectName;
           break;
         }
       }
@@ -468,9 +468,8 @@ namespace Zaldato.CAL.SolutionExplorer.Views.NewProject
 
             if (isSuccess)
             {
-              string s2 = netDeviceConfigXmlParser.GetXml();
               // Tag receives the device configuration as an XML string.
-              this.Tag = s2;
+              this.Tag = netDeviceConfigXmlParser.GetXml();
             }
           }
         }
