@@ -154,8 +154,7 @@ namespace Zaldato.CAL.TargetDevice
             // The dialog writes the new settings itself; this method only decides which follow-up
             // message to show.
             EthernetDeviceConfigModule ipSettings = new EthernetDeviceConfigModule();
-            var openDialog = ipSettings.OpenDialog();
-            if (openDialog == true)
+            if (ipSettings.OpenDialog() == true)
             {
                 var nwDev = ipSettings.NetWorkDevice;
                 string messageContent = "IP settings successfully set to the device.";
@@ -227,8 +226,7 @@ namespace Zaldato.CAL.TargetDevice
         /// </summary>
         bool CheckUserRights()
         {
-            bool hasRights = (int)userRights.CurUserLevel >= (int)UserLevel.maintenance;
-            return hasRights;
+            return (int)userRights.CurUserLevel >= (int)UserLevel.maintenance;
         }
 
         /// <summary>
@@ -346,21 +344,21 @@ namespace Zaldato.CAL.TargetDevice
 
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
-            TargetDevWizardWin toDevWindow = new TargetDevWizardWin();
-            InitTargetDeviceWizzard(toDevWindow, KindOfAction.enRestore);
-            bool? ret = toDevWindow.ShowDialog();
+            TargetDevWizardWin wizardWindow = new TargetDevWizardWin();
+            InitTargetDeviceWizzard(wizardWindow, KindOfAction.enRestore);
+            bool? ret = wizardWindow.ShowDialog();
 
             if (ret == true)
             {
                 // A wizard that succeeds with an empty path opens nothing, and restore also stays
                 // disabled in that case.
-                if (0 != toDevWindow.Model.SolutionFullPath.Length)
+                if (0 != wizardWindow.Model.SolutionFullPath.Length)
                 {
                     SolutionCommandProxy solutionCmdProxy = new SolutionCommandProxy();
 
                     OpenSolutionArgs arg = new OpenSolutionArgs();
-                    arg.SolutionPath = toDevWindow.Model.SolutionFullPath;
-                    arg.SourceDeviceAssignment = toDevWindow.Model.DeviceAssignment;
+                    arg.SolutionPath = wizardWindow.Model.SolutionFullPath;
+                    arg.SourceDeviceAssignment = wizardWindow.Model.DeviceAssignment;
 
                     solutionCmdProxy.OpenSolutionCommand.Execute(arg);
                 }

@@ -139,7 +139,7 @@ namespace Zaldato.CAL.TargetDevice.ViewModels
             this.SDWriteChecked = true;
             RaisePropertyChanged("SDWriteChecked");
             // 1048576 bytes make 1 MB; a 3,145,728-byte payload shows as 3.00 MB.
-            this.DataSize = (_storeData != null) ? (double)_storeData.Length / 1048576.0 : 0; //1024x1024
+            this.DataSize = (_storeData != null) ? _storeData.Length / 1048576.0 : 0; //1024x1024
             RaisePropertyChanged("DataSizeText");
             this.BusyText = string.Empty;
             ProgressEventHandler = new EventHandler<Net.NetX.ProgressEventArgs>(ProgressChanged);
