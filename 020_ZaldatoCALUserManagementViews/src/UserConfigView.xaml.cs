@@ -35,14 +35,14 @@ namespace Zaldato.CAL.UserManagement.Views
             {
                 // Any non-null DataContext must be a UserConfigViewModel; the cast result is not
                 // null-checked.
-                ViewModels.UserConfigViewModel cpVM = this.DataContext as ViewModels.UserConfigViewModel;
+                ViewModels.UserConfigViewModel userConfigVM = this.DataContext as ViewModels.UserConfigViewModel;
                 // NOTE:
                 // the dialog closing with true result is handled within an anonymous action
-                if (cpVM.CloseWithOK == null)
+                if (userConfigVM.CloseWithOK == null)
                 {
                     // Existing callbacks are kept, so a reused view model still closes its first
                     // window. Setting DialogResult requires ShowDialog.
-                    cpVM.CloseWithOK = () =>
+                    userConfigVM.CloseWithOK = () =>
                     {
                         this.DialogResult = true;
                         this.Close();
@@ -50,9 +50,9 @@ namespace Zaldato.CAL.UserManagement.Views
                 }
                 // NOTE:
                 // the dialog closing with false result is handled within an anonymous action
-                if (cpVM.Cancel == null)
+                if (userConfigVM.Cancel == null)
                 {
-                    cpVM.Cancel = () =>
+                    userConfigVM.Cancel = () =>
                     {
                         this.DialogResult = false;
                         this.Close();
