@@ -85,10 +85,10 @@ namespace Zaldato.Model.OPCConfig {
         }
         public Configuration this[string systemTag] {
             get {                
-                return this.configurationField.FirstOrDefault(p => P_func(p, systemTag));
+                return this.configurationField.FirstOrDefault(p => MatchesSystemTag(p, systemTag));
             }
         }
-        private bool P_func(Configuration p, string systemTag) {
+        private bool MatchesSystemTag(Configuration p, string systemTag) {
             var isValid = p.ItemServer != null;
             isValid &= p.ItemServer.IOConfiguration != null;
             if (isValid && p.ItemServer.IOConfiguration.Controller.Length > 0) {
