@@ -191,7 +191,7 @@ namespace Zaldato.Model.ODM
                 }
             }
 
-            private String test2(String parameter)
+            private String GetParameter(String parameter)
             {
                 // Returns null when the driver string did not contain the requested key.
                 String result = null;
@@ -204,27 +204,27 @@ namespace Zaldato.Model.ODM
 
             public String CLSID
             {
-                get { return test2("CLSID"); }
+                get { return GetParameter("CLSID"); }
             }
             public String NAME
             {
-                get { return test2("NAME"); }
+                get { return GetParameter("NAME"); }
             }
             public String VENDOR
             {
-                get { return test2("VENDOR"); }
+                get { return GetParameter("VENDOR"); }
             }
             public String VERSION
             {
-                get { return test2("VERSION"); }
+                get { return GetParameter("VERSION"); }
             }
             public String DATAFMT
             {
-                get { return test2("DATAFMT"); }
+                get { return GetParameter("DATAFMT"); }
             }
             public String CONFIGCTRL
             {
-                get { return test2("CONFIGCTRL"); }
+                get { return GetParameter("CONFIGCTRL"); }
             }
         }
         #endregion
@@ -241,7 +241,7 @@ namespace Zaldato.Model.ODM
                 szDeviceID = @"PATH=\" + szDeviceID;
                 // On success the connection interface is stored in m_IConnection; every later
                 // device method casts it, so those methods need a prior successful call here.
-                m_uiConn = m_cODM.OpenDeviceConnection((uint)m_uiClientID, (String)szDeviceID, out m_IConnection);
+                m_uiConn = m_cODM.OpenDeviceConnection(m_uiClientID, szDeviceID, out m_IConnection);
                 IODMDeviceManagement iDevMan = (IODMDeviceManagement)m_IConnection;
             }
             catch (System.Runtime.InteropServices.COMException e) { iError = e.ErrorCode; }
@@ -315,16 +315,14 @@ namespace Zaldato.Model.ODM
         #region Method ExchangeIO
         public int ExchangeIO()
         {
-            int iError = 0;
-            return iError;
+            return 0;
         }
         #endregion
 
         #region Method ReadSendData
         public int ReadSendData()
         {
-            int iError = 0;
-            return iError;
+            return 0;
         }
 
         #endregion
@@ -351,14 +349,14 @@ namespace Zaldato.Model.ODM
         {
             ODMV3Lib.IODMDeviceManagement iDevMngt = (ODMV3Lib.IODMDeviceManagement)m_IConnection;
             System.Runtime.InteropServices.UCOMIStream compoundDownloadUcom = null;
-            IntPtr pcbWritten = new IntPtr(0);
+            IntPtr hGlobal = new IntPtr(0);
             // Passing a zero handle with fDelete true makes the COM stream allocate its own memory
             // and free it on release.
-            CreateStreamOnHGlobal(pcbWritten, true, out compoundDownloadUcom);
+            CreateStreamOnHGlobal(hGlobal, true, out compoundDownloadUcom);
             Byte[] compoundDownloadbuf = new Byte[compoundDownloadStm.Length];
             compoundDownloadStm.Read(compoundDownloadbuf, 0, (int)compoundDownloadStm.Length);
-            IntPtr pcbWritten2 = new IntPtr(0);
-            compoundDownloadUcom.Write(compoundDownloadbuf, (int)compoundDownloadStm.Length, pcbWritten2);
+            IntPtr pcbWritten = new IntPtr(0);
+            compoundDownloadUcom.Write(compoundDownloadbuf, (int)compoundDownloadStm.Length, pcbWritten);
 
             int iError = 0;
             try
@@ -406,7 +404,7 @@ namespace Zaldato.Model.ODM
             // On success stm holds the uploaded configuration; on failure it stays null and
             // szError carries the exception message.
             try
-            { iDevMng.Upload(2, out stm, this); }
+            { iDevMng.Upload(ODM_DEVICE_MODE_CONFIGURATION, out stm, this); }
             catch (System.Runtime.InteropServices.COMException e) { iError = e.ErrorCode; szError = e.Message; }
             catch (Exception e) { iError = -1; szError = e.Message; }
             return iError;
@@ -444,12 +442,12 @@ namespace Zaldato.Model.ODM
             CompoundDownloadStm.Seek(0, SeekOrigin.Begin);
 
             System.Runtime.InteropServices.UCOMIStream compoundDownloadUcom = null;
-            IntPtr pcbWritten = new IntPtr(0);
-            CreateStreamOnHGlobal(pcbWritten, true, out compoundDownloadUcom);
+            IntPtr hGlobal = new IntPtr(0);
+            CreateStreamOnHGlobal(hGlobal, true, out compoundDownloadUcom);
             Byte[] compoundDownloadbuf = new Byte[CompoundDownloadStm.Length];
             CompoundDownloadStm.Read(compoundDownloadbuf, 0, (int)CompoundDownloadStm.Length);
-            IntPtr pcbWritten2 = new IntPtr(0);
-            compoundDownloadUcom.Write(compoundDownloadbuf, (int)CompoundDownloadStm.Length, pcbWritten2);
+            IntPtr pcbWritten = new IntPtr(0);
+            compoundDownloadUcom.Write(compoundDownloadbuf, (int)CompoundDownloadStm.Length, pcbWritten);
 
             int iError = 0;
             try
@@ -474,10 +472,10 @@ namespace Zaldato.Model.ODM
             fs.Read(firmwareFile, 0, (int)fs.Length);
 
             System.Runtime.InteropServices.UCOMIStream fwUcom = null;
+            IntPtr hGlobal = new IntPtr(0);
+            CreateStreamOnHGlobal(hGlobal, true, out fwUcom);
             IntPtr pcbWritten = new IntPtr(0);
-            CreateStreamOnHGlobal(pcbWritten, true, out fwUcom);
-            IntPtr pcbWritten2 = new IntPtr(0);
-            fwUcom.Write(firmwareFile, firmwareFile.Length, pcbWritten2);
+            fwUcom.Write(firmwareFile, firmwareFile.Length, pcbWritten);
 
             int iError = 0;
             try

@@ -824,7 +824,7 @@ namespace Zaldato.Model.OPCConfiguration
 
                 // download the OPC configuration (not as individual file, but rather as compoundfile IM
                 // This operation will unzip the OPC configuration onto the target again and this time rdy to run
-                if ((lDrvRet = deviceConnection.ConfigDownload(new CompoundDownload { Item = new[] { new CompoundItem { FileName = "CONFIG.nxd", Data = data, Mode = 2, } } })) != 0)
+                if ((lDrvRet = deviceConnection.ConfigDownload(new CompoundDownload { Item = new[] { new CompoundItem { FileName = "CONFIG.nxd", Data = data, Mode = DeviceConnection.ODM_DEVICE_MODE_CONFIGURATION, } } })) != 0)
                 {
                     string strErr = "Error while downloading configuration!";
                     if (lDrvRet != -1)
