@@ -225,11 +225,11 @@ namespace Zaldato.Model.Solution
     public IFolderSorage GetFolder(string name)
     {
       IFolderSorage result = null;
-      IFolderSorage[] ExistingFiles = _foldes.Where(tmp => tmp.Name == name).ToArray();
-      Trace.Assert(ExistingFiles.Length <= 1);
-      if (ExistingFiles.Length == 1)
+      IFolderSorage[] existingFolders = _foldes.Where(tmp => tmp.Name == name).ToArray();
+      Trace.Assert(existingFolders.Length <= 1);
+      if (existingFolders.Length == 1)
       {
-        result = ExistingFiles[0];
+        result = existingFolders[0];
       }
       else
       {

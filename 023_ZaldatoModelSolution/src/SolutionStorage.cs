@@ -51,11 +51,9 @@ namespace Zaldato.Model.Solution
 
             for (int i = 0; i < _projects.Count;i++ )
             {
-                var pro = _projects[i];
                 // Each project closes with its own monitor from the container, so its steps add
                 // nothing to this task's count.
-                pro.Close(container.Resolve<INullProgressMonitor>());
-                pro = null;
+                _projects[i].Close(container.Resolve<INullProgressMonitor>());
                 monitor.Worked(1);
             }
 
@@ -87,17 +85,17 @@ namespace Zaldato.Model.Solution
 
             // Example: C:\Ws\Demo.sln gives folder C:\Ws\Demo and file C:\Ws\Demo\Demo.sln, so a
             // new solution always sits one level below the given path.
-            string soluName = Path.Combine(Path.GetDirectoryName(solutionName.LocalPath), Path.GetFileNameWithoutExtension(solutionName.LocalPath));
-            string file = Path.Combine(soluName, Path.GetFileName(solutionName.LocalPath));
+            string solutionFolder = Path.Combine(Path.GetDirectoryName(solutionName.LocalPath), Path.GetFileNameWithoutExtension(solutionName.LocalPath));
+            string file = Path.Combine(solutionFolder, Path.GetFileName(solutionName.LocalPath));
 
-            Directory.CreateDirectory(soluName);
+            Directory.CreateDirectory(solutionFolder);
 
             using (var fs = File.Open(file, FileMode.OpenOrCreate))
             {
                 XmlSerializer xs = new XmlSerializer(typeof(Zaldato.Model.Solution.Description.Solution));
                 // Projects is set to an empty list so the new file starts with no projects.
-                var sb = new Zaldato.Model.Solution.Description.Solution() { Projects = new System.Collections.Generic.List<Zaldato.Model.Solution.Description.Project>() };
-                xs.Serialize(fs, sb);
+                var solution = new Zaldato.Model.Solution.Description.Solution() { Projects = new System.Collections.Generic.List<Zaldato.Model.Solution.Description.Project>() };
+                xs.Serialize(fs, solution);
                 _solutionVollPath = new Uri(file, UriKind.Absolute);
                 OnNameChanged();
             }
@@ -124,17 +122,17 @@ namespace Zaldato.Model.Solution
                 {
                     XmlSerializer xs = new XmlSerializer(typeof(Zaldato.Model.Solution.Description.Solution));
 
-                    var sb = new Zaldato.Model.Solution.Description.Solution();
+                    var solution = new Zaldato.Model.Solution.Description.Solution();
 
                     _projects.ForEach(delegate(ProjectStorage project)
                     {
-                        sb.Projects.Add(new Zaldato.Model.Solution.Description.Project()
+                        solution.Projects.Add(new Zaldato.Model.Solution.Description.Project()
                         {
                             Name = project.Name
                         });
                     });
 
-                    xs.Serialize(fs, sb);
+                    xs.Serialize(fs, solution);
                 }
                 pr = data;
             }
@@ -156,12 +154,11 @@ namespace Zaldato.Model.Solution
             using (var fs = File.Open(_solutionVollPath.LocalPath, FileMode.Open))
             {
                 XmlSerializer xs = new XmlSerializer(typeof(Zaldato.Model.Solution.Description.Solution));
-                var sb = ((Zaldato.Model.Solution.Description.Solution)xs.Deserialize(fs));
+                var solution = ((Zaldato.Model.Solution.Description.Solution)xs.Deserialize(fs));
                 // Only names are read; no project folder is touched here.
-                foreach (var pr in sb.Projects)
+                foreach (var pr in solution.Projects)
                 {
-                    var prs = new ProjectStorage(Uri, pr.Name);
-                    _projects.Add(prs);
+                    _projects.Add(new ProjectStorage(Uri, pr.Name));
                 }
             }
 
