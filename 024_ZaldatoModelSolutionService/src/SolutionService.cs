@@ -126,15 +126,13 @@ namespace Zaldato.Model.SolutionService
 
         public object GetSolutionProperty(string propName)
         {
-            object result = null;
-
             // Unrecognised names give null.
             if (propName == KindOfProperty.ReloadCatalogByStart)
             {
                 return this.ReloadCatalogByStart;
             }
 
-            return result;
+            return null;
         }
 
         #endregion
@@ -268,11 +266,8 @@ namespace Zaldato.Model.SolutionService
 
             for (int index = 0; index < _projectService.Count; index++)
             {
-                IProjectService projectService = _projectService[index];
-
                 // Each project gets a null monitor, so only the outer monitor reports progress.
-                projectService.Close(_container.Resolve<INullProgressMonitor>());
-                projectService = null;
+                _projectService[index].Close(_container.Resolve<INullProgressMonitor>());
                 monitor.Worked(1);
             }
             // The list is emptied only after every project has closed. Storage is closed next, and
