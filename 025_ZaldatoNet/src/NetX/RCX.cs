@@ -104,9 +104,8 @@ namespace Zaldato.Net.NetX
         {
             // The toolkit calls this for every packet. The reply from the socket is copied into
             // the native receive buffer, and ODM_EOK is returned whenever the socket call returns.
-            Array sendData = Array.CreateInstance(typeof(byte),0);
-            sendData = sendPkt;
-            Array rcvData = Array.CreateInstance(typeof(byte), 0);
+            Array sendData = sendPkt;
+            Array rcvData;
 
             deviceMailboxSocket.TransferPacket(ref sendData, out rcvData, timeout);
             // Reply bytes beyond the native buffer are dropped. A 2000-byte reply into a 1596-byte

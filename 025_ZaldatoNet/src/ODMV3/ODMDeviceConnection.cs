@@ -77,7 +77,7 @@ namespace Zaldato.Net.ODMV3
       // connection release to a single run.
       if (!this.disposedODMDeviceConnection)
       {
-        ((IODM)m_cODM).UnregisterClient(m_uiClientID);
+        m_cODM.UnregisterClient(m_uiClientID);
         if (this.m_IConnection != null)
         {
           Marshal.ReleaseComObject(this.m_IConnection);
@@ -92,7 +92,7 @@ namespace Zaldato.Net.ODMV3
       try
       {
         // Any exception from the driver query comes back as an empty string.
-        return ((IODM)m_cODM).GetDriverConfiguration( driver.CLSID );
+        return m_cODM.GetDriverConfiguration( driver.CLSID );
       }
       catch ( Exception )
       {}
@@ -101,14 +101,14 @@ namespace Zaldato.Net.ODMV3
 
     public ODMInformation GetInformation()
     {
-      return new ODMInformation( ((IODM)m_cODM).GetInformation() );
+      return new ODMInformation( m_cODM.GetInformation() );
     }
 
     public IEnumerable<ODMDriverInfo> BrowseDrivers()
     {
       // This is an iterator, so the COM browse call only runs when enumeration starts, not when
       // the method is called.
-      var enumDrivers = ((IODM)m_cODM).BrowseDrivers();
+      var enumDrivers = m_cODM.BrowseDrivers();
       foreach (string driver in enumDrivers)
       {
         yield return new ODMDriverInfo( driver );
@@ -117,7 +117,7 @@ namespace Zaldato.Net.ODMV3
 
     public string BrowseDevices( string clsids, string browseInfo)
     {
-      return ((IODM)m_cODM).BrowseDevices(clsids, browseInfo);
+      return m_cODM.BrowseDevices(clsids, browseInfo);
     }
 
     public int Connection()
@@ -128,7 +128,7 @@ namespace Zaldato.Net.ODMV3
       {
         // The path gets a "PATH=\" prefix, so "x" becomes "PATH=\x". The device interface is
         // returned into m_IConnection.
-        m_uiConn = ((IODM)m_cODM).OpenDeviceConnection(m_uiClientID,
+        m_uiConn = m_cODM.OpenDeviceConnection(m_uiClientID,
                                                        "PATH=\\" + DeviceAccessPath,
                                                        out m_IConnection);
 
@@ -218,14 +218,12 @@ namespace Zaldato.Net.ODMV3
 
     public int ExchangeIO()
     {
-      int retVal = 0;
-      return retVal;
+      return 0;
     }
 
     public int ReadSendData()
     {
-      int retVal = 0;
-      return retVal;
+      return 0;
     }
 
     public int ConfigDownload(byte[] configData)
