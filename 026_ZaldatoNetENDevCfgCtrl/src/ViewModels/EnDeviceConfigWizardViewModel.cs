@@ -45,7 +45,7 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
         /// </summary>
         private Exception receiveError;
 
-        private AxEthernetDeviceConfig axWmp;
+        private AxEthernetDeviceConfig axEthernetDeviceConfig;
 
         private bool busy;
         private string busyContent = "Downloading...";
@@ -92,19 +92,19 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
             progressRange = 100 / progressPartCount;
 
             //create own ocx
-            axWmp = new AxEthernetDeviceConfig();
+            axEthernetDeviceConfig = new AxEthernetDeviceConfig();
 
             //create a netwowkdevice
             NetWorkDevice = new NetWorkDevice();
 
             //initialize mand establish a listener
-            enDevCtrlViewModel = new ENDevCtrlViewModel(NetWorkDevice, axWmp);
+            enDevCtrlViewModel = new ENDevCtrlViewModel(NetWorkDevice, axEthernetDeviceConfig);
 
             //has to be initialized at the start
             ipSettingViewModel = new IPSettingViewModel(NetWorkDevice);
 
             // Progress from the control is mapped to part 0 of the bar, the first quarter.
-            this.axWmp.ConfigProgress += AxWmp_ConfigProgress;
+            this.axEthernetDeviceConfig.ConfigProgress += AxEthernetDeviceConfig_ConfigProgress;
 
             Busy = false;
         }
@@ -389,7 +389,7 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
         {
             BusyContent = "Setting IP address...";
 
-            ICommand changeIPAddress = new IPAddressSettings(NetWorkDevice, axWmp);
+            ICommand changeIPAddress = new IPAddressSettings(NetWorkDevice, axEthernetDeviceConfig);
 
             return changeIPAddress.Execute();
         }
@@ -412,7 +412,7 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
             }
         }
 
-        private void AxWmp_ConfigProgress(object sender, _IEthDevConfEvents_ConfigProgressEvent e)
+        private void AxEthernetDeviceConfig_ConfigProgress(object sender, _IEthDevConfEvents_ConfigProgressEvent e)
         {
             Application.Current.Dispatcher.Invoke(DispatcherPriority.ApplicationIdle, new Action(() =>
             {
@@ -438,32 +438,32 @@ namespace Zaldato.Net.ENDevCfgCtrl.ViewModels
 
             //read stream
             var reader = new System.IO.StreamReader(fileInfo.Stream);
-            var nxd = reader.ReadToEnd();
+            var xml = reader.ReadToEnd();
 
             // create new xml file as RADif binary file
-            nxd = nxd.Replace("__IPADDRESS__", NetWorkDevice.IpAddress);
-            nxd = nxd.Replace("__NETMASK__", NetWorkDevice.SubNetMask);
-            nxd = nxd.Replace("__GATEWAY__", NetWorkDevice.Gateway);
+            xml = xml.Replace("__IPADDRESS__", NetWorkDevice.IpAddress);
+            xml = xml.Replace("__NETMASK__", NetWorkDevice.SubNetMask);
+            xml = xml.Replace("__GATEWAY__", NetWorkDevice.Gateway);
 
             // Static IP takes precedence when several modes are set; none set throws.
             if (IPSettingViewModel.IsStaticIP)
             {
-                nxd = nxd.Replace("__FLAG1__", modeStaticIP);
+                xml = xml.Replace("__FLAG1__", modeStaticIP);
             }
             else if (IPSettingViewModel.IsBootP)
             {
-                nxd = nxd.Replace("__FLAG1__", modeBootP);
+                xml = xml.Replace("__FLAG1__", modeBootP);
             }
             else if (IPSettingViewModel.IsDHCP)
             {
-                nxd = nxd.Replace("__FLAG1__", modeDHCP);
+                xml = xml.Replace("__FLAG1__", modeDHCP);
             }
             else
             {
                 throw new Exception("Internal: No protocol selected like DHCP or static IP");
             }
 
-            return Xml2nxd.XML2NXDBateArray(nxd);
+            return Xml2nxd.XML2NXDBateArray(xml);
         }
 
         /// <summary>

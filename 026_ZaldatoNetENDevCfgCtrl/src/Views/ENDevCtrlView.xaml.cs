@@ -907,10 +907,8 @@ namespace Zaldato.Net.ENDevCfgCtrl.Views
 
       byte temp = 0;
 
-      int four = 4;
-
       // GetBytes of a uint always returns four bytes, so the swap always runs.
-      if (bytes.Length == four)
+      if (bytes.Length == 4)
       {
         temp = bytes[0]; 
         bytes[0] = bytes[3];
@@ -928,7 +926,7 @@ namespace Zaldato.Net.ENDevCfgCtrl.Views
     /// </summary>
     /// <param name="sender">Sending object.</param>
     /// <param name="e">Event arguments.</param>
-    private void AxWmp_ScanProgress(object sender,
+    private void OCX_ScanProgress(object sender,
       AxEthernetDeviceConfigLib._IEthDevConfEvents_ScanProgressEvent e)
     {
       // The first progress report marks the scan as running. Later reports leave the flag alone
@@ -952,7 +950,7 @@ namespace Zaldato.Net.ENDevCfgCtrl.Views
     /// </summary>
     /// <param name="sender">Sending object.</param>
     /// <param name="e">Event arguments.</param>
-    private void AxWmp_DeviceSelected(object sender,
+    private void OCX_DeviceSelected(object sender,
       AxEthernetDeviceConfigLib._IEthDevConfEvents_DeviceSelectedEvent e)
     {
       // Cleared unconditionally, even if the COM control is still scanning.
@@ -1009,8 +1007,8 @@ namespace Zaldato.Net.ENDevCfgCtrl.Views
           
           // Handlers are attached before the scan starts so the first progress and selection
           // events are not missed.
-          this.OCX.DeviceSelected += this.AxWmp_DeviceSelected;
-          this.OCX.ScanProgress += this.AxWmp_ScanProgress;
+          this.OCX.DeviceSelected += this.OCX_DeviceSelected;
+          this.OCX.ScanProgress += this.OCX_ScanProgress;
 
           this.ConfigureOCX();
         }
@@ -1069,8 +1067,8 @@ namespace Zaldato.Net.ENDevCfgCtrl.Views
 
           // Handlers are detached before the control is disposed, so no event reaches this view
           // afterwards.
-          this.OCX.DeviceSelected -= this.AxWmp_DeviceSelected;
-          this.OCX.ScanProgress -= this.AxWmp_ScanProgress;
+          this.OCX.DeviceSelected -= this.OCX_DeviceSelected;
+          this.OCX.ScanProgress -= this.OCX_ScanProgress;
          
           // This is a soft cast, so a missing or different COM object skips the stop instead of
           // throwing.
