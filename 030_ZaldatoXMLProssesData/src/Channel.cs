@@ -81,13 +81,13 @@ namespace Zaldato.XML.ProssesData
         }
 
         public event EventHandler<EventArgDevice<Device>> DeviceRemoved;
-        public void Remove(Device[] adapters)
+        public void Remove(Device[] devices)
         {
-            if (adapters.Length <= 0) return;
-            Device = Device.Except(adapters).ToArray();
+            if (devices.Length <= 0) return;
+            Device = Device.Except(devices).ToArray();
 
             var handler = this.DeviceRemoved;
-            if (handler != null) handler(this, new EventArgDevice<Device>(adapters));
+            if (handler != null) handler(this, new EventArgDevice<Device>(devices));
         }
         public event EventHandler<EventArgDevice<Device>> DeviceAdded;
         public void Add(Device[] device)

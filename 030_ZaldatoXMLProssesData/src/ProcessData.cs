@@ -152,9 +152,7 @@ namespace Zaldato.XML.ProssesData
                 var controllers = this.Controller.Select<Controller, CommunicationDevice>(c => new CommunicationDeviceController(c));
                 var adapters = this.Adapter.Select<Adapter, CommunicationDevice>(c => new CommunicationDeviceAdapter(c));
 
-                var balbal = controllers.Union(adapters);
-
-                return balbal.ToArray();
+                return controllers.Union(adapters).ToArray();
 			}
 		}
 
