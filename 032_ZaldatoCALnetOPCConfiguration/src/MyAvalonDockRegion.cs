@@ -11,16 +11,16 @@ namespace Zaldato.CAL.netOPCConfiguration
         /// </summary>
         protected override string GetHeaderInfoFromView(object view)
         {
-            string html = null;
+            string headerInfo = null;
             if (view is FrameworkElement)
             {
                 object viewModel = (view as FrameworkElement).DataContext;
                 if (viewModel is IHeaderInfoProvider)
                 {
-                    html = (viewModel as IHeaderInfoProvider).HeaderInfo;
+                    headerInfo = (viewModel as IHeaderInfoProvider).HeaderInfo;
                 }
             }
-            return html;
+            return headerInfo;
         }
     }
 }

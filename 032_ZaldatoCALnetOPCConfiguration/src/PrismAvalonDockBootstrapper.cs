@@ -22,8 +22,7 @@ namespace Zaldato.CAL.netOPCConfiguration
 
         protected override Microsoft.Practices.Composite.Presentation.Regions.RegionAdapterMappings ConfigureRegionAdapterMappings()
         {
-            var mappings = base.ConfigureRegionAdapterMappings();
-            return mappings;
+            return base.ConfigureRegionAdapterMappings();
         }
 
         protected override void ConfigureRegions()

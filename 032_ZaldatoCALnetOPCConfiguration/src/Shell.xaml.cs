@@ -73,7 +73,7 @@ namespace Zaldato.CAL.netOPCConfiguration
 
         private void ExecuteHelpAboutCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            IDialog dlg = (IDialog)App.Bootstrapper.Container.Resolve<IAboutBox>();
+            IDialog dlg = App.Bootstrapper.Container.Resolve<IAboutBox>();
             dlg.Show();
         }
 
@@ -358,7 +358,7 @@ namespace Zaldato.CAL.netOPCConfiguration
 
         private void ExecuteOPCTestClientCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            IDialog dlg = (IDialog)App.Bootstrapper.Container.Resolve<INetTestOpcClient>();
+            IDialog dlg = App.Bootstrapper.Container.Resolve<INetTestOpcClient>();
             dlg.Show();
         }
 
@@ -613,8 +613,8 @@ namespace Zaldato.CAL.netOPCConfiguration
             if (iRights != null && iRights.CurUserLevel < UserLevel.planningEngineer)
                 return;
 
-            ISolutionService is_ = App.Bootstrapper.Container.Resolve<ISolutionService>();
-            if (is_.IsDirty)
+            ISolutionService solutionService = App.Bootstrapper.Container.Resolve<ISolutionService>();
+            if (solutionService.IsDirty)
             {
                 //ask for saving changes
                 string str = "The Solution is changed!\n\rDo you want to close without saving your changes?";
@@ -812,7 +812,7 @@ namespace Zaldato.CAL.netOPCConfiguration
                     break;
             }
 
-            return (IntPtr)0;
+            return IntPtr.Zero;
         }
 
         private static void WmGetMinMaxInfo(IntPtr hwnd, IntPtr lParam)
