@@ -47,7 +47,7 @@ namespace Zaldato.SYCONnet.AddIn
         /// <summary>
         /// Set after the first Dispose so the control bars are disposed at most once.
         /// </summary>
-        private bool m_called;
+        private bool m_disposed;
 
 
         public ApplicationEx()
@@ -379,14 +379,14 @@ namespace Zaldato.SYCONnet.AddIn
                 // Read from HKEY_LOCAL_MACHINE; a missing key or a value that is not a string both
                 // yield null rather than an exception.
                 Microsoft.Win32.RegistryKey hklm = Microsoft.Win32.Registry.LocalMachine;
-                Microsoft.Win32.RegistryKey hkcu = hklm.OpenSubKey(@"SOFTWARE\Zaldato GmbH\SyCon_net");
-                if (hkcu == null)
+                Microsoft.Win32.RegistryKey installKey = hklm.OpenSubKey(@"SOFTWARE\Zaldato GmbH\SyCon_net");
+                if (installKey == null)
                 {
                     return null;
                 }
                 try
                 {
-                    return (string)hkcu.GetValue("InstallPath");
+                    return (string)installKey.GetValue("InstallPath");
                 }
                 catch(Exception)
                 {
@@ -756,7 +756,7 @@ namespace Zaldato.SYCONnet.AddIn
         {
             // Disposes the ActiveX controls of the two known bars; each must implement IDisposable
             // or the cast throws. The bars stay in the collection.
-            if(!m_called)
+            if(!m_disposed)
             {
                 // Item returns null for a missing name, so a bar that was never added is skipped.
                 ADELib._ControlBar ctrlBarBusConf = ((ADELib._ControlBars)this.ControlBars).Item("BusConfiguration");
@@ -769,7 +769,7 @@ namespace Zaldato.SYCONnet.AddIn
                 {
                     ((IDisposable)ctrlBarBusConfPro.Object).Dispose();
                 }
-                m_called = true;
+                m_disposed = true;
             }
         }
 
