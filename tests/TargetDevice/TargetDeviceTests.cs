@@ -59,8 +59,8 @@ namespace Zaldato.Tests.TargetDevice
                 .Select(r => r.TargetUri.ToString()).OrderBy(n => n, StringComparer.Ordinal).ToArray();
         }
 
-        // With the root folder, CreateZipStream built its part names on a hard-coded "\", which
-        // off Windows gave no usable part.
+        // Packed with or without the root folder, every part extracts to its own path, under the
+        // root folder only when it was kept.
         [Theory]
         [InlineData(false, "")]
         [InlineData(true, "/Plant")]
@@ -93,7 +93,7 @@ namespace Zaldato.Tests.TargetDevice
             Assert.False(ZipHelper.CheckPackageStream(new MemoryStream(new byte[] { 1, 2, 3, 4 })));
         }
 
-        // CreateSolutionPackage had fWithRootFolder backwards and packed one subfolder level only.
+        // The root folder is kept only when asked, and every subfolder level is packed.
         [Fact]
         public void SolutionPackageKeepsRootFolderOnlyWhenAskedAndPacksEveryLevel()
         {
