@@ -14,7 +14,8 @@ namespace Zaldato.CAL.ProgressMonitor.Monitors.ProgressBarMonitor
 {
 	/// <summary>
 	/// Thread-safe wrapper around a shared presentation model. Every state change runs on the
-	/// model's dispatcher thread, under one static lock shared by all instances.
+	/// model's dispatcher thread; calls made on that thread hold one static lock shared by all
+	/// instances, and other threads wait for the dispatcher without holding it.
 	/// </summary>
 	public class ProgressBarMonitor : IProgressBarMonitor, ISupportLogging
     {
@@ -172,65 +173,63 @@ namespace Zaldato.CAL.ProgressMonitor.Monitors.ProgressBarMonitor
         }
 		public void BeginTask(string name, int totalWork)
 		{
-			lock (locker)
+			if (model.Dispatcher.CheckAccess())
 			{
-				if (model.Dispatcher.CheckAccess())
+				lock (locker)
 				{
 					UIBeginTask(name, totalWork);
 				}
-				else
-				{
-					// Invoke is synchronous and happens while locker is held. If the UI thread is
-					// blocked on locker at the same moment, the two threads deadlock.
-					model.Dispatcher.Invoke(new Action<String, int>(UIBeginTask), name, totalWork);
-				}
+			}
+			else
+			{
+				// Invoke is synchronous, so it runs without locker: a UI thread waiting for locker
+				// could not run the call the worker waits for.
+				model.Dispatcher.Invoke(new Action<String, int>(UIBeginTask), name, totalWork);
 			}
 
 		}
 		public string SubTask(string name)
 		{
-			lock (locker)
+			if (model.Dispatcher.CheckAccess())
 			{
-				if (model.Dispatcher.CheckAccess())
+				lock (locker)
 				{
 					UISubTask(name);
 				}
-				else
-				{
-					model.Dispatcher.Invoke(new Action<String>(UISubTask), name);
-				}
+			}
+			else
+			{
+				model.Dispatcher.Invoke(new Action<String>(UISubTask), name);
 			}
 			// Always returns String.Empty.
 			return String.Empty;
 		}
 		public void Worked(int work)
 		{
-			lock (locker)
+			if (model.Dispatcher.CheckAccess())
 			{
-				if (model.Dispatcher.CheckAccess())
+				lock (locker)
 				{
 					UIWorked(work);
 				}
-				else
-				{
-					model.Dispatcher.Invoke(new Action<int>(UIWorked), work);
-
-				}
+			}
+			else
+			{
+				model.Dispatcher.Invoke(new Action<int>(UIWorked), work);
 			}
 		}
 		public void Done()
 		{
-			lock (locker)
+			if (model.Dispatcher.CheckAccess())
 			{
-				if (model.Dispatcher.CheckAccess())
+				lock (locker)
 				{
 					UIDone();
 				}
-				else
-				{
-					model.Dispatcher.Invoke(new Action(UIDone));
-
-				}
+			}
+			else
+			{
+				model.Dispatcher.Invoke(new Action(UIDone));
 			}
 		}
 		public void SetCanceled(bool value)
