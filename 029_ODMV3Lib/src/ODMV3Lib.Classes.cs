@@ -67,7 +67,7 @@ public enum tagDIRECTION
 
 
 /// <summary>
-/// Pack=4 together with the uint handles fixes the header at 44 bytes (seven 4-byte fields plus a
+/// Pack=4 together with the uint handles fixes the header at 48 bytes (eight 4-byte fields plus a
 /// 16-byte Guid). Inserting, removing or reordering fields breaks the layout the unmanaged side
 /// reads.
 /// </summary>
