@@ -194,6 +194,11 @@ namespace Zaldato.Tests.OPC
 
             LoadPdi(AdapterPdi);
             Assert.Equal(new[] { "S1", "S2" }, Isc.DeviceDataCollection.Cast<SignalData>().Select(s => s.systemTag));
+
+            // A PDI instance put in place of the first one hands on its changes too.
+            opc.FiledbusConfiguration.GetType().GetProperty("PDIXML").SetValue(opc.FiledbusConfiguration, new ProcessData());
+            LoadPdi(ControllerPdi);
+            Assert.Equal(new[] { "S1", "S2", "S3", "S4" }, Isc.DeviceDataCollection.Cast<SignalData>().Select(s => s.systemTag).Take(4));
         }
 
         [Fact]

@@ -14,8 +14,13 @@ namespace Zaldato.Model.OPCConfiguration
 
     public FiledbusConfiguration()
     {
-        // Re-raises the inner change notice with this configuration as sender.
-        _pdixml.PDIXMLChanged += (o, e) => { if (PDIXMLChanged != null) PDIXMLChanged(this, EventArgs.Empty); };
+        _pdixml.PDIXMLChanged += ProcessData_PDIXMLChanged;
+    }
+
+    // Re-raises the inner change notice with this configuration as sender.
+    private void ProcessData_PDIXMLChanged(object sender, EventArgs e)
+    {
+        if (PDIXMLChanged != null) PDIXMLChanged(this, EventArgs.Empty);
     }
 
     public event EventHandler PDIXMLChanged;
@@ -38,7 +43,10 @@ namespace Zaldato.Model.OPCConfiguration
         // Assigning the same instance again neither marks dirty nor raises the event.
         if (value != _pdixml)
         {
+          // The notices follow the new instance; the discarded one raises none here any more.
+          _pdixml.PDIXMLChanged -= ProcessData_PDIXMLChanged;
           _pdixml = value;
+          _pdixml.PDIXMLChanged += ProcessData_PDIXMLChanged;
           IsDirty = true;
           if (PDIXMLChanged != null)
             PDIXMLChanged(this, EventArgs.Empty);
