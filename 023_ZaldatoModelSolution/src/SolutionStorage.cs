@@ -71,7 +71,7 @@ namespace Zaldato.Model.Solution
         public void Create(IProgressMonitor monitor, Uri solutionName)
         {
             // An existing file is adopted without being rewritten; an existing directory at that
-            // path is refused.
+            // path is refused, and so is an existing solution file in the new folder below.
             if (File.Exists(solutionName.LocalPath))
             {
                 _solutionVollPath = solutionName;
@@ -90,7 +90,7 @@ namespace Zaldato.Model.Solution
 
             Directory.CreateDirectory(solutionFolder);
 
-            using (var fs = File.Open(file, FileMode.OpenOrCreate))
+            using (var fs = File.Open(file, FileMode.CreateNew))
             {
                 XmlSerializer xs = new XmlSerializer(typeof(Zaldato.Model.Solution.Description.Solution));
                 // Projects is set to an empty list so the new file starts with no projects.

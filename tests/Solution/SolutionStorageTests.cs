@@ -84,6 +84,16 @@ namespace Zaldato.Tests.Base.Solution
         }
 
         [Fact]
+        public void CreatingOverAnExistingSolutionIsRefusedAndKeepsItsProjects()
+        {
+            CreateWithTwoProjects().Close(monitor);
+
+            Assert.Throws<IOException>(() => new SolutionStorage(container).Create(monitor, new Uri(Path.Combine(dir, "Demo.psftsln"))));
+
+            Assert.Equal(new[] { "P1", "P2" }, Reopen().Projects.Select(p => p.Name));
+        }
+
+        [Fact]
         public void CreatingAFileAgainReplacesItsContent()
         {
             var file = CreateWithTwoProjects().Projects[0].GetFile("data");
