@@ -107,6 +107,11 @@ namespace Zaldato.Tests.TargetDevice
                     Assert.Equal(new[] { "/Line1/Line1", "/Line1/Sub/deep.xml", "/Plant.psftsln" }.Select(f => prefix + f).ToArray(), PartNames(package));
                 }
             }
+
+            // A file that cannot be packed, here one whose part name differs from another's only
+            // in case, makes the package fail.
+            Write(Path.Combine(root, "Plant", "Line1", "LINE1"));
+            Assert.False(ZipHelper.CreateSolutionPackage(solution, Path.Combine(root, "duplicate.zip")));
         }
     }
 

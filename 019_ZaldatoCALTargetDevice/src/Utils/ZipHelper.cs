@@ -56,7 +56,7 @@ namespace Zaldato.CAL.TargetDevice.Utils
                 // The entry name is the tail of the full path that starts at the computed offset,
                 // and it is then turned into a relative part URI.
                 string localSolFilePath = solutionFullPath.Substring(pathWithoutSolFolderName.Length - startDirNameLen);
-                ZipHelper.CreateFilePackagePartByPath(solutionFullPath, localSolFilePath, rootPackage);
+                fResult &= ZipHelper.CreateFilePackagePartByPath(solutionFullPath, localSolFilePath, rootPackage) != null;
 
                 // The files of the subfolders are packed at every depth; the solution folder's own
                 // files apart from the solution file are not added here.
@@ -68,7 +68,7 @@ namespace Zaldato.CAL.TargetDevice.Utils
                     foreach (string filePath in files)
                     {
                         localSolFilePath = filePath.Substring(pathWithoutSolFolderName.Length - startDirNameLen);
-                        ZipHelper.CreateFilePackagePartByPath(filePath, localSolFilePath, rootPackage);
+                        fResult &= ZipHelper.CreateFilePackagePartByPath(filePath, localSolFilePath, rootPackage) != null;
                     }
                 }
             }
@@ -173,10 +173,10 @@ namespace Zaldato.CAL.TargetDevice.Utils
             try
             {
                 // CreatePartUri requires a relative URI; an entry name that is not a valid part
-                // name throws, and the catch below swallows it.
+                // name throws, and the catch below turns it into a null result.
                 Uri partUriDocument = PackUriHelper.CreatePartUri(new Uri(fileRelPath, UriKind.Relative));
-                // Creating a part with a URI that already exists throws; that is also swallowed,
-                // so duplicate names drop the later file silently.
+                // Creating a part with a URI that already exists throws as well, so a duplicate
+                // name drops the later file and returns null.
                 part = rootPackage.CreatePart(partUriDocument, "text/plain");
 
                 using (FileStream fileStream = new FileStream(fileFullPath, FileMode.Open, FileAccess.Read))
@@ -191,9 +191,10 @@ namespace Zaldato.CAL.TargetDevice.Utils
                 PackageRelationshipType);
             }
             catch (Exception)
-            { }
-            // Returns null when part creation failed, and a part without its relationship when
-            // only the copy or the relationship failed.
+            {
+                part = null;
+            }
+            // Returns null when the part, its copy or its relationship failed.
             return part;
         }
 
