@@ -260,9 +260,9 @@ namespace Zaldato.CAL.TargetDevice.Utils
 
                     foreach (Uri partUri in fileUriList)
                     {
-                        // The part URI keeps its escaped form here, so a name with spaces or other
-                        // escaped characters is checked under its escaped spelling.
-                        string localFilePath = Path.Combine(targetDirectory, partUri.ToString().TrimStart('/'));
+                        // The part URI escapes a name with spaces or other such characters; the
+                        // check uses the file's own name.
+                        string localFilePath = Path.Combine(targetDirectory, Uri.UnescapeDataString(partUri.ToString()).TrimStart('/'));
 
                         if (File.Exists(localFilePath))
                         {
@@ -295,7 +295,7 @@ namespace Zaldato.CAL.TargetDevice.Utils
                                 // wins.
                                 if (partUri.ToString().Contains(".psftsln"))
                                 {
-                                    permanentFullFilePath = Path.Combine(targetDirectory, partUri.ToString().TrimStart('/'));
+                                    permanentFullFilePath = Path.Combine(targetDirectory, Uri.UnescapeDataString(partUri.ToString()).TrimStart('/'));
                                 }
                             }
                         }
@@ -352,7 +352,7 @@ namespace Zaldato.CAL.TargetDevice.Utils
 
                     foreach (Uri partUri in fileUriList)
                     {
-                        string localFilePath = Path.Combine(targetDirectory, partUri.ToString().TrimStart('/'));
+                        string localFilePath = Path.Combine(targetDirectory, Uri.UnescapeDataString(partUri.ToString()).TrimStart('/'));
 
                         if (File.Exists(localFilePath))
                         {
@@ -429,7 +429,7 @@ namespace Zaldato.CAL.TargetDevice.Utils
                         {
                             if (partUri.ToString().Contains(".psftsln"))
                             {
-                                permanentFullFilePath = Path.Combine(targetDirectory, partUri.ToString().TrimStart('/'));
+                                permanentFullFilePath = Path.Combine(targetDirectory, Uri.UnescapeDataString(partUri.ToString()).TrimStart('/'));
                             }
                         }
                     }
